@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+/// <summary>
+/// 解锁角色消息交互
+/// </summary>
+public class RoleChangeNet : NetWorkSendReceiveBase
+{
+    /// <summary>
+    /// 0 : 请求已经解锁的角色
+    /// 1 : 请求更换角色或者购买角色
+    /// </summary>
+    private int type = 0;
+   
+    private CallBack<bool> unLockCallback;
+
+    public void GetUnlockRoleInfo()
+    {
+        type = 0;
+        Dictionary<string, object> message = new Dictionary<string, object>();
+        message.Add("MC", 26);
+        SendMessage(message, false);
+    }
+
+    public void UnlockRoleAction(int skinID,int cost, int currencyType, CallBack<bool> unLockCallback = null)
+    {
+        type = 1;
+        Dictionary<string, object> message = new Dictionary<string, object>();
+        message.Add("MC", 27);
+        message.Add("skinID", skinID);
+        message.Add("cost", cost);
+        message.Add("currencyType", currencyType);
+        SendMessage(message, false);
+        BAManager.UseMoney(cost);
+        this.unLockCallback = unLockCallback;
+
+    }
+
+    protected override void ReceviceMessage(Dictionary<string, object> mes)
+    {
+        if (type == 0)
+        {
+            List<object> arr = mes["skins"] as List<object>;
+            List<RecordData> datas = new List<RecordData>();
+            for (int i = 0; i < arr.Count; i++)
+            {
+                Dictionary<string, object> json = arr[i] as Dictionary<string, object>;
+                int id = int.Parse(json["skinID"].ToString());
+                RecordData data = new RecordData();
+                data.id = id;
+                datas.Add(data);
+            }
+            if (datas.Count > 0)
+            {
+                    Singleton<PlayerPartUnlockDataController>.Instance.MergeDataAndSend(PlayerPartType.RoleSkin, datas);
+            }
+        }
+        else
+        {
+            bool enableToBuy = false;
+            if (mes["Code"].ToString() == "0")
+            {
+                enableToBuy = true;
+            }
+            if (unLockCallback != null)
+            {
+                unLockCallback.Invoke(enableToBuy);
+            }
+        }
+    }
+}
