@@ -1,0 +1,110 @@
+// Stand-in for Unity's UnityEngine.Object: names, null-on-destroy, Instantiate, Destroy, DontDestroyOnLoad.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum HideFlags { None = 0, HideAndDontSave = 61, DontSave = 52 }
+
+    public partial class Object
+    {
+        static int nextId = 1;
+        readonly int instanceId = nextId++;
+        internal bool destroyed;
+        string objName;
+
+        public virtual string name { get { return objName; } set { objName = value; } }
+        public HideFlags hideFlags { get; set; }
+
+        public int GetInstanceID() { return instanceId; }
+        public override string ToString() { return name + " (" + GetType().Name + ")"; }
+        public override int GetHashCode() { return instanceId; }
+        public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
+
+        static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+        public static bool operator ==(Object a, Object b)
+        {
+            bool an = IsNull(a), bn = IsNull(b);
+            if (an || bn) return an && bn;
+            return ReferenceEquals(a, b);
+        }
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+        public static implicit operator bool(Object o) { return !IsNull(o); }
+
+        public static void Destroy(Object obj) { Destroy(obj, 0f); }
+        public static void Destroy(Object obj, float t)
+        {
+            if (IsNull(obj)) return;
+            EngineHost.QueueDestroy(obj, t);
+        }
+        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) obj.DestroyNow(); }
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
+
+        internal virtual void DestroyNow() { destroyed = true; }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go != null) go.transform.root.gameObject.dontDestroy = true;
+        }
+
+        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
+        {
+            return (T)Clone(original, parent, worldPositionStays, null, null);
+        }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            return (T)Clone(original, null, true, position, rotation);
+        }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+        {
+            return (T)Clone(original, parent, true, position, rotation);
+        }
+        public static Object Instantiate(Object original) { return Clone(original, null, true, null, null); }
+        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, null, null); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            return Clone(original, null, true, position, rotation);
+        }
+
+        static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        {
+            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
+            if (source == null) return original.ShallowCopy();
+            GameObject copy = Cloner.CloneHierarchy(source);
+            copy.name = source.name + "(Clone)";
+            Transform t = copy.transform;
+            if (parent != null) t.SetParent(parent, worldStays);
+            if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
+            copy.AttachToScene();
+            if (original is Component c) return copy.GetComponents(c.GetType())[Array.IndexOf(source.GetComponents(c.GetType()), c)];
+            return copy;
+        }
+
+        internal virtual Object ShallowCopy()
+        {
+            Object o = (Object)MemberwiseClone();
+            return o;
+        }
+
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
+        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var found = new List<Object>();
+            foreach (GameObject root in EngineHost.Roots)
+                foreach (GameObject go in root.SelfAndDescendants())
+                {
+                    if (!go.activeInHierarchy) continue;
+                    if (type.IsAssignableFrom(typeof(GameObject))) { found.Add(go); continue; }
+                    foreach (Component c in go.components) if (type.IsInstanceOfType(c)) found.Add(c);
+                }
+            return found.ToArray();
+        }
+    }
+}

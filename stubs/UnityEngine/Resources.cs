@@ -1,0 +1,158 @@
+// Stand-in for Unity's Resources and its asset kinds: a path without extension under Resources/ gives a TextAsset
+// (.json, .txt, .bytes), a view (.prefab, see ViewLoader), a blank Texture2D or Sprite (.png, .jpg), a blank
+// AudioClip (.wav, .mp3, .ogg) or another asset holder; a path with no file gives null.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+    public partial class TextAsset : Object
+    {
+        readonly byte[] data;
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
+        internal TextAsset(byte[] bytes) { data = bytes; }
+        public string text { get { return Encoding.UTF8.GetString(data); } }
+        public byte[] bytes { get { return data; } }
+        public override string ToString() { return text; }
+    }
+
+    public partial class Texture : Object
+    {
+        public virtual int width { get; set; } = 2;
+        public virtual int height { get; set; } = 2;
+    }
+
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+    public partial class Texture2D : Texture
+    {
+        public Texture2D() { }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
+        public bool LoadImage(byte[] data) { return data != null; }
+        public void Apply() { }
+        public void ReadPixels(Rect source, int destX, int destY) { }
+        public byte[] EncodeToPNG() { return new byte[0]; }
+        public byte[] EncodeToJPG() { return new byte[0]; }
+    }
+
+    public partial class Sprite : Object
+    {
+        public Texture2D texture { get; internal set; }
+        public Rect rect { get; internal set; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect, name = texture == null ? "" : texture.name };
+        }
+    }
+
+    public partial class AudioClip : Object
+    {
+        public float length { get; set; } = 1f;
+    }
+
+    public partial class Material : Object
+    {
+        public Material() { }
+        public Material(Material source) { name = source.name; color = source.color; }
+        public Color color = Color.white;
+        public Texture mainTexture { get; set; }
+    }
+
+    public struct LayerMask
+    {
+        static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        int mask;
+        public int value { get { return mask; } set { mask = value; } }
+        public static implicit operator int(LayerMask m) { return m.mask; }
+        public static implicit operator LayerMask(int v) { return new LayerMask { mask = v }; }
+        /// <summary>Layers are known by name and numbered on first use.</summary>
+        public static int NameToLayer(string name)
+        {
+            if (string.IsNullOrEmpty(name)) return 0;
+            int i = names.IndexOf(name);
+            if (i >= 0) return i;
+            names.Add(name);
+            return names.Count - 1;
+        }
+        public static string LayerToName(int layer) { return layer >= 0 && layer < names.Count ? names[layer] : ""; }
+        public static int GetMask(params string[] layerNames) { return layerNames.Aggregate(0, (m, n) => m | 1 << NameToLayer(n)); }
+    }
+
+    public static partial class Resources
+    {
+        static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+
+        internal static void ClearCache() { cache.Clear(); }
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+        public static Object Load(string path, Type type)
+        {
+            string full = Path.Combine(EngineHost.ProjectRoot, "Resources", path);
+            string dir = Path.GetDirectoryName(full);
+            if (!Directory.Exists(dir)) return null;
+            string name = Path.GetFileName(full);
+            foreach (string file in Directory.GetFiles(dir, name + ".*").OrderBy(f => f))
+            {
+                if (Path.GetFileNameWithoutExtension(file) != name) continue;
+                string key = file + "|" + type.Name;
+                if (cache.TryGetValue(key, out Object cached) && cached) return cached;
+                Object asset = LoadFile(file, type);
+                if (asset == null || !type.IsInstanceOfType(asset)) continue;
+                asset.name = name;
+                cache[key] = asset;
+                return asset;
+            }
+            return null;
+        }
+
+        /// <summary>Turns one asset file into the asset of its kind (also used for asset bundles).</summary>
+        public static Object LoadFile(string file, Type type)
+        {
+            string ext = Path.GetExtension(file).ToLowerInvariant();
+            switch (ext)
+            {
+                case ".prefab": return ViewLoader.Load(File.ReadAllText(file));
+                case ".png": case ".jpg":
+                    var tex = new Texture2D { name = Path.GetFileNameWithoutExtension(file) };
+                    if (type == typeof(Sprite)) return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+                    return tex;
+                case ".wav": case ".mp3": case ".ogg": return new AudioClip();
+                case ".mat": return new Material();
+                case ".json": case ".txt": case ".bytes": case ".xml": case ".csv": return new TextAsset(File.ReadAllBytes(file));
+            }
+            if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Object) && type.GetConstructor(Type.EmptyTypes) != null)
+                return (Object)Activator.CreateInstance(type);
+            return new TextAsset(File.ReadAllBytes(file));
+        }
+
+        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
+        public static ResourceRequest LoadAsync(string path, Type type)
+        {
+            var request = new ResourceRequest();
+            int readyFrame = Time.frameCount + 1;
+            request.doneWhen = () => Time.frameCount >= readyFrame;
+            request.onDone = () => request.loaded = Load(path, type);
+            return request;
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            string dir = Path.Combine(EngineHost.ProjectRoot, "Resources", path);
+            if (!Directory.Exists(dir)) return new T[0];
+            return Directory.GetFiles(dir).Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)))).Where(a => a != null).Distinct().ToArray();
+        }
+
+        public static void UnloadAsset(Object asset)
+        {
+            foreach (var kv in cache.Where(kv => kv.Value == (object)asset).ToList()) cache.Remove(kv.Key);
+        }
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+    }
+}

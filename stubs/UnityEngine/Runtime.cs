@@ -1,0 +1,159 @@
+// Stand-in for Unity's Time, Debug, Application and PlayerPrefs. Time runs on the host's simulated clock;
+// the log goes to standard error; PlayerPrefs live in one file under persistentDataPath.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public static partial class Time
+    {
+        public static float time, deltaTime, unscaledTime, unscaledDeltaTime, realtimeSinceStartup, fixedTime, timeSinceLevelLoad;
+        public static float timeScale = 1f;
+        public static float fixedDeltaTime = 0.02f;
+        public static float maximumDeltaTime = 0.3333333f;
+        public static int frameCount;
+        public static float smoothDeltaTime { get { return deltaTime; } }
+        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
+
+        internal static void Advance(float dt)
+        {
+            frameCount++;
+            unscaledDeltaTime = dt;
+            deltaTime = dt * timeScale;
+            time += deltaTime;
+            timeSinceLevelLoad += deltaTime;
+            unscaledTime += dt;
+            realtimeSinceStartup += dt;
+        }
+    }
+
+    public enum LogType { Error, Assert, Warning, Log, Exception }
+
+    public interface ILogger { bool logEnabled { get; set; } }
+
+    public class Logger : ILogger { public bool logEnabled { get; set; } = true; }
+
+    public static partial class Debug
+    {
+        public static readonly ILogger unityLogger = new Logger();
+        public static ILogger logger { get { return unityLogger; } }
+        public static bool isDebugBuild { get { return true; } }
+
+        static void Write(LogType type, object message)
+        {
+            string text = message == null ? "Null" : message.ToString();
+            if (unityLogger.logEnabled) Console.Error.WriteLine((type == LogType.Log ? "" : type + ": ") + text);
+            Application.RaiseLog(text, Environment.StackTrace, type);
+        }
+
+        public static void Log(object message) { Write(LogType.Log, message); }
+        public static void Log(object message, Object context) { Write(LogType.Log, message); }
+        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
+        public static void LogWarning(object message) { Write(LogType.Warning, message); }
+        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
+        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
+        public static void LogError(object message) { Write(LogType.Error, message); }
+        public static void LogError(object message, Object context) { Write(LogType.Error, message); }
+        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
+        public static void LogException(Exception e) { Write(LogType.Exception, e); }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+        public static void Break() { }
+    }
+
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Russian = 30, Spanish = 34, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
+
+    public static partial class Application
+    {
+        internal static string persistent;
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        public static event LogCallback logMessageReceived;
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                if (persistent == null) { persistent = Path.Combine(Path.GetTempPath(), "game-data"); Directory.CreateDirectory(persistent); }
+                return persistent;
+            }
+        }
+        public static string streamingAssetsPath { get { return Path.Combine(EngineHost.ProjectRoot, "StreamingAssets"); } }
+        public static string dataPath { get { return EngineHost.ProjectRoot; } }
+        public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }
+        public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
+        public static SystemLanguage systemLanguage = SystemLanguage.English;
+        public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static bool isEditor { get { return false; } }
+        public static bool isPlaying { get { return true; } }
+        public static bool isMobilePlatform { get { return false; } }
+        public static bool runInBackground { get; set; }
+        public static int targetFrameRate { get; set; } = -1;
+        public static string version = "1.0";
+        public static string identifier = "game";
+        public static string productName = "Game";
+        public static string unityVersion = "stand-in";
+        /// <summary>URLs the game asked to open (the device is not driven).</summary>
+        public static readonly List<string> openedURLs = new List<string>();
+        public static bool quitRequested;
+
+        public static void OpenURL(string url) { openedURLs.Add(url); Debug.Log("OpenURL " + url); }
+        public static void Quit() { quitRequested = true; }
+
+        internal static void RaiseLog(string text, string stack, LogType type)
+        {
+            LogCallback handlers = logMessageReceived;
+            if (handlers == null) return;
+            logMessageReceived = null;
+            try { handlers(text, stack, type); } finally { logMessageReceived = handlers; }
+        }
+    }
+
+    public static partial class PlayerPrefs
+    {
+        static Dictionary<string, JsonElement> values;
+        static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
+
+        static Dictionary<string, JsonElement> Values
+        {
+            get
+            {
+                if (values != null) return values;
+                values = File.Exists(FilePath)
+                    ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath))
+                    : new Dictionary<string, JsonElement>();
+                return values;
+            }
+        }
+
+        internal static void Reload() { values = null; }
+        static void Put(string key, object v) { Values[key] = JsonSerializer.SerializeToElement(v); Save(); }
+
+        public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
+        public static bool HasKey(string key) { return Values.ContainsKey(key); }
+        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
+        public static void DeleteAll() { Values.Clear(); Save(); }
+        public static void SetInt(string key, int value) { Put(key, value); }
+        public static void SetFloat(string key, float value) { Put(key, value); }
+        public static void SetString(string key, string value) { Put(key, value); }
+        public static int GetInt(string key, int defaultValue = 0)
+        {
+            return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int v) ? v : defaultValue;
+        }
+        public static float GetFloat(string key, float defaultValue = 0f)
+        {
+            return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
+        }
+        public static string GetString(string key, string defaultValue = "")
+        {
+            return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
+        }
+    }
+}
