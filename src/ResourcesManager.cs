@@ -14,7 +14,6 @@ using LitJson;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
-using GALMETOR.Framework;
 
 public class ResourcesManager
 {

@@ -1,0 +1,8 @@
+/*
+ * Empty component that hosts the resource handlers' coroutines.
+ */
+using UnityEngine;
+
+public class ResLoadScript : MonoBehaviour
+{
+}
