@@ -76,7 +76,7 @@ namespace UnityEngine
                 return arr;
             }
             if (!(n is JsonObject obj)) return n.GetValue<JsonElement>().Deserialize(type);
-            object result = target ?? Activator.CreateInstance(type, true);
+            object result = target ?? (type.IsValueType || type.GetConstructor(Members, Type.EmptyTypes) != null ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type));
             foreach (FieldInfo f in Fields(type))
                 if (obj.TryGetPropertyValue(f.Name, out JsonNode fn)) f.SetValue(result, FromNode(fn, f.FieldType, null));
             return result;
