@@ -55,7 +55,7 @@ namespace UnityEngine
                 foreach (JsonElement ce in comps.EnumerateArray())
                 {
                     Type type = FindType(ce.GetProperty("type").GetString()) ?? throw new Exception("view: unknown component type " + ce.GetProperty("type").GetString());
-                    Component c = typeof(Transform).IsAssignableFrom(type) ? t : go.AddComponentInternal((Component)Activator.CreateInstance(type));
+                    Component c = typeof(Transform).IsAssignableFrom(type) ? t : go.AddComponentInternal((Component)Activator.CreateInstance(type, true));
                     pending.Add((c, ce));
                 }
             if (e.TryGetProperty("children", out JsonElement kids))
@@ -168,7 +168,7 @@ namespace UnityEngine
             if (parent != null) { go.transform.parentTransform = parent; parent.children.Add(go.transform); }
             foreach (Component c in src.components)
                 if (!(c is Transform) && !c.destroyed)
-                    map[c] = go.AddComponentInternal((Component)Activator.CreateInstance(c.GetType()));
+                    map[c] = go.AddComponentInternal((Component)Activator.CreateInstance(c.GetType(), true));
             foreach (Transform child in src.transform.children) CopyObjects(child.gameObject, go.transform, map);
             return go;
         }

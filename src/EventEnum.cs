@@ -1,0 +1,7 @@
+/*
+ * The game's GlobalEvent keys.
+ */
+public enum EventEnum
+{
+    downLoadProgress
+}

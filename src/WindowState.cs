@@ -1,0 +1,10 @@
+/*
+ * Where a window is in its show/hide cycle.
+ */
+public enum WindowState
+{
+    Closed,
+    Opening,
+    ready,
+    Closing
+}
