@@ -22,5 +22,13 @@ namespace GALMETOR
             }
             return default(T);
         }
+
+        /// <summary>
+        /// Every T on the transform and below it, inactive objects included.
+        /// </summary>
+        public static List<T> GetComponentsInAllChildrens<T>(UnityEngine.Transform trans)
+        {
+            return new List<T>(trans.GetComponentsInChildren<T>(true));
+        }
     }
 }
