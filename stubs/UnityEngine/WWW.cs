@@ -1,6 +1,7 @@
-// Stand-in for Unity's WWW and AssetBundle. WWW fetches http(s) URLs with HttpClient and reads file:// URLs and
-// plain paths from disk; coroutines wait on it as on Unity's. A bundle file holds one asset in the same form as the
-// Resources file of its kind: a view (JSON with components or children), an image, or else a text asset.
+// Stand-in for Unity's WWW and AssetBundle. WWW fetches http(s) URLs with HttpClient (loopback only in tests) and
+// reads file:// URLs and plain paths from disk; coroutines wait on it as on Unity's. A bundle file holds one asset in
+// the same form as the Resources file of its kind: a view (JSON with components or children), an image, or else a
+// text asset.
 using System;
 using System.IO;
 using System.Net;
@@ -15,6 +16,7 @@ namespace UnityEngine
     {
         static readonly HttpClient http = new HttpClient();
         readonly Task<(byte[] data, string error)> result;
+        AssetBundle bundle;
 
         public WWW(string url)
         {
@@ -29,7 +31,7 @@ namespace UnityEngine
         /// <summary>Null when the request succeeded, as in Unity.</summary>
         public string error { get { return isDone ? result.Result.error : null; } }
         public Texture2D texture { get { var t = new Texture2D(); t.LoadImage(bytes); return t; } }
-        public AssetBundle assetBundle { get { return isDone && error == null ? new AssetBundle(bytes) : null; } }
+        public AssetBundle assetBundle { get { return bundle ?? (bundle = isDone && error == null ? new AssetBundle(bytes) : null); } }
 
         public static string UnEscapeURL(string s) { return WebUtility.UrlDecode(s); }
 
@@ -70,6 +72,7 @@ namespace UnityEngine
 
         public Object mainAsset { get { return main ?? (main = Make(data)); } }
 
+        /// <summary>Frees the bundle; objects already loaded from it stay unless unloadAllLoadedObjects.</summary>
         public void Unload(bool unloadAllLoadedObjects)
         {
             if (unloadAllLoadedObjects && main != null) DestroyImmediate(main);
