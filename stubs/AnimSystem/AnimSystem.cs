@@ -14,7 +14,7 @@ public enum RepeatType { Once, Loop }
 
 public enum PathType { Bezier3 }
 
-public class AnimSystem
+public static class AnimSystem
 {
     class Anim
     {
@@ -66,6 +66,7 @@ public class AnimSystem
 
     static void Add(GameObject go, float time, InteType inte, RepeatType repeat, Action<float> apply, AnimCallBack callBack, object[] args)
     {
+        apply(Ease(inte, 0f));
         anims.Add(new Anim { go = go, time = time, inte = inte, repeat = repeat, apply = apply, callBack = callBack, args = args });
     }
 
@@ -161,12 +162,7 @@ public class AnimSystem
     /// <summary>Shows and hides the object every `space` seconds for `time` seconds, then leaves it shown.</summary>
     public static void Blink(GameObject go, float space, float time, RepeatType repeat = RepeatType.Once)
     {
-        float elapsed = 0f;
-        Add(go, time, InteType.Linear, repeat, t =>
-        {
-            elapsed += Time.deltaTime;
-            go.SetActive(t >= 1f || (int)(elapsed / space) % 2 == 1);
-        }, null, null);
+        Add(go, time, InteType.Linear, repeat, t => go.SetActive(t >= 1f || (int)(t * time / space) % 2 == 1), null, null);
     }
 
     public static void CustomMethodToVector3(Action<Vector3> method, Vector3 from, Vector3 to, float time = 0.5f, InteType inte = InteType.Default, RepeatType repeat = RepeatType.Once, AnimCallBack callBack = null, params object[] args)
