@@ -21,7 +21,7 @@ public class AddFriendWindow : UIWindowBase
     }
     protected override void OnShowWindowEnd()
     {
-        if (GALMETOR.NetworkManager.Instance.networkState == NetworkState.NetworkReachable)
+        if (GALMETOR.NetworkManager.Instance.networkState == NetworkState.Connected)
         {
             ShareSDKController.Instance.GetFriendList(15, 0);
         }

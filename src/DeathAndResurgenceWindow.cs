@@ -233,7 +233,7 @@ public class DeathAndResurgenceWindow : UIWindowBase {
 				GameLogicManager.instance.GamePlay();
 				GameLogicManager.instance.currentGameModel = GameModel.endlessModel;
 				GameLogicManager.instance.backMainMenu ();
-                if (GameRuntimeData.levelMapType == LevelMapType.NormalModeType)
+                if (GameRuntimeData.levelMapType == LevelMapType.TraditionalForest)
                 {
                     UIManager.Instance.OpenWindow<GameLevelChooseWindow>();
                 }

@@ -347,7 +347,7 @@ public class GameLogicManager : MonoBehaviour
                     MonoSingleton<StaminaChangeController>.Instance.SetStaminaNum(UserData.Stamina + 1);
                     SetTimeout.add(1.0f, delegate()
                     {
-                        if (GameRuntimeData.levelMapType == LevelMapType.NormalType)
+                        if (GameRuntimeData.levelMapType == LevelMapType.TraditionalForest)
                         {
                             UIManager.Instance.OpenWindow<LevelPassWindow>();
                         }

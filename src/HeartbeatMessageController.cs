@@ -43,7 +43,7 @@ public class HeartbeatMessageController : MonoBehaviour
         timer = TimerCallBackUtility.SetTimerNoLimitRepeat(repeatTime, new TimerCallBack(() => {
             // Ticks while disconnected send nothing, but the timer keeps running and resumes
             // sending after reconnection.
-            if (NetworkManager.Instance.networkState == NetworkState.connected)
+            if (NetworkManager.Instance.networkState == NetworkState.Connected)
             {
                 HeartbeatMessageNet heartbeatMessageNet = NetworkManager.Instance.GetMessageController<HeartbeatMessageNet>();
                 heartbeatMessageNet.SendHeartbeatMessage();

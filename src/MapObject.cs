@@ -1,4 +1,3 @@
-using System.Runtime.Remoting.Messaging;
 using System;
 using UnityEngine;
 

@@ -20,7 +20,7 @@ public class RandomProp : MonoBehaviour
     public void CreatRandomProp()
     {
         PropType propType = PropType.None;
-        if (GameLogicManager.instance.currentGameModel == GameModel.quickGame || GameLogicManager.instance.currentGameModel == GameModel.PVPModel)
+        if (GameLogicManager.instance.currentGameModel == GameModel.endlessModel || GameLogicManager.instance.currentGameModel == GameModel.PVPModel)
         {
             int index = GetRWS(m_weights);
             propType = m_types[index];

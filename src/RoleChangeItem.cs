@@ -141,7 +141,7 @@ public class RoleChangeItem : MonoBehaviour
                 {
                     GlobalEvent.DispatchEvent(EventEnum.ShowSmallHintDialog, "noDiamond");
                 }
-                else if (GALMETOR.NetworkManager.Instance.networkState != GALMETOR.NetWorkState.Normal || !UserData.IsLoginSucess)
+                else if (GALMETOR.NetworkManager.Instance.networkState != NetworkState.Connected || !UserData.IsLoginSucess)
                 {
                     GlobalEvent.DispatchEvent(EventEnum.ShowSmallHintDialog, "plaeaseConnectToServer");
                 }

@@ -46,7 +46,7 @@ public class RoleChange_UnlockDialog : MonoBehaviour {
     {
         AudioManager.Instance.PlaySFX("button");
 
-        if (GALMETOR.NetworkManager.Instance.networkState != GALMETOR.NetWorkState.Normal || !UserData.IsLoginSucess)
+        if (GALMETOR.NetworkManager.Instance.networkState != NetworkState.Connected || !UserData.IsLoginSucess)
         {
 
             GlobalEvent.DispatchEvent(EventEnum.ShowSmallHintDialog, "plaeaseConnectToServer");//请尝试连接服务器

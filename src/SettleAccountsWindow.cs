@@ -122,7 +122,7 @@ public class SettleAccountsWindow : UIWindowBase
 
     protected override void OnShowWindowEnd()
     {
-        if (GALMETOR.NetworkManager.Instance.networkState == NetworkState.Success)
+        if (GALMETOR.NetworkManager.Instance.networkState == NetworkState.Connected)
         {
             GameSettlementNet gameSettlement = GALMETOR.NetworkManager.Instance.GetMessageController<GameSettlementNet>();
             gameSettlement.SendGameSettlementToServer();

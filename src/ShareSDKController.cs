@@ -132,7 +132,7 @@ public class ShareSDKController : MonoBehaviour
     /// </summary>
     public void ShareGame()
     {
-		if (NetworkManager.Instance.networkState != NetworkState.NetworkReachable) 
+		if (NetworkManager.Instance.networkState != NetworkState.Connected) 
 		{
 			GlobalEvent.DispatchEvent (EventEnum.ShowSmallHintDialog, "plaeaseConnectToServer");
 			return;

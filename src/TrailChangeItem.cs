@@ -181,7 +181,7 @@ public class TrailChangeItem : MonoBehaviour
                     //点击购买按钮钻石不足就提示玩家
                     GlobalEvent.DispatchEvent(EventEnum.ShowSmallHintDialog, "noDiamond");
                 }
-                else if (NetworkManager.Instance.networkState != NetworkManager.NetworkState.Success ||
+                else if (NetworkManager.Instance.networkState != NetworkState.Connected ||
                          UserData.IsLoginSucess == false)
                 {
                     //点击购买按钮网络没有连接就提示玩家要连接服务器才可以买

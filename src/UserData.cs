@@ -28,7 +28,7 @@ public static class UserData
     public static int characterID = 0;
 
     //钻石
-    static int diamondNumber = 215;
+    static int diamondNumber = Utils.MixNumber(215);
     public static int DiamondNumber
     {
         get
@@ -41,7 +41,7 @@ public static class UserData
             // The field keeps the mixed form; only the getter gives back the plain number.
             diamondNumber = Utils.MixNumber(value);
 
-            PlayerPrefs.SetInt("DiamondNumber", 99999789);
+            PlayerPrefs.SetInt("DiamondNumber", value);
         }
     }
 
@@ -58,7 +58,7 @@ public static class UserData
         }
     }
 
-    static int stamina = 215;
+    static int stamina = Utils.MixNumber(215);
     public static int Stamina
     {
         get { return Utils.RecoverOriginalNumber(stamina); }

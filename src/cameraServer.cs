@@ -38,7 +38,7 @@ public class cameraServer : MonoBehaviour
 
     public static void InitCameraSkewing()
     {
-        if (GameLogicManager.instance.currentGameModel == GameModel.quickGame)
+        if (GameLogicManager.instance.currentGameModel == GameModel.endlessModel)
         {
             skewing = GameConfig.playerCameraSkewing;
         }
@@ -140,7 +140,7 @@ public class cameraServer : MonoBehaviour
         {
             leftRange = aimPos.x - width;
         }
-        if (GameLogicManager.instance.currentGameModel == GameModel.quickGame || GameLogicManager.instance.currentGameModel == GameModel.playRecord_endless)
+        if (GameLogicManager.instance.currentGameModel == GameModel.endlessModel || GameLogicManager.instance.currentGameModel == GameModel.playRecord_endless)
         {
             if (monster.transform.position.x > leftRange)
             {
@@ -174,7 +174,7 @@ public class cameraServer : MonoBehaviour
         isStart = true;
         Camera.main.orthographicSize = 320f;
         GameModel l_gameModel = (GameModel)(int)pars[0];
-        if (l_gameModel == GameModel.quickGame ||l_gameModel == GameModel.playRecord_endless)
+        if (l_gameModel == GameModel.endlessModel ||l_gameModel == GameModel.playRecord_endless)
         {
             isSlow = true;
             Invoke("canelSlow", 1f);

@@ -1,0 +1,38 @@
+/*
+ * Ids of the game's GlobalEvent messages.
+ */
+public enum EventEnum
+{
+    LoginSucess,
+    UpdatePlayerInfo,
+    UpdatePlayerStamina,
+    UpdatePlayerStaminaRecoverTimer,
+    UpdatePlayerLevelData,
+    UpdateLevelHighScorePlayer,
+    UpdatePlayerScore,
+    UpdatePlayerDistance,
+    UpdatePlayerCoins,
+    UpdateRankListGlobal,
+    UpdateRankListMyFriends,
+    UpdateAddFriendCharacter,
+    ShowSmallHintDialog,
+    ShowLoadingDialog,
+    ShowMonstorTips,
+    MonstorMadRunStart,
+    MonstorMadRunEnd,
+    ItemCollectInfo,
+    MagnetBegin,
+    MagnetEnd,
+    MoreCoinBegin,
+    MoreCoinEnd,
+    GameStart,
+    backToMainMenu,
+    waitResurgence,
+    PlayerResurgence,
+    GuideCommand,
+    GuideTouchUICommand,
+    ShareSuccess,
+    RecordFileReceiveSuccess,
+    downLoadProgress,
+    downLoadFinish
+}

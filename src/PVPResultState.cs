@@ -1,0 +1,10 @@
+/*
+ * Result of one side of a PVP race.
+ */
+public enum PVPResultState
+{
+    win,
+    lose,
+    draw,
+    running
+}

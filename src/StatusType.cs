@@ -1,0 +1,6 @@
+/*
+ * Kinds of application status for IApplicationStatus.
+ */
+public enum StatusType
+{
+}
