@@ -363,7 +363,7 @@ class NetWorkTool
         weights = new List<int>();
         // Expects {"serverList":[{"IPaddress":…,"weight":…}]} with weight stored as a JSON string,
         // because it is cast to string before int.Parse.
-        var dict = (Dictionary<string, object>)MiniJSON.Json.Deserialize(serverListData);
+        var dict = (Dictionary<string, object>)GALMETOR.MiniJSON.Json.Deserialize(serverListData);
         List<object> objectList = (List<object>)dict["serverList"];
 
         for(int i = 0;i<objectList.Count;i++)

@@ -322,7 +322,7 @@ public class updateService : MonoBehaviour
             {
                 if (Path.GetExtension(perMD5[i].filePath) == ".assetbundle")
                 {
-                    ResourcesManager.Instance.LoadResourcesDataAsync(perMD5[i].filePath);
+                    ResourcesManager.Instance.LoadResourcesDataAsync(perMD5[i].filePath, null);
                 }
             }
 

@@ -61,7 +61,6 @@ namespace GALMETOR
                 {
                     return;
                 }
-                timer.StopTimer();
                 timer.DestroyTimer();
                 callBack();
             });
