@@ -1,5 +1,5 @@
 /*
- * Shared static helpers: time text, the in-memory mixing of numbers, waiting for queued resource
+ * Shared helpers of the GALMETOR framework: items by field value, time text, the in-memory mixing of numbers, waiting for queued resource
  * loads, folders and save files, child components, sprites from a URL, and lists to JSON-ready
  * lists and back.
  */
@@ -15,6 +15,22 @@ namespace GALMETOR
     public static class Utils
     {
         static readonly int mixKey = new System.Random().Next(1, int.MaxValue);
+
+        /// <summary>
+        /// First item whose field's text equals value, or null.
+        /// </summary>
+        public static T GetItemFromFieldValue<T>(this List<T> list, string fieldName, string value)
+        {
+            System.Reflection.FieldInfo field = typeof(T).GetField(fieldName);
+            foreach (T item in list)
+            {
+                if (System.Convert.ToString(field.GetValue(item)) == value)
+                {
+                    return item;
+                }
+            }
+            return default(T);
+        }
 
         // Hundredths of a second as "mm:ss.hh".
         public static string GetTimeFormat(int hundredths)
