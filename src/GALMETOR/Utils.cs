@@ -1,7 +1,7 @@
 /*
- * Shared helpers of the GALMETOR framework: items by field value, time text, the in-memory mixing of numbers, waiting for queued resource
- * loads, folders and save files, child components, sprites from a URL, and lists to JSON-ready
- * lists and back.
+ * Shared helpers of the GALMETOR framework: items by field value, time text, the in-memory mixing
+ * of numbers, waiting for queued resource loads, folders and save files, child components,
+ * sprites from a URL, and lists to JSON-ready lists and back.
  */
 using System;
 using System.Collections;
