@@ -1,9 +1,11 @@
 /*
  * Global event bus keyed by any enum value. DispatchEvent calls the handlers of that value in the
- * order they were added; a handler added with isUseOnce is removed before its first call.
+ * order they were added; a handler added with isUseOnce is removed before its first call. A handler
+ * that throws is logged and the rest still run.
  */
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 public static class GlobalEvent
 {
@@ -42,7 +44,8 @@ public static class GlobalEvent
             {
                 list.Remove(item);
             }
-            item.Key(args);
+            try { item.Key(args); }
+            catch (Exception e) { Debug.LogException(e); }
         }
     }
 }
