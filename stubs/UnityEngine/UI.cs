@@ -4,18 +4,21 @@ using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
-namespace UnityEngine.UI
+namespace UnityEngine
 {
-    public class VertexHelper
-    {
-        public void Clear() { }
-    }
-
     public class CanvasRenderer : Component
     {
         float alpha = 1f;
         public void SetAlpha(float a) { alpha = a; }
         public float GetAlpha() { return alpha; }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class VertexHelper
+    {
+        public void Clear() { }
     }
 
     public abstract class Graphic : UIBehaviour
