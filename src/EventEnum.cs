@@ -1,7 +1,38 @@
 /*
- * The game's GlobalEvent keys.
+ * Ids of the game's GlobalEvent messages.
  */
 public enum EventEnum
 {
-    downLoadProgress
+    LoginSucess,
+    UpdatePlayerInfo,
+    UpdatePlayerStamina,
+    UpdatePlayerStaminaRecoverTimer,
+    UpdatePlayerLevelData,
+    UpdateLevelHighScorePlayer,
+    UpdatePlayerScore,
+    UpdatePlayerDistance,
+    UpdatePlayerCoins,
+    UpdateRankListGlobal,
+    UpdateRankListMyFriends,
+    UpdateAddFriendCharacter,
+    ShowSmallHintDialog,
+    ShowLoadingDialog,
+    ShowMonstorTips,
+    MonstorMadRunStart,
+    MonstorMadRunEnd,
+    ItemCollectInfo,
+    MagnetBegin,
+    MagnetEnd,
+    MoreCoinBegin,
+    MoreCoinEnd,
+    GameStart,
+    backToMainMenu,
+    waitResurgence,
+    PlayerResurgence,
+    GuideCommand,
+    GuideTouchUICommand,
+    ShareSuccess,
+    RecordFileReceiveSuccess,
+    downLoadProgress,
+    downLoadFinish
 }
