@@ -139,7 +139,7 @@ public class CoinService : MonoBehaviour
                 AudioManager.Instance.PlaySFX("getDiamond", 0.4f, 1.2f + n_combo * 0.1f);
 
             //播放特效
-            ObjectPool.instance.AddFX(player, coinFXName, 3);
+            ObjectPool.instance.AddFX(player, coinFXName, 3, true);
         }
         else
         {

@@ -22,7 +22,7 @@ public class DiamondRewardsWindow : UIWindowBase
     public void Button_close()
     {
         B_close.enabled = false;
-        AniDiamondMove.Initialize(this, awardDiamond, Vector3.zero, 0.5f, DiamonParent);
+        AniDiamondMove.Initialize(this, awardDiamond, Vector3.zero, 0.5f, DiamonParent, true);
         AniDiamondMove script = gameObject.AddComponent<AniDiamondMove>();
         script.BeginDiamonAni();
     }

@@ -15,7 +15,7 @@ public partial class DiamondStoreWindow
             UIManager.Instance.OpenWindow<DiamondStoreWindow>();
             return;
         }
-        if (!GameLogicManager.NetWorkStateCheck(show: true))
+        if (!GameLogicManager.NetWorkStateCheck(isShowTip: true))
         {
             return;
         }
@@ -68,7 +68,7 @@ public partial class DiamondStoreWindow
     public void Button_ClickBuy()
     {
       
-        if (!GameLogicManager.NetWorkStateCheck(show:true))
+        if (!GameLogicManager.NetWorkStateCheck(isShowTip: true))
             return;
 
         UIManager.Instance.OpenWindow<ShowWaringDialogWindow>(
@@ -127,7 +127,7 @@ public partial class DiamondStoreWindow
             SDKManager.ItemChangeEvt("item_incoming", "精灵石", config.goodsNumber, "商店购买精灵石");         
         }
 
-        if (GameLogicManager.NetWorkStateCheck(show: true))
+        if (GameLogicManager.NetWorkStateCheck(isShowTip: true))
         {
             Debug.Log("上传服务器消息");
  

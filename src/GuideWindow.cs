@@ -28,7 +28,7 @@ public class GuideWindow : UIWindowBase {
         ChangeColor((int)Guide_Button_Type.jump, false);
         ChangeColor((int)Guide_Button_Type.enternextLevel, false);
 
-        if(UserData.operationModle == JoystickInteractionMode.dynamic)
+        if(UserData.operationModle == OperationModle.OneButton)
         {
             buttonGuide[(int)Guide_Button_Type.move].gameObject.SetActive(false);
             buttonGuide[(int)Guide_Button_Type.fire].gameObject.SetActive(false);

@@ -134,7 +134,7 @@ public class HallowmasLevelPassWindow : UIWindowBase
 				((UnlockItemTipWindow)win).Initialize (GameRuntimeData.unlockItem);
 			});
 		}
-		LevelData nextleveldata = LevelMapController.Instance.GetMapLevelData (GameRuntimeData.levelMapType, GameRuntimeData.levelMapModelInfo.mapID + 1);
+		LevelMapModelInfo nextleveldata = LevelMapController.Instance.GetMapLevelData (GameRuntimeData.levelMapType, GameRuntimeData.levelMapModelInfo.mapID + 1);
 		if (nextleveldata != null && UserData.playerLevelData.GetUnlockTopLevelData (GameRuntimeData.levelMapType).levelID > levalData.levelID) {
 			button_NextLevel.SetActive (true);
 		} else {

@@ -50,7 +50,7 @@ public class HallowmasWindow : UIWindowBase {
 	}
 
 	public override void Initialize(){
-		AudioManager.Instance.PlayMusic ("HallowmasBG");
+		AudioManager.Instance.PlayMusic ("HallowmasBG", true);
 		if (PlayerPrefs.GetInt ("firstTimePassHallowmas", 0) == 1) {
 			go_pumpkin_dark.SetActive (false);
 		} else {

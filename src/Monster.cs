@@ -111,7 +111,7 @@ public class Monster : MonoBehaviour
         GlobalEvent.AddEvent(EventEnum.waitResurgence, receviceWaitResurgence);
         GlobalEvent.AddEvent(EventEnum.PlayerResurgence, receviceResurgence);
     }
-    public void reset(bool isShow)
+    public void reset(bool isShow = true)
     {
         if (isShow)
         {

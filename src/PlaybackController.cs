@@ -13,6 +13,7 @@ using System.Collections;
 using System.Collections.Generic;
 using GALMETOR;
 using LitJson;
+using MiniJSON = GALMETOR.MiniJSON;
 
 public class PlaybackController
 {

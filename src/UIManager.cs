@@ -300,7 +300,7 @@ public class UIManager : MonoBehaviour
     /// Destroy all UIWindow
     /// </summary>
     /// <param name="exceptWindowsNames">ignore windows's name</param>
-    public void DestroyAllWindow(string[] exceptWindowsNames = null)
+    public void DestroyAllWindow(string[] exceptWindowsNames)
     {
         // This overload excludes windows by WindowName rather than by instance.
         List<string> exceptList = new List<string>();

@@ -120,5 +120,6 @@ public static class UserData
 public enum OperationModle
 {
     easy,//简单
+    OneButton = easy,
     normal//一般
 }

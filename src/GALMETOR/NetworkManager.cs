@@ -260,7 +260,7 @@ namespace GALMETOR
                 {
                     controller.ReceviceMessageFromServer(tempData);
                     // A Single controller is unregistered after the first message it accepts.
-                    if (controller.messageControlType == MessageControllerMultipleType.Single)
+                    if (controller.messageControlType == NetworkMessageControlType.Send_Receive)
                     {
                         RemoveMessageController(controller);
                     }
