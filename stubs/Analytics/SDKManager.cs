@@ -20,4 +20,29 @@ public class SDKManager
     {
         Debug.Log("SDKManager.LogEvent " + eventName + " " + value);
     }
+
+    public static void LevelStateEvt(string state, string levelId, int result, int stars)
+    {
+        Debug.Log("SDKManager.LevelStateEvt " + state + " " + levelId + " " + result + " " + stars);
+    }
+
+    public static void ItemChangeEvt(string direction, string item, int number, string reason)
+    {
+        Debug.Log("SDKManager.ItemChangeEvt " + direction + " " + item + " " + number + " " + reason);
+    }
+
+    public static void PayEvent(string productId, string price, string currency)
+    {
+        Debug.Log("SDKManager.PayEvent " + productId + " " + price + " " + currency);
+    }
+
+    public static void AppStateEvt(string state)
+    {
+        Debug.Log("SDKManager.AppStateEvt " + state);
+    }
+
+    public static void ButtonClickEvt(string name, string button)
+    {
+        Debug.Log("SDKManager.ButtonClickEvt " + name + " " + button);
+    }
 }

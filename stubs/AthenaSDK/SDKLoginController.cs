@@ -2,7 +2,7 @@
 // user the SDK reports into UserData.
 using System.Collections.Generic;
 
-public static class SDKLoginController
+public static partial class SDKLoginController
 {
     public static void LoginInfoCallBack(Dictionary<string, object> user)
     {

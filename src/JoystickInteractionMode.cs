@@ -1,0 +1,7 @@
+/*
+ * How the on-screen joystick follows the touch.
+ */
+public enum JoystickInteractionMode
+{
+    dynamic
+}
