@@ -1,7 +1,0 @@
-/*
- * How the on-screen joystick follows the touch.
- */
-public enum JoystickInteractionMode
-{
-    dynamic
-}
