@@ -1,3 +1,4 @@
-// Stand-in for the libraries fastJSON and GameDatabase.DAO: files import their namespaces, nothing of them is called.
+// Stand-in for fastJSON, GameDatabase.DAO and the Athena SDK's athena namespace: files import them, nothing of them is called.
 namespace fastJSON { }
 namespace GameDatabase.DAO { }
+namespace athena { }
