@@ -1,42 +1,50 @@
 /*
- * Scene-wide event bus keyed by any enum value. Handlers added with isUseOnce run on the next dispatch only.
- * A dispatch calls the handlers registered when it starts; one that throws is logged and the rest still run.
+ * Global event bus keyed by any enum value. DispatchEvent calls the handlers of that value in the
+ * order they were added; a handler added with isUseOnce is removed before its first call. A handler
+ * that throws is logged and the rest still run.
  */
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public delegate void EventHandle(params object[] args);
-
-public class GlobalEvent
+public static class GlobalEvent
 {
-    static Dictionary<Enum, List<EventHandle>> events = new Dictionary<Enum, List<EventHandle>>();
-    static Dictionary<Enum, List<EventHandle>> onceEvents = new Dictionary<Enum, List<EventHandle>>();
+    static Dictionary<Enum, List<KeyValuePair<EventHandle, bool>>> events = new Dictionary<Enum, List<KeyValuePair<EventHandle, bool>>>();
 
     public static void AddEvent(Enum type, EventHandle handle, bool isUseOnce = false)
     {
-        Dictionary<Enum, List<EventHandle>> dic = isUseOnce ? onceEvents : events;
-        if (!dic.ContainsKey(type)) dic.Add(type, new List<EventHandle>());
-        dic[type].Add(handle);
+        List<KeyValuePair<EventHandle, bool>> list;
+        if (!events.TryGetValue(type, out list))
+        {
+            list = new List<KeyValuePair<EventHandle, bool>>();
+            events.Add(type, list);
+        }
+        list.Add(new KeyValuePair<EventHandle, bool>(handle, isUseOnce));
     }
 
     public static void RemoveEvent(Enum type, EventHandle handle)
     {
-        if (events.ContainsKey(type)) events[type].Remove(handle);
-        if (onceEvents.ContainsKey(type)) onceEvents[type].Remove(handle);
+        List<KeyValuePair<EventHandle, bool>> list;
+        if (events.TryGetValue(type, out list))
+        {
+            list.RemoveAll(item => item.Key == handle);
+        }
     }
 
     public static void DispatchEvent(Enum type, params object[] args)
     {
-        List<EventHandle> handles = events.ContainsKey(type) ? new List<EventHandle>(events[type]) : new List<EventHandle>();
-        if (onceEvents.ContainsKey(type))
+        List<KeyValuePair<EventHandle, bool>> list;
+        if (!events.TryGetValue(type, out list))
         {
-            handles.AddRange(onceEvents[type]);
-            onceEvents.Remove(type);
+            return;
         }
-        foreach (EventHandle handle in handles)
+        foreach (KeyValuePair<EventHandle, bool> item in list.ToArray())
         {
-            try { handle(args); }
+            if (item.Value)
+            {
+                list.Remove(item);
+            }
+            try { item.Key(args); }
             catch (Exception e) { Debug.LogException(e); }
         }
     }
