@@ -13,18 +13,18 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        class Persistent { public GameObject target; public string type; public string method; public object arg; }
+        class Persistent { public GameObject target, root; public string type; public string method; public object arg; }
         List<Persistent> persistent = new List<Persistent>();
 
-        internal void AddPersistent(GameObject target, string type, string method, object arg)
+        internal void AddPersistent(GameObject target, GameObject root, string type, string method, object arg)
         {
-            persistent.Add(new Persistent { target = target, type = type, method = method, arg = arg });
+            persistent.Add(new Persistent { target = target, root = root, type = type, method = method, arg = arg });
         }
 
         internal UnityEventBase CloneFor(Func<GameObject, GameObject> retarget)
         {
             var copy = (UnityEventBase)Activator.CreateInstance(GetType());
-            copy.persistent = persistent.Select(p => new Persistent { target = retarget(p.target), type = p.type, method = p.method, arg = p.arg }).ToList();
+            copy.persistent = persistent.Select(p => new Persistent { target = retarget(p.target), root = retarget(p.root), type = p.type, method = p.method, arg = p.arg }).ToList();
             return copy;
         }
 
@@ -44,7 +44,7 @@ namespace UnityEngine.Events
                 if (m == null) throw new MissingMethodException(p.type, p.method);
                 ParameterInfo[] ps = m.GetParameters();
                 object[] args = ps.Length == 0 ? null
-                    : p.arg is JsonElement e ? new[] { ViewLoader.Convert(e, ps[0].ParameterType, p.target) }
+                    : p.arg is JsonElement e ? new[] { ViewLoader.Convert(e, ps[0].ParameterType, p.root) }
                     : dynamicArgs.Take(ps.Length).ToArray();
                 try { m.Invoke(receiver, args); }
                 catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }

@@ -103,7 +103,7 @@ namespace UnityEngine
                     string[] parts = call.GetProperty("call").GetString().Split('.');
                     string path = call.TryGetProperty("target", out JsonElement tp) ? tp.GetString() : "";
                     object arg = call.TryGetProperty("arg", out JsonElement ae) ? (object)ae.Clone() : null;
-                    ev.AddPersistent(FindPath(root, path), string.Join(".", parts.Take(parts.Length - 1)), parts.Last(), arg);
+                    ev.AddPersistent(FindPath(root, path), root, string.Join(".", parts.Take(parts.Length - 1)), parts.Last(), arg);
                 }
                 return ev;
             }
