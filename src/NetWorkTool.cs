@@ -149,7 +149,9 @@ class NetWorkTool
         Socket client = (Socket)iar.AsyncState;
         // A return of 0 means the peer closed; nothing is decoded then, but the loop below still
         // re-arms the read.
-        int recv = client.EndReceive(iar);
+        int recv;
+        // Unity only logs what a socket callback throws (a socket closed by Close); .NET would end the process.
+        try { recv = client.EndReceive(iar); } catch (Exception e) { Debug.LogError(e); return; }
         if (recv > 0) {
             stringData = Encoding.UTF8.GetString(readData, 0, recv);
             if (ReceiveCallBack != null) {

@@ -2,7 +2,7 @@
  * The game server stand-in, on loopback only. TCP (127.0.0.1 and ::1): '&'-framed text, each frame
  * EncryptionService-encrypted; a request is JSON with '&' written as <SCP:AND>, a reply is the same
  * and URL-escaped before encryption, as GALMETOR.NetworkManager reads it. Each reply carries the
- * receive head that protocolConfig.json pairs with the request's MC. HTTP: the server list, replay
+ * receive head that protocolConfig.json pairs with the request's MC. HTTP (127.0.0.1): the server list, replay
  * upload and download, and the hot-update files served from a folder.
  */
 using System;
@@ -54,7 +54,6 @@ public class GameServerHost
             Task.Run(() => Accept(listener));
         }
         http.Prefixes.Add("http://127.0.0.1:" + httpPort + "/");
-        http.Prefixes.Add("http://[::1]:" + httpPort + "/");
         http.Start();
         Task.Run(ServeHttp);
     }
