@@ -9,6 +9,7 @@ public class PlayerPartUnlockTests : EngineTest, IDisposable
 {
     public PlayerPartUnlockTests()
     {
+        _ = ResourcesManager.Instance; // the settings load once a run, from the repo's Resources
         string dir = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
         EngineHost.SetProjectRoot(Path.Combine(dir, "tests", "Game.Tests", "Data"));
