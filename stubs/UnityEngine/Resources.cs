@@ -83,6 +83,16 @@ namespace UnityEngine
         public static int GetMask(params string[] layerNames) { return layerNames.Aggregate(0, (m, n) => m | 1 << NameToLayer(n)); }
     }
 
+    public static partial class EngineHost
+    {
+        /// <summary>Gives a layer its number, as the project's layer settings do (before the layer's first use).</summary>
+        public static void DefineLayer(int layer, string name)
+        {
+            while (LayerMask.names.Count <= layer) LayerMask.names.Add("");
+            LayerMask.names[layer] = name;
+        }
+    }
+
     public static partial class Resources
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
