@@ -67,7 +67,7 @@ public class GameServerTests : EngineTest, IDisposable
         NetworkManager.Instance.GetMessageController<PVPMatchNet>().PVPComplete(mes => result = mes);
         Until(() => result != null);
         Assert.Equal(new[] { "YK_pvp1:9", "YK_pvp2:-5" }, Entries(result, "PVPInfo").Select(e => e["ID"] + ":" + e["AwardDiamond"]).OrderBy(e => e));
-        Assert.Equal(MiniJSON.Json.Serialize(result), MiniJSON.Json.Serialize(other.Wait("38")));
+        Assert.Equal(GALMETOR.MiniJSON.Json.Serialize(result), GALMETOR.MiniJSON.Json.Serialize(other.Wait("38")));
         other.Close();
     }
 
@@ -117,7 +117,7 @@ public class GameServerTests : EngineTest, IDisposable
         {
             Dictionary<string, object> message = new Dictionary<string, object> { { "MC", mc } };
             for (int i = 0; i < pairs.Length; i += 2) message[(string)pairs[i]] = pairs[i + 1];
-            byte[] data = Encoding.UTF8.GetBytes(EncryptionService.Encrypt(MiniJSON.Json.Serialize(message).Replace("&", "<SCP:AND>")) + "&");
+            byte[] data = Encoding.UTF8.GetBytes(EncryptionService.Encrypt(GALMETOR.MiniJSON.Json.Serialize(message).Replace("&", "<SCP:AND>")) + "&");
             client.GetStream().Write(data, 0, data.Length);
         }
 
@@ -131,7 +131,7 @@ public class GameServerTests : EngineTest, IDisposable
                 {
                     string frame = WWW.UnEscapeURL(EncryptionService.Decrypt(pending.Substring(0, end))).Replace("<SCP:AND>", "&");
                     pending = pending.Substring(end + 1);
-                    Dictionary<string, object> message = MiniJSON.Json.Deserialize(frame) as Dictionary<string, object>;
+                    Dictionary<string, object> message = GALMETOR.MiniJSON.Json.Deserialize(frame) as Dictionary<string, object>;
                     if (message["MC"].ToString() == mc) return message;
                     continue;
                 }
