@@ -7,7 +7,6 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using GALMETOR;
-using MiniJSON = GALMETOR.MiniJSON;
 using UnityEngine;
 using Xunit;
 
