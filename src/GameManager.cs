@@ -30,6 +30,7 @@ public class GameManager : MonoBehaviour
 
         Singleton<ItemUnLockController>.Instance.Initialize();
         Singleton<PlayerPartUnlockDataController>.Instance.Initialize();
+        LoginController.Initialize();
         IABPayManager.Init();
     }
 
