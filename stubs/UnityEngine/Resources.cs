@@ -65,7 +65,7 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        internal static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
         int mask;
         public int value { get { return mask; } set { mask = value; } }
         public static implicit operator int(LayerMask m) { return m.mask; }
@@ -81,6 +81,16 @@ namespace UnityEngine
         }
         public static string LayerToName(int layer) { return layer >= 0 && layer < names.Count ? names[layer] : ""; }
         public static int GetMask(params string[] layerNames) { return layerNames.Aggregate(0, (m, n) => m | 1 << NameToLayer(n)); }
+    }
+
+    public static partial class EngineHost
+    {
+        /// <summary>Gives a layer its number, as the project's layer settings do (before the layer's first use).</summary>
+        public static void DefineLayer(int layer, string name)
+        {
+            while (LayerMask.names.Count <= layer) LayerMask.names.Add("");
+            LayerMask.names[layer] = name;
+        }
     }
 
     public static partial class Resources
