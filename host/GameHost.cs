@@ -21,14 +21,17 @@ public static class GameHost
         EngineHost.Step();
     }
 
-    /// <summary>Runs frames for the given seconds; each frame gives socket threads a moment to deliver.</summary>
+    /// <summary>Runs frames for the given seconds, each lasting at least 4 ms of real time (a quarter of a
+    /// device's frame), which gives socket threads time to deliver.</summary>
     public static void Wait(float seconds)
     {
         int frames = (int)Math.Round(seconds / EngineHost.FrameTime);
+        var clock = System.Diagnostics.Stopwatch.StartNew();
         for (int i = 0; i < frames; i++)
         {
             EngineHost.Step();
-            Thread.Sleep(1);
+            int ahead = (i + 1) * 4 - (int)clock.ElapsedMilliseconds;
+            if (ahead > 0) Thread.Sleep(ahead);
         }
     }
 

@@ -107,7 +107,7 @@ public class LoginController
 
     public static void SaveLoginMessage()
     {
-        PlayerPrefs.SetString("ID", userID);
+        PlayerPrefs.SetString("ID", UserData.ID);
         PlayerPrefs.SetString("platform", platform);
         PlayerPrefs.SetString("nickName", nickName);
         PlayerPrefs.Save();

@@ -166,7 +166,8 @@ namespace GALMETOR
 
         public void CloseConnect()
         {
-            // Only closes the socket; the reconnect timer is left as it was.
+            // What is still queued (the logout on quit) is sent first; the reconnect timer is left as it was.
+            while (networkState == NetworkState.Connected && sendMessageQueue.Count > 0 && NetWorkTool.sendMessage(sendMessageQueue.Dequeue())) { }
             NetWorkTool.Close();
             networkState = NetworkState.NoConnected;
         }

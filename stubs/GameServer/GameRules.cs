@@ -20,6 +20,7 @@ public class GameRules
     const int LevelTopAward = 5, DailyLevelCrownAward = 2, DailyRankTopAward = 10;
 
     public TimeSpan botWait = TimeSpan.FromSeconds(10);
+    public IEnumerable<PlayerRecord> Players { get { lock (this) return players.Values.ToList(); } }
     readonly Dictionary<string, PlayerRecord> players = new Dictionary<string, PlayerRecord>();
     readonly Dictionary<string, (PlayerRecord player, int timeCost)> holders = new Dictionary<string, (PlayerRecord, int)>();
     readonly List<Session> online = new List<Session>();
@@ -50,7 +51,7 @@ public class GameRules
                 case 22: return LevelHolder(Int(m, "missionID"));
                 case 23: return Code(p.Spend(Int(m, "costDiamond")) ? 0 : 1);
                 case 24: return Info(p, false);
-                case 25: online.Remove(s); s.player = null; return Code(0);
+                case 25: online.Remove(s); p.loggedIn = false; s.player = null; return Code(0);
                 case 26: return Parts("skins", "skinID", p.skins);
                 case 27: return Unlock(p, p.skins, Int(m, "skinID"), m);
                 case 30: return Parts("headIcon", "headIconID", p.headIcons);
@@ -97,6 +98,7 @@ public class GameRules
         }
         if (Str(m, "nickName") != string.Empty) p.nickName = Str(m, "nickName");
         s.player = p;
+        p.loggedIn = true;
         if (!online.Contains(s)) online.Add(s);
         s.Reply(1, Info(p, register));
         if (p.rewardDate != Today)

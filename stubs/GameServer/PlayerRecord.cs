@@ -14,6 +14,8 @@ public class PlayerRecord
     public int coins;
     public int stamina;
     public int highScore;
+    /// <summary>From a login until a logout (MC 25); a dropped connection leaves it set.</summary>
+    public bool loggedIn;
     public string signDate = string.Empty;
     public string shareDate = string.Empty;
     public string rewardDate = string.Empty;

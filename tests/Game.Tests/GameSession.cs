@@ -1,0 +1,45 @@
+// Runs the game as the README's start does (the host program with typed commands on standard input and its own
+// data folder) against the server stand-in, which the collection starts in-process on the ServerURLConfig ports.
+extern alias GameServer;
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+public sealed class ServerFixture : IDisposable
+{
+    public readonly GameServer::GameServerHost server = new GameServer::GameServerHost(23333, 23334, 23380);
+    public ServerFixture() { server.Start(); }
+    public void Dispose() { server.Stop(); }
+}
+
+[CollectionDefinition("game")]
+public class GameCollection : ICollectionFixture<ServerFixture> { }
+
+public sealed class GameSession
+{
+    public readonly string data = Path.Combine(Path.GetTempPath(), "game-player-" + Guid.NewGuid().ToString("N"));
+    /// <summary>The game's log (standard error) of the last run.</summary>
+    public readonly System.Text.StringBuilder log = new System.Text.StringBuilder();
+
+    /// <summary>Starts the game, types the commands, then quit; returns what it printed on standard output.</summary>
+    public string Play(params string[] commands)
+    {
+        var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" --no-server --data \"" + data + "\"")
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+        };
+        using (Process game = Process.Start(start))
+        {
+            log.Clear();
+            game.ErrorDataReceived += (s, e) => { lock (log) log.AppendLine(e.Data); };
+            game.BeginErrorReadLine();
+            foreach (string c in commands) game.StandardInput.WriteLine(c);
+            game.StandardInput.WriteLine("quit");
+            string output = game.StandardOutput.ReadToEnd();
+            Assert.True(game.WaitForExit(120000), "the game did not quit");
+            game.WaitForExit();
+            return output;
+        }
+    }
+}
