@@ -71,7 +71,7 @@ public class LoginMessageNet : NetWorkSendReceiveBase
 
                 int n_diamond = int.Parse (mes ["SignAward"].ToString ());
 
-                n_diamond = 5;
+                OpenSignInWindow(n_diamond);
             }
 
             if (mes["headIcon"] != null)
