@@ -8,8 +8,19 @@ using Xunit;
 
 public sealed class ServerFixture : IDisposable
 {
-    public readonly GameServer::GameServerHost server = new GameServer::GameServerHost(23333, 23334, 23380);
-    public ServerFixture() { server.Start(); }
+    public GameServer::GameServerHost server;
+
+    public ServerFixture()
+    {
+        // The ports are the ones the game's ServerURLConfig names; wait while another run holds them.
+        for (int tries = 0; ; tries++)
+        {
+            server = new GameServer::GameServerHost(23333, 23334, 23380);
+            try { server.Start(); return; }
+            catch (Exception) when (tries < 300) { try { server.Stop(); } catch (Exception) { } System.Threading.Thread.Sleep(1000); }
+        }
+    }
+
     public void Dispose() { server.Stop(); }
 }
 
