@@ -159,7 +159,7 @@ class NetWorkTool
                 dealMessage(stringData);
             }
         }
-        startReceive();
+        try { startReceive(); } catch (Exception e) { Debug.LogError(e); }
     }
 
     public static bool sendMessage(string str) //发消息

@@ -18,6 +18,7 @@ public class GameServerTests : EngineTest, IDisposable
     {
         server.Start();
         UserData.IsLoginSucess = false;
+        SignInWindow.isOpen = true; // no UI here: the player info leaves the daily sign-in window closed
         new GameObject("GameLogicManager").AddComponent<GameLogicManager>();
         NetworkManager.Instance.Initialize(IPEndPortType.Auto);
         Until(() => NetworkManager.Instance.networkState == NetworkState.Connected);
@@ -27,6 +28,7 @@ public class GameServerTests : EngineTest, IDisposable
     {
         NetworkManager.Instance.CloseConnect();
         server.Stop();
+        SignInWindow.isOpen = false;
     }
 
     [Fact]
