@@ -12,6 +12,7 @@ public static class Program
         {
             if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
             if (args[i] == "--no-server") server = false;
+            if (args[i] == "--root" && i + 1 < args.Length) UnityEngine.EngineHost.SetProjectRoot(args[++i]);
         }
         // The server stand-in runs beside the game, on loopback, on the ports the ServerURLConfig rows name.
         GameServerHost host = server ? new GameServerHost(23333, 23334, 23380) : null;

@@ -22,7 +22,8 @@ public class GameServerHost
     static readonly JsonSerializerOptions jsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
     readonly int httpPort;
-    readonly string fileRoot;
+    /// <summary>The hot-update files' folder (platform/version/file); tests may point it elsewhere.</summary>
+    public string fileRoot;
     readonly TcpListener[] listeners;
     readonly HttpListener http = new HttpListener();
     readonly Dictionary<string, int> replyHeads = new Dictionary<string, int>();

@@ -112,7 +112,7 @@ namespace UnityEngine
                 if (Path.GetFileNameWithoutExtension(file) != name) continue;
                 string key = file + "|" + type.Name;
                 if (cache.TryGetValue(key, out Object cached) && cached) return cached;
-                Object asset = LoadFile(file, type);
+                Object asset = LoadFile(file, File.ReadAllBytes(file), type);
                 if (asset == null || !type.IsInstanceOfType(asset)) continue;
                 asset.name = name;
                 cache[key] = asset;
@@ -121,24 +121,24 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>Turns one asset file into the asset of its kind (also used for asset bundles).</summary>
-        public static Object LoadFile(string file, Type type)
+        /// <summary>Turns one asset file's bytes into the asset of its kind (also used for asset bundles).</summary>
+        internal static Object LoadFile(string file, byte[] data, Type type)
         {
             string ext = Path.GetExtension(file).ToLowerInvariant();
             switch (ext)
             {
-                case ".prefab": return ViewLoader.Load(File.ReadAllText(file));
+                case ".prefab": return ViewLoader.Load(System.Text.Encoding.UTF8.GetString(data));
                 case ".png": case ".jpg":
                     var tex = new Texture2D { name = Path.GetFileNameWithoutExtension(file) };
                     if (type == typeof(Sprite)) return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
                     return tex;
                 case ".wav": case ".mp3": case ".ogg": return new AudioClip();
                 case ".mat": return new Material();
-                case ".json": case ".txt": case ".bytes": case ".xml": case ".csv": return new TextAsset(File.ReadAllBytes(file));
+                case ".json": case ".txt": case ".bytes": case ".xml": case ".csv": return new TextAsset(data);
             }
             if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Object) && type.GetConstructor(Type.EmptyTypes) != null)
                 return (Object)Activator.CreateInstance(type);
-            return new TextAsset(File.ReadAllBytes(file));
+            return new TextAsset(data);
         }
 
         public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }

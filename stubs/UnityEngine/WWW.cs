@@ -1,13 +1,11 @@
 // Stand-in for Unity's WWW and AssetBundle. WWW fetches http(s) URLs with HttpClient (loopback only in tests) and
-// reads file:// URLs and plain paths from disk; coroutines wait on it as on Unity's. A bundle file holds one asset in
-// the same form as the Resources file of its kind: a view (JSON with components or children), an image, or else a
-// text asset.
+// reads file:// URLs and plain paths from disk; coroutines wait on it as on Unity's. A bundle file holds one asset:
+// the name of its Resources file on the first line, then that file's bytes (host/Host.csproj makes them at build).
 using System;
 using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Text;
-using System.Text.Json;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -79,19 +77,14 @@ namespace UnityEngine
             DestroyImmediate(this);
         }
 
+        /// <summary>The stand-in's bundle form: the asset's file name on the first line, then the bytes of that file.</summary>
         static Object Make(byte[] d)
         {
-            if (d.Length > 2 && (d[0] == 0x89 && d[1] == 'P' || d[0] == 0xFF && d[1] == 0xD8)) return new Texture2D();
-            string text = Encoding.UTF8.GetString(d);
-            try
-            {
-                using (JsonDocument doc = JsonDocument.Parse(text))
-                    if (doc.RootElement.ValueKind == JsonValueKind.Object
-                        && (doc.RootElement.TryGetProperty("components", out _) || doc.RootElement.TryGetProperty("children", out _)))
-                        return ViewLoader.Load(text);
-            }
-            catch (JsonException) { }
-            return new TextAsset(d);
+            int end = Array.IndexOf(d, (byte)'\n');
+            string file = Encoding.UTF8.GetString(d, 0, end);
+            Object asset = Resources.LoadFile(file, d.AsSpan(end + 1).ToArray(), typeof(Object));
+            asset.name = Path.GetFileNameWithoutExtension(file);
+            return asset;
         }
     }
 }

@@ -21,11 +21,13 @@ public sealed class GameSession
     public readonly string data = Path.Combine(Path.GetTempPath(), "game-player-" + Guid.NewGuid().ToString("N"));
     /// <summary>The game's log (standard error) of the last run.</summary>
     public readonly System.Text.StringBuilder log = new System.Text.StringBuilder();
+    /// <summary>The folder holding Resources/ and StreamingAssets/ (--root); null for the repo's.</summary>
+    public string root;
 
     /// <summary>Starts the game, types the commands, then quit; returns what it printed on standard output.</summary>
     public string Play(params string[] commands)
     {
-        var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" --no-server --data \"" + data + "\"")
+        var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" --no-server --data \"" + data + "\"" + (root == null ? "" : " --root \"" + root + "\""))
         {
             RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
         };

@@ -1,0 +1,66 @@
+// Hot update at boot: the game's root is a copy of the repo's Resources and StreamingAssets whose settings say
+// ResourceLoadType 3 (bundles, persistent before streaming) and whose Resources/UI is gone, so windows come from bundles.
+extern alias GameServer;
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+[Collection("game")]
+public class HotUpdateTests
+{
+    readonly GameServer::GameServerHost server;
+    public HotUpdateTests(ServerFixture fixture) { server = fixture.server; }
+
+    [Fact]
+    public void DownloadsTheOneChangedFileAndStartsTheGameFromBundles()
+    {
+        var session = Boot(1, out string screen);
+        Assert.Contains("[ShowPlayModelWindow]", screen);
+        Assert.Contains("Button_playAD/time text \"Gratis\"", screen);
+        Assert.Equal(new[] { Path.Combine(session.data, "Configs", "LangLocalConfig.assetbundle") },
+            Directory.GetFiles(session.data, "*.assetbundle", SearchOption.AllDirectories));
+    }
+
+    [Fact]
+    public void StartsFromTheShippedBundlesWhenThereIsNothingToUpdate()
+    {
+        var session = Boot(0, out string screen);
+        Assert.Contains("Button_playAD/time text \"Free\"", screen);
+        Assert.Empty(Directory.GetFiles(session.data, "*.assetbundle", SearchOption.AllDirectories));
+    }
+
+    /// <summary>Boots once against a file service at version 1.tiny whose MD5 list changes the language table.</summary>
+    GameSession Boot(int tiny, out string screen)
+    {
+        string repo = AppContext.BaseDirectory, temp = Path.Combine(Path.GetTempPath(), "hot-update-" + Guid.NewGuid().ToString("N"));
+        while (!File.Exists(Path.Combine(repo, "Game.sln"))) repo = Path.GetDirectoryName(repo);
+        foreach (string dir in new[] { "Resources", "StreamingAssets" })
+            foreach (string file in Directory.GetFiles(Path.Combine(repo, dir), "*", SearchOption.AllDirectories))
+            {
+                string to = Path.Combine(temp, "root", Path.GetRelativePath(repo, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to);
+            }
+        Directory.Delete(Path.Combine(temp, "root", "Resources", "UI"), true);
+        string settings = Path.Combine(temp, "root", "Resources", "GlobalSettingConfig.json");
+        File.WriteAllText(settings, File.ReadAllText(settings).Replace("ResourceLoadType\\\",\\\"value\\\":\\\"0", "ResourceLoadType\\\",\\\"value\\\":\\\"3"));
+
+        string streaming = Path.Combine(repo, "StreamingAssets"), files = Path.Combine(temp, "files", "Android", "1.0.0");
+        Directory.CreateDirectory(Path.Combine(files, "Configs"));
+        byte[] lang = Encoding.UTF8.GetBytes(File.ReadAllText(Path.Combine(streaming, "Configs", "LangLocalConfig.assetbundle")).Replace("\"Free\\", "\"Gratis\\"));
+        File.WriteAllBytes(Path.Combine(files, "Configs", "LangLocalConfig.assetbundle"), lang);
+        File.WriteAllText(Path.Combine(files, "MD5Data.txt"), Regex.Replace(File.ReadAllText(Path.Combine(streaming, "MD5Data.txt")),
+            @"(LangLocalConfig\.assetbundle\W+fileMD5\W+)\w+", "${1}" + Convert.ToHexStringLower(MD5.HashData(lang))));
+        File.WriteAllText(Path.Combine(files, "versionInfo.txt"), "[\"{\\\"Version_large\\\":1,\\\"Version_tiny\\\":" + tiny + "}\"]");
+
+        string shipped = server.fileRoot;
+        server.fileRoot = Path.Combine(temp, "files");
+        var session = new GameSession { root = Path.Combine(temp, "root") };
+        try { screen = session.Play("wait 8", "screen"); }
+        finally { server.fileRoot = shipped; }
+        return session;
+    }
+}
