@@ -188,7 +188,7 @@ public class GameLevelChooseWindow : UIWindowBase
 		GameLogicManager.instance.currentGameModel = GameModel.missionModel;
 		GameLogicManager.instance.GameStart();
 		CameraFade.Instance.FadeIn(0.3f, delegate {
-			UIManager.Instance.HideAllWindow();
+			UIManager.Instance.HideAllWindow(UIManager.Instance.GetUIWindowInCache<GuideWindow>());
 			if(!GuideService.getInstance().JudgeIsStartGuide())
 			{
 				UIManager.Instance.OpenWindow<TouchControllUIWindow>();

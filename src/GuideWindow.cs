@@ -194,6 +194,7 @@ public class GuideWindow : UIWindowBase {
 		movie.SetActive(false);
 		normal.SetActive(true);
 		AnimSystem.UguiAlpha (normal, 0f, 0.3f, 1f, InteType.Linear, true);
+		PlayerPrefs.SetInt("isMovie", 1);
 		GuideService.getInstance().StartGuidePlayer();
 	}
 }
