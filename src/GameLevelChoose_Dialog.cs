@@ -31,10 +31,10 @@ public class GameLevelChoose_Dialog : MonoBehaviour
         AudioManager.Instance.PlaySFX("button");
         if (UserData.DiamondNumber >= costDiamontNum)
         {
-            GameLogicManager.instance.UnlockLevelUseDiamond(clickItem.levelData.levelID, costDiamontNum);
             LevelData tempLevelData = UserData.playerLevelData.UnlockNextLevelUseDiamond(LevelMapType.TraditionalForest, costDiamontNum);
             if (tempLevelData != null)
             {
+                GameLogicManager.instance.UnlockLevelUseDiamond(clickItem.levelData.levelID, costDiamontNum);
                 UserData.playerLevelData.SavePlayerLevelDataToLocal();
 
                 clickItem.Initialize(tempLevelData);

@@ -214,6 +214,11 @@ public class LevelPassWindow : UIWindowBase
         }
         yield return new WaitForSeconds(0.4f);
         buttons.SetActive(true);
+        if (levalData.levelID + 1 >= showEvaluateDialogWindowLevelConf.value && PlayerPrefs.GetInt("showEvaluateDialogWindow" + UserData.ID, 0) == 0)
+        {
+            PlayerPrefs.SetInt("showEvaluateDialogWindow" + UserData.ID, 1);
+            UIManager.Instance.OpenWindow<EvaluateDialogWindow>();
+        }
 
         if (GameRuntimeData.unlockItem != null)
         {
