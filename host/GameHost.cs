@@ -84,13 +84,18 @@ public static class GameHost
 
     static string Name(GameObject g) { return g.name.EndsWith("(Clone)") ? g.name.Substring(0, g.name.Length - 7) : g.name; }
 
-    /// <summary>Finds an active object by a path of names from a scene root ("(Clone)" may be left out).</summary>
+    /// <summary>Finds an active object by a path of names from a scene root ("(Clone)" may be left out); "name#N"
+    /// is the N-th (from 0) active child of that name, as in a list of copies.</summary>
     public static GameObject Find(string path)
     {
         string[] parts = path.Split('/');
         GameObject current = EngineHost.Roots.FirstOrDefault(r => r.activeInHierarchy && Name(r) == parts[0]);
         for (int i = 1; i < parts.Length && current != null; i++)
-            current = current.transform.Cast<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.activeSelf && Name(g) == parts[i]);
+        {
+            string[] named = parts[i].Split('#');
+            current = current.transform.Cast<Transform>().Select(t => t.gameObject).Where(g => g.activeSelf && Name(g) == named[0])
+                .Skip(named.Length > 1 ? int.Parse(named[1]) : 0).FirstOrDefault();
+        }
         return current;
     }
 
