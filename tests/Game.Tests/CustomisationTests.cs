@@ -57,7 +57,7 @@ public class CustomisationTests
     {
         var session = new GameSession();
         session.Play("wait 6", "click " + Hub + "Button_headIcon", "wait 2", "click " + Head + "bg/items/headItem#1", "wait 2",
-            "click " + Head + "dialog/bg/Button_yes", "wait 1", "click " + Head + "bg/items/headItem#1", "wait 1");
+            "click " + Head + "dialog/bg/Button_yes", "wait 2", "click " + Head + "bg/items/headItem#1", "wait 1");
         GameServer::PlayerRecord player = Player(session);
         Assert.Equal(new[] { 0, 1 }, player.headIcons);
         Assert.Equal(10, player.diamonds);
@@ -68,7 +68,7 @@ public class CustomisationTests
     public void ATrailBeyondTheDiamondsIsRefused()
     {
         var session = new GameSession();
-        string screen = session.Play("wait 6", "click " + Hub + "Button_roleChange", "wait 2", "click " + Role + "Button_ContentOpen_left",
+        string screen = session.Play("wait 8", "click " + Hub + "Button_roleChange", "wait 2", "click " + Role + "Button_ContentOpen_left",
             "click " + Role + "trails/trailItem#2", "wait 0.2", "screen");
         Assert.Contains("text \"Not enough diamonds\"", screen);
         Assert.DoesNotContain(Role + "Button_buy", screen);
