@@ -21,7 +21,7 @@ public class CustomisationTests
     public void ASkinBoughtWithDiamondsIsThePlayerOfTheNextRun()
     {
         var session = new GameSession();
-        session.Play("wait 6", "click UIRoot/ControlModelChooseWindow/root/Button_NormalMode", "click " + Hub + "Button_roleChange", "wait 2",
+        session.Play("wait 6", "click " + Hub + "Button_roleChange", "wait 2",
             "click " + Role + "skins/skinItem#1", "click " + Role + "Button_buy", "click " + Role + "unlockDialog/Button_yes", "wait 1",
             "click " + Role + "Button_back", "wait 2");
         GameServer::PlayerRecord player = Player(session);
@@ -34,6 +34,7 @@ public class CustomisationTests
         System.IO.File.WriteAllText(System.IO.Path.Combine(session.data, "Loacal", "playerMapLevelData_player_TraditionalForest"), System.Text.Json.JsonSerializer.Serialize(rows));
         session.Play("wait 6", "click " + Hub + "Button_endlessGameModel", "wait 1", "click UIRoot/MainMenuWindow/root/Button_endlessGame", "wait 2",
             "up Player1/player", "up Player0/player");
+        // The host logs "nothing active at PATH" for a path it cannot find.
         Assert.Contains("startEndLessModel", session.log.ToString());
         Assert.DoesNotContain("nothing active at Player1/player", session.log.ToString());
         Assert.Contains("nothing active at Player0/player", session.log.ToString());
