@@ -7,6 +7,8 @@ using Xunit;
 public class CustomisationTests
 {
     const string Hub = "UIRoot/ShowPlayModelWindow/root/", Role = "UIRoot/RoleChangeWindow/root/", Head = "UIRoot/PlayerHeadIconWindow/root/";
+    // A new player's 20 diamonds and the 5 of the day's sign-in.
+    const int Start = 25;
     readonly GameServer::GameServerHost server;
     public CustomisationTests(ServerFixture fixture) { server = fixture.server; }
 
@@ -26,7 +28,7 @@ public class CustomisationTests
             "click " + Role + "Button_back", "wait 2");
         GameServer::PlayerRecord player = Player(session);
         Assert.Equal(new[] { 0, 1 }, player.skins);
-        Assert.Equal(5, player.diamonds);
+        Assert.Equal(Start - 15, player.diamonds);
 
         // Forest levels 0 to 9 passed (saved on the device), which opens the endless mode.
         var rows = Enumerable.Range(0, 11).Select(i => System.Text.Json.JsonSerializer.Serialize(new { levelID = i, isLock = false, isPass = i < 10 }));
@@ -49,7 +51,7 @@ public class CustomisationTests
             "click " + Role + "Button_back", "wait 2", "up Player0/player/fxtuowei01_Lower");
         GameServer::PlayerRecord player = Player(session);
         Assert.Equal(new[] { 0, 1 }, player.trails);
-        Assert.Equal(8, player.diamonds);
+        Assert.Equal(Start - 12, player.diamonds);
         Assert.DoesNotContain("nothing active at Player0/player/fxtuowei01_Lower", session.log.ToString());
     }
 
@@ -61,7 +63,7 @@ public class CustomisationTests
             "click " + Head + "dialog/bg/Button_yes", "wait 2", "click " + Head + "bg/items/headItem#1", "wait 1");
         GameServer::PlayerRecord player = Player(session);
         Assert.Equal(new[] { 0, 1 }, player.headIcons);
-        Assert.Equal(10, player.diamonds);
+        Assert.Equal(Start - 10, player.diamonds);
         Assert.Equal("1", player.headIcon);
     }
 
