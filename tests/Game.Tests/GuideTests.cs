@@ -15,15 +15,17 @@ public class GuideTests
     public void Map0ShowsTheIntroThenTheGuideRunsToTheEndPointThenThePlayerPassesIt()
     {
         var session = new GameSession();
-        string[] play = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "../../../../GuideRecords/play-0.txt"));
-        string screen = session.Play(new[] { "wait 8", "click UIRoot/ControlModelChooseWindow/root/Button_NormalMode", "wait 1",
+        string[] play = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "../../../../GuideRecords/play-normal.txt"));
+        string[] screens = session.Play(new[] { "wait 8", "click UIRoot/ControlModelChooseWindow/root/Button_NormalMode", "wait 1",
             "click UIRoot/ShowPlayModelWindow/root/Button_levelGameModel", "wait 2", "click UIRoot/GameLevelChooseWindow/root/Button_playGame",
-            "wait 3", "screen", "wait 9", "screen", "wait 10", "screen" }.Concat(play).Concat(new[] { "wait 3", "screen" }).ToArray());
-        string[] screens = screen.Split("[ShowPlayModelWindow]");
+            "wait 3", "screen", "wait 22", "screen" }.Concat(play).Concat(new[] { "wait 2", "screen" }).ToArray()).Split("[ShowPlayModelWindow]");
         Assert.Contains("movie/rightContent_1 text \"Wake up!", screens[1]);
-        Assert.DoesNotContain("[TouchControllUIWindow]", screens[2]);
-        Assert.Contains("normal/guideText text \"Tap Shoot", screens[3]);
-        Assert.Contains("[LevelPassWindow]", screens[4]);
-        Assert.Contains("\"isMovie\":1", File.ReadAllText(Path.Combine(session.data, "PlayerPrefs.json")).Replace(" ", ""));
+        Assert.DoesNotContain("[TouchControllUIWindow]", screens[1]);
+        Assert.Contains("normal/guideText text \"Tap Shoot", screens[2]);
+        Assert.Contains("LevelPassWindow/root/buttons/Button_NextLevel button", screens[3]);
+        string prefs = File.ReadAllText(Path.Combine(session.data, "PlayerPrefs.json"));
+        Assert.Contains("\"isMovie\":1", prefs);
+        string id = System.Text.Json.JsonDocument.Parse(prefs).RootElement.GetProperty("ID").GetString();
+        Assert.True(server.rules.Players.Single(p => p.ID == id).levels["0:0"].star > 0);
     }
 }
