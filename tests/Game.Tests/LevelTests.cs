@@ -1,0 +1,84 @@
+// Mission levels from the start through typed commands: a level played to its end point with the touch buttons,
+// a time-out, and a level unlocked with diamonds. Maps 0 to 2 start the tutorial, so these play map 3.
+extern alias GameServer;
+using System.Linq;
+using Xunit;
+
+[Collection("game")]
+public class LevelTests
+{
+    const string Choose = "UIRoot/GameLevelChooseWindow/root/", Buttons = "UIRoot/TouchControllUIWindow/root/normal/buttons/";
+    readonly GameServer::GameServerHost server;
+    public LevelTests(ServerFixture fixture) { server = fixture.server; }
+
+    /// <summary>Registers a player, then gives the server's record the first three levels passed with the given stars.</summary>
+    GameServer::PlayerRecord NewPlayer(GameSession session, int stars)
+    {
+        session.Play("wait 5", "click UIRoot/ControlModelChooseWindow/root/Button_NormalMode");
+        string prefs = System.IO.File.ReadAllText(System.IO.Path.Combine(session.data, "PlayerPrefs.json"));
+        string id = System.Text.Json.JsonDocument.Parse(prefs).RootElement.GetProperty("ID").GetString();
+        GameServer::PlayerRecord player = server.rules.Players.Single(p => p.ID == id);
+        for (int i = 0; i < 3; i++) player.levels["0:" + i] = new GameServer::PlayerRecord.LevelRecord { missionID = i, star = stars, timeCost = 3000 };
+        return player;
+    }
+
+    static string[] Start = { "wait 6", "click UIRoot/ShowPlayModelWindow/root/Button_levelGameModel", "wait 2", "click " + Choose + "levels/group0/p3/level", "wait 0.5" };
+    static string[] Play = { "click " + Choose + "Button_playGame", "wait 2" };
+
+    static string[] Swings()
+    {
+        // The first rope goes up from the start and lifts the start state; holding "shorten" keeps each later rope's
+        // length, so each shot at the wall above swings the player forward until the release.
+        var c = new System.Collections.Generic.List<string> { "down " + Buttons + "Button_shoot", "wait 0.4", "up " + Buttons + "Button_shoot", "wait 0.05", "down " + Buttons + "Button_shorten" };
+        for (int i = 0; i < 3; i++) c.AddRange(new[] { "down " + Buttons + "Button_shoot", "wait 1.5", "up " + Buttons + "Button_shoot", "wait 0.05" });
+        c.AddRange(new[] { "down " + Buttons + "Button_shoot", "wait 5" });
+        return c.ToArray();
+    }
+
+    [Fact]
+    public void PlaysALevelToItsEndPointAndPassesItWithStars()
+    {
+        var session = new GameSession();
+        GameServer::PlayerRecord player = NewPlayer(session, 3);
+        string screen = session.Play(Start.Concat(Play).Concat(Swings()).Concat(new[] { "screen", "click UIRoot/LevelPassWindow/root/buttons/Button_exit", "wait 3", "screen" }).ToArray());
+        Assert.Contains("LevelPassWindow/root/info/time text \"00:07.75\"", screen);
+        Assert.Contains("LevelPassWindow/root/buttons/Button_NextLevel button", screen);
+        Assert.Contains("[EvaluateDialogWindow]", screen);
+        Assert.Contains(Choose + "stars text \"12/33\"", screen);
+        Assert.Equal(3, player.levels["0:3"].star);
+        Assert.Equal(775, player.levels["0:3"].timeCost);
+    }
+
+    [Fact]
+    public void TimesOutWhenTheTimerRunsOut()
+    {
+        var session = new GameSession();
+        GameServer::PlayerRecord player = NewPlayer(session, 3);
+        string screen = session.Play(Start.Concat(Play).Concat(new[] { "wait 28", "screen", "wait 2", "screen" }).ToArray());
+        int end = screen.IndexOf("[DeathAndResurgenceWindow]");
+        Assert.True(end > 0);
+        Assert.Contains("levelTimer/time text \"00:0", screen.Substring(0, end));
+        Assert.DoesNotContain("levelTimer/time", screen.Substring(end));
+        Assert.False(player.levels.ContainsKey("0:3"));
+    }
+
+    [Fact]
+    public void UnlocksALevelWithDiamondsOnlyWithEnoughOfThem()
+    {
+        var session = new GameSession();
+        GameServer::PlayerRecord player = NewPlayer(session, 1);
+        string[] unlock = Start.Concat(new[] { "screen", "click " + Choose + "Dialog/Button_yes", "wait 1", "click " + Choose + "levels/group0/p3/level", "wait 0.5", "screen" }).ToArray();
+        player.diamonds = 5;
+        string screen = session.Play(unlock);
+        Assert.Contains(Choose + "Dialog/cost text \"X6\"", screen);
+        Assert.Contains("content text \"Not enough diamonds\"", screen);
+        Assert.DoesNotContain("\"MC\":23", session.log.ToString());
+        Assert.Equal(5, player.diamonds);
+
+        player.diamonds = 8;
+        screen = session.Play(unlock);
+        Assert.Contains("\"MC\":23,\"missionID\":3,\"costDiamond\":6", session.log.ToString());
+        Assert.Equal(2, player.diamonds);
+        Assert.Equal(1, screen.Split(Choose + "Dialog/cost").Length - 1);
+    }
+}
