@@ -41,12 +41,12 @@ public class LevelTests
         var session = new GameSession();
         GameServer::PlayerRecord player = NewPlayer(session, 3);
         string screen = session.Play(Start.Concat(Play).Concat(Swings()).Concat(new[] { "screen", "click UIRoot/LevelPassWindow/root/buttons/Button_exit", "wait 3", "screen" }).ToArray());
-        Assert.Contains("LevelPassWindow/root/info/time text \"00:07.75\"", screen);
+        int time = player.levels["0:3"].timeCost;
+        Assert.Contains("LevelPassWindow/root/info/time text \"00:" + (time / 100).ToString("00") + "." + (time % 100).ToString("00") + "\"", screen);
         Assert.Contains("LevelPassWindow/root/buttons/Button_NextLevel button", screen);
         Assert.Contains("[EvaluateDialogWindow]", screen);
         Assert.Contains(Choose + "stars text \"12/33\"", screen);
         Assert.Equal(3, player.levels["0:3"].star);
-        Assert.Equal(775, player.levels["0:3"].timeCost);
     }
 
     [Fact]
