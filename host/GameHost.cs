@@ -94,7 +94,8 @@ public static class GameHost
         return current;
     }
 
-    /// <summary>Prints every active window under UIRoot with the path and text of each active Text, Button and Toggle.</summary>
+    /// <summary>Prints every active window under UIRoot with the path and text of each active Text, Button and Toggle,
+    /// and each active effect.</summary>
     public static void Screen(TextWriter output)
     {
         GameObject uiRoot = EngineHost.Roots.FirstOrDefault(r => r.activeInHierarchy && r.name == "UIRoot");
@@ -112,7 +113,9 @@ public static class GameHost
     {
         Text text = t.GetComponent<Text>();
         if (text != null && text.enabled) output.WriteLine("  " + path + " text \"" + text.text + "\"");
-        if (t.GetComponent<Button>() != null) output.WriteLine("  " + path + " button" + (t.GetComponent<Button>().interactable ? "" : " (disabled)"));
+        Button button = t.GetComponent<Button>();
+        if (button != null) output.WriteLine("  " + path + " button" + (button.interactable && button.enabled ? "" : " (disabled)"));
+        if (t.GetComponent<ParticleSystem>() != null) output.WriteLine("  " + path + " effect");
         Toggle toggle = t.GetComponent<Toggle>();
         if (toggle != null) output.WriteLine("  " + path + " toggle " + (toggle.isOn ? "on" : "off"));
         foreach (Transform c in t)
