@@ -1,0 +1,60 @@
+// The Hallowmas event from the start through the host's typed commands: candles, level data, like reward, stamina.
+extern alias GameServer;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+[Collection("game")]
+public class HallowmasTests
+{
+    const string Window = "UIRoot/HallowmasWindow/root/";
+    static readonly string[] Open = { "wait 8", "click UIRoot/ControlModelChooseWindow/root/Button_NormalMode", "wait 1",
+        "click UIRoot/ShowPlayModelWindow/root/Button_levelGameModel", "wait 2", "click UIRoot/GameLevelChooseWindow/root/Button_hallowmasLevel", "wait 2" };
+    readonly GameServer::GameServerHost server;
+    public HallowmasTests(ServerFixture fixture) { server = fixture.server; }
+
+    GameServer::PlayerRecord Player(GameSession session)
+    {
+        string id = System.Text.Json.JsonDocument.Parse(File.ReadAllText(Path.Combine(session.data, "PlayerPrefs.json"))).RootElement.GetProperty("ID").GetString();
+        return server.rules.Players.Single(p => p.ID == id);
+    }
+
+    static int Count(string text, string part) { return Regex.Matches(text, Regex.Escape(part)).Count; }
+
+    static string[] Then(params string[] commands) { return Open.Concat(commands).ToArray(); }
+
+    [Fact]
+    public void CandlesFollowTheServersLevelDataAndAllPassedShowsTheAllClearEffect()
+    {
+        var session = new GameSession();
+        session.Play("wait 8");
+        GameServer::PlayerRecord player = Player(session);
+        for (int i = 0; i < 10; i++) player.levels["1:" + i] = new GameServer::PlayerRecord.LevelRecord { missionID = i, star = 3, timeCost = 2000 };
+        string screen = session.Play(Then("screen"));
+        Assert.Equal(10, Count(screen, Window + "candles/candle/fire effect"));
+        Assert.Equal(0, Count(screen, "candle button (disabled)"));
+        Assert.Contains(Window + "allPass effect", screen);
+    }
+
+    [Fact]
+    public void LikeOpensThePageAndGivesTheHeadIconOnce()
+    {
+        var session = new GameSession();
+        session.Play(Then("click " + Window + "Button_FaceBook", "wait 1", "click " + Window + "Button_FaceBook", "wait 1"));
+        Assert.Equal(2, Count(session.log.ToString(), "OpenURL https://www.facebook.com/"));
+        Assert.Contains("\"UnlockRecord_HeadIcon\":\"0,4\"", File.ReadAllText(Path.Combine(session.data, "PlayerPrefs.json")));
+    }
+
+    [Fact]
+    public void ACandleWithoutStaminaDoesNotStartItsLevel()
+    {
+        var session = new GameSession();
+        session.Play("wait 8");
+        string prefs = Path.Combine(session.data, "PlayerPrefs.json");
+        File.WriteAllText(prefs, Regex.Replace(File.ReadAllText(prefs), "\"Stamina\":\\d+", "\"Stamina\":0"));
+        string screen = session.Play(Then("click UIRoot/HallowmasWindow/dialog/lightBG/Button_close", "wait 1", "click " + Window + "candles/candle", "wait 1", "screen"));
+        Assert.Contains("text \"Not enough stamina\"", screen);
+        Assert.Contains(Window + "candles/candle button", screen);
+    }
+}
