@@ -25,6 +25,23 @@ public class HallowmasTests
     static string[] Then(params string[] commands) { return Open.Concat(commands).ToArray(); }
 
     [Fact]
+    public void PassingTheFirstLevelSendsTheResultAndLightsTheNextCandle()
+    {
+        // Hallowmas level 0 has the layout of forest level 3, played as the issue 8 tests play it.
+        const string B = "UIRoot/TouchControllUIWindow/root/normal/buttons/";
+        var play = new System.Collections.Generic.List<string> { "click UIRoot/HallowmasWindow/dialog/lightBG/Button_close", "wait 1",
+            "click " + Window + "candles/candle", "wait 2", "down " + B + "Button_shoot", "wait 0.4", "up " + B + "Button_shoot", "wait 0.05", "down " + B + "Button_shorten" };
+        for (int i = 0; i < 3; i++) play.AddRange(new[] { "down " + B + "Button_shoot", "wait 1.5", "up " + B + "Button_shoot", "wait 0.05" });
+        play.AddRange(new[] { "down " + B + "Button_shoot", "wait 5", "screen", "click UIRoot/HallowmasLevelPassWindow/root/buttons/Button_exit", "wait 5", "screen" });
+        var session = new GameSession();
+        string screen = session.Play(Then(play.ToArray()));
+        Assert.Contains("UIRoot/HallowmasLevelPassWindow/root/buttons/Button_exit button", screen);
+        Assert.Equal(1, Count(screen, Window + "candles/candle/fire effect"));
+        Assert.Equal(8, Count(screen, "candle button (disabled)"));
+        Assert.Equal(3, Player(session).levels["1:0"].star);
+    }
+
+    [Fact]
     public void CandlesFollowTheServersLevelDataAndAllPassedShowsTheAllClearEffect()
     {
         var session = new GameSession();
