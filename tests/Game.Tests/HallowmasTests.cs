@@ -58,8 +58,10 @@ public class HallowmasTests
     public void LikeOpensThePageAndGivesTheHeadIconOnce()
     {
         var session = new GameSession();
-        session.Play(Then("click " + Window + "Button_FaceBook", "wait 1", "click " + Window + "Button_FaceBook", "wait 1"));
+        string screen = session.Play(Then("click " + Window + "Button_FaceBook", "wait 1", "screen", "click UIRoot/UnlockItemTipWindow/root", "wait 1",
+            "click " + Window + "Button_FaceBook", "wait 1", "screen"));
         Assert.Equal(2, Count(session.log.ToString(), "OpenURL https://www.facebook.com/"));
+        Assert.Equal(1, Count(screen, "explain text \"New avatar unlocked!\""));
         Assert.Contains("\"UnlockRecord_HeadIcon\":\"0,4\"", File.ReadAllText(Path.Combine(session.data, "PlayerPrefs.json")));
     }
 
