@@ -94,7 +94,8 @@ public static class GameHost
         return current;
     }
 
-    /// <summary>Prints every active window under UIRoot with the path and text of each active Text, Button and Toggle.</summary>
+    /// <summary>Prints every active window under UIRoot with the path and text of each active Text, Button and Toggle,
+    /// then each playing sound: its channel, clip and volume.</summary>
     public static void Screen(TextWriter output)
     {
         GameObject uiRoot = EngineHost.Roots.FirstOrDefault(r => r.activeInHierarchy && r.name == "UIRoot");
@@ -105,6 +106,10 @@ public static class GameHost
             output.WriteLine("[" + Name(window.gameObject) + "]");
             List(window, "UIRoot/" + Name(window.gameObject), output);
         }
+        GameObject audio = EngineHost.Roots.FirstOrDefault(r => r.name == "[AudioManager]");
+        if (audio != null)
+            foreach (AudioSource source in audio.GetComponentsInChildren<AudioSource>())
+                if (source.isPlaying) output.WriteLine("[audio] " + source.gameObject.name + " \"" + source.clip.name + "\" volume " + source.volume);
         output.Flush();
     }
 

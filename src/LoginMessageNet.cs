@@ -106,7 +106,7 @@ public class LoginMessageNet : NetWorkSendReceiveBase
         }
 
         
-        if (state == 0 || state ==1)
+        if (state == 0)
         {
             UserData.platform = platform;
             if (UserData.IsRegister)

@@ -65,6 +65,14 @@ public class LoginWindow : UIWindowBase
 
     private void LoginSucess(params object[] pars)
     {
+        UIManager.Instance.HideWindow(this);
+        UIManager.Instance.OpenWindow<ShowPlayModelWindow>();
+    }
+
+    public void Button_YK()
+    {
+        AudioManager.Instance.PlaySFX("button");
+        LoginController.AutoLogin();
     }
 
     #endregion

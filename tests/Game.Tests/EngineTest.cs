@@ -5,7 +5,7 @@ using UnityEngine;
 
 public abstract class EngineTest
 {
-    static readonly string root = FindRoot();
+    protected static readonly string root = FindRoot();
     static readonly string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
     protected EngineTest()
