@@ -99,7 +99,8 @@ public static class GameHost
         return current;
     }
 
-    /// <summary>Prints every active window under UIRoot with the path and text of each active Text, Button and Toggle.</summary>
+    /// <summary>Prints every active window under UIRoot with the path and text of each active Text, Button and Toggle,
+    /// and each active effect, then each playing sound: its channel, clip and volume.</summary>
     public static void Screen(TextWriter output)
     {
         GameObject uiRoot = EngineHost.Roots.FirstOrDefault(r => r.activeInHierarchy && r.name == "UIRoot");
@@ -110,6 +111,10 @@ public static class GameHost
             output.WriteLine("[" + Name(window.gameObject) + "]");
             List(window, "UIRoot/" + Name(window.gameObject), output);
         }
+        GameObject audio = EngineHost.Roots.FirstOrDefault(r => r.name == "[AudioManager]");
+        if (audio != null)
+            foreach (AudioSource source in audio.GetComponentsInChildren<AudioSource>())
+                if (source.isPlaying) output.WriteLine("[audio] " + source.gameObject.name + " \"" + source.clip.name + "\" volume " + source.volume);
         output.Flush();
     }
 
@@ -117,7 +122,9 @@ public static class GameHost
     {
         Text text = t.GetComponent<Text>();
         if (text != null && text.enabled) output.WriteLine("  " + path + " text \"" + text.text + "\"");
-        if (t.GetComponent<Button>() != null) output.WriteLine("  " + path + " button" + (t.GetComponent<Button>().interactable ? "" : " (disabled)"));
+        Button button = t.GetComponent<Button>();
+        if (button != null) output.WriteLine("  " + path + " button" + (button.interactable && button.enabled ? "" : " (disabled)"));
+        if (t.GetComponent<ParticleSystem>() != null) output.WriteLine("  " + path + " effect");
         Toggle toggle = t.GetComponent<Toggle>();
         if (toggle != null) output.WriteLine("  " + path + " toggle " + (toggle.isOn ? "on" : "off"));
         foreach (Transform c in t)
