@@ -21,7 +21,7 @@ public class GuideTests
             "wait 3", "screen", "wait 22", "screen" }.Concat(play).Concat(new[] { "wait 2", "screen" }).ToArray()).Split("[ShowPlayModelWindow]");
         Assert.Contains("movie/rightContent_1 text \"Wake up!", screens[1]);
         Assert.DoesNotContain("[TouchControllUIWindow]", screens[1]);
-        Assert.Contains("normal/guideText text \"Tap Shoot", screens[2]);
+        Assert.Contains("normal/guideText text \"Tap to shoot", screens[2]);
         Assert.Contains("LevelPassWindow/root/buttons/Button_NextLevel button", screens[3]);
         string prefs = File.ReadAllText(Path.Combine(session.data, "PlayerPrefs.json"));
         Assert.Contains("\"isMovie\":1", prefs);
