@@ -43,7 +43,7 @@ public class EndlessTests
         Assert.True(int.Parse(score) > 0);
         Assert.Equal(int.Parse(score), player.highScore);
         Assert.Contains("SettleAccountsWindow/root/ranking/content/item/score text \"" + score + "\"", screen);
-        Assert.Equal(score, Text(screen, "TouchControllUIWindow/root/normal/endlessScore/top"));
+        Assert.Equal(score, Text(screen, "TouchControllUIWindow/root/normal/score/top"));
     }
 
     [Fact]
