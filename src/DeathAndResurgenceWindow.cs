@@ -185,7 +185,7 @@ public class DeathAndResurgenceWindow : UIWindowBase {
 			return;
 		}
 
-		if(GameRuntimeData.levelMapModelInfo != null)
+		if(GameLogicManager.instance.currentGameModel == GameModel.missionModel)
 		{
 
 			SDKManager.LevelStateEvt ("level_played",GameRuntimeData.levelMapModelInfo.mapID.ToString(),3,0);
