@@ -42,7 +42,7 @@ public class EndlessTests
         string score = Text(screen, "SettleAccountsWindow/root/score/now");
         Assert.True(int.Parse(score) > 0);
         Assert.Equal(int.Parse(score), player.highScore);
-        Assert.Contains("SettleAccountsWindow/root/ranking/content/item/score text \"" + score + "\"", screen);
+        Assert.Contains("SettleAccountsWindow/root/ranking/content/item/rank text \"1\"", screen);
         Assert.Equal(score, Text(screen, "TouchControllUIWindow/root/normal/score/top"));
     }
 
