@@ -3,7 +3,7 @@
  * in-memory player records, with the fields the client's *Net classes read. Spends beyond the
  * balance are refused (Code 1). Pushes: 28 daily crown rewards at login, 38 the PVP result to both
  * players, 48 a new endless or level first place to everyone online. A lone PVP player gets the
- * server's own opponent after botWait. The amounts below are the stand-in's own.
+ * server's own opponent (a new player's look) after botWait. The amounts below are the stand-in's own.
  */
 using System;
 using System.Collections.Generic;
@@ -251,8 +251,8 @@ public class GameRules
             lock (this)
             {
                 if (!waiting.Remove(me)) return;
-                PlayerRecord bot = new PlayerRecord { ID = "bot_" + random.Next(100000), nickName = "tourist " + random.Next(10000, 20000), headIcon = random.Next(0, 5).ToString() };
-                BeginMatch(new List<PvpEntry> { me, new PvpEntry { player = bot, skin = random.Next(0, 5), bet = me.bet } });
+                PlayerRecord bot = new PlayerRecord { ID = "bot_" + random.Next(100000), nickName = "tourist " + random.Next(10000, 20000) };
+                BeginMatch(new List<PvpEntry> { me, new PvpEntry { player = bot, bet = me.bet } });
             }
         }, TaskContinuationOptions.OnlyOnRanToCompletion);
         return null;
