@@ -67,6 +67,10 @@ public static class Scenes
         Place("Scene/GoIntoUIEffectShow", uiRoot.transform);
         new GameObject("ObjectPool").AddComponent<ObjectPool>();
         new GameObject("InputServer").AddComponent<InputServer>();
+        GameObject share = Make("ShareSDK");
+        share.AddComponent<cn.sharesdk.unity3d.ShareSDK>();
+        share.AddComponent<ShareSDKController>().platformType = cn.sharesdk.unity3d.PlatformType.Facebook;
+        share.SetActive(true);
         GameObject game = Make("GameManager");
         game.AddComponent<GameLogicManager>();
         game.AddComponent<GameManager>();

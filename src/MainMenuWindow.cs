@@ -149,7 +149,7 @@ public class MainMenuWindow : UIWindowBase
                 AudioManager.Instance.PlaySFX("button");
                 isShowRankingListWin = true;
                 //加好友
-                UIManager.Instance.HideWindow("RankingListWindow");
+                UIManager.Instance.HideWindow("RankingListWindow", () => UIManager.Instance.OpenWindow<AddFriendWindow>());
                 break;
 
             case "Toggle_globalRanking":
@@ -174,7 +174,7 @@ public class MainMenuWindow : UIWindowBase
                     UIManager.Instance.OpenWindow<RankingListWindow>((win) =>
                     {
                         RankingListWindow _win = (RankingListWindow)win;
-                        _win.Initialize();
+                        _win.Initialize(false);
                     });
                 });
                 break;

@@ -27,7 +27,7 @@ public class StartTests
         Assert.DoesNotContain("[ControlModelChooseWindow]", screen);
     }
 
-    static string PlayerId(GameSession session)
+    internal static string PlayerId(GameSession session)
     {
         string prefs = System.IO.File.ReadAllText(System.IO.Path.Combine(session.data, "PlayerPrefs.json"));
         return System.Text.Json.JsonDocument.Parse(prefs).RootElement.GetProperty("ID").GetString();
