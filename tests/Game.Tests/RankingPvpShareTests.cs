@@ -1,6 +1,8 @@
 // Rankings, PVP and sharing from the start through the host's typed commands.
 extern alias GameServer;
+using System;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 [Collection("game")]
@@ -25,5 +27,23 @@ public class RankingPvpShareTests
         string screen = session.Play("wait 8", "click UIRoot/ShowPlayModelWindow/root/Button_endlessGameModel", "wait 2",
             "click UIRoot/MainMenuWindow/root/Button_playerInfo", "wait 1", "click UIRoot/MainMenuWindow/root/rankings/Toggle_globalRanking", "wait 2", "screen");
         Assert.Contains("UIRoot/RankingListWindow/root/content/item/score text \"4321\"", screen);
+    }
+
+    [Fact]
+    public void TwoPlayersAreMatchedAndTheWinnerTakesThePot()
+    {
+        server.rules.botWait = TimeSpan.FromMinutes(5);
+        try
+        {
+            var sessions = new[] { new GameSession(), new GameSession() };
+            string[] keys = { "RightArrow", "LeftArrow" };
+            string[] screens = Task.WhenAll(Enumerable.Range(0, 2).Select(i => Task.Run(() => sessions[i].Play("wait 8",
+                "click UIRoot/ShowPlayModelWindow/root/Button_PVP", "wait 1", "click UIRoot/PVPMatchWindow/root/PutDiamond/Button_match_5", "wait 10",
+                "key " + keys[i] + " 1", "wait 12", "screen")))).Result;
+            int winner = screens[0].Contains("content text \"YOU WIN\"") ? 0 : 1;
+            Assert.Contains("content text \"YOU LOSE\"", screens[1 - winner]);
+            Assert.Equal(Player(sessions[winner]).diamonds - 9, Player(sessions[1 - winner]).diamonds + 5);
+        }
+        finally { server.rules.botWait = TimeSpan.FromSeconds(10); }
     }
 }
