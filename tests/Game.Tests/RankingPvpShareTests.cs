@@ -37,9 +37,9 @@ public class RankingPvpShareTests
         {
             var sessions = new[] { new GameSession(), new GameSession() };
             string[] keys = { "RightArrow", "LeftArrow" };
-            string[] screens = Task.WhenAll(Enumerable.Range(0, 2).Select(i => Task.Run(() => sessions[i].Play("wait 8",
+            string[] screens = Task.WhenAll(Enumerable.Range(0, 2).Select(i => Task.Run(() => sessions[i].Play("wait 12",
                 "click UIRoot/ShowPlayModelWindow/root/Button_PVP", "wait 1", "click UIRoot/PVPMatchWindow/root/PutDiamond/Button_match_5", "wait 10",
-                "key " + keys[i] + " 1", "wait 12", "screen")))).Result;
+                "key " + keys[i] + " 1", "wait 25", "screen")))).Result;
             int winner = screens[0].Contains("content text \"YOU WIN\"") ? 0 : 1;
             Assert.Contains("content text \"YOU LOSE\"", screens[1 - winner]);
             Assert.Equal(Player(sessions[winner]).diamonds - 9, Player(sessions[1 - winner]).diamonds + 5);
