@@ -56,10 +56,10 @@ public class RankingPvpShareTests
         player.levels["0:10"] = new GameServer::PlayerRecord.LevelRecord { missionID = 10, star = 3, timeCost = 100 };
         int diamonds = player.diamonds;
         const string share = "click UIRoot/SettleAccountsWindow/root/Button_share", menu = "click UIRoot/ShareMenuWindow/root/";
-        string screen = session.Play("wait 8", "click UIRoot/ShowPlayModelWindow/root/Button_endlessGameModel", "wait 2",
+        session.Play("wait 8", "click UIRoot/ShowPlayModelWindow/root/Button_endlessGameModel", "wait 2",
             "click UIRoot/MainMenuWindow/root/Button_endlessGame", "wait 2", "key RightArrow 1", "wait 4",
-            "click UIRoot/DeathAndResurgenceWindow/root/Button_exit", "wait 3", "screen", share, "wait 1", menu + "Button_Facebook_share", "wait 2",
-            share, "wait 1", menu + "Button_Twitter_share", "wait 2", "screen");
+            "click UIRoot/DeathAndResurgenceWindow/root/Button_exit", "wait 3", share, "wait 1", menu + "Button_Facebook_share", "wait 2",
+            share, "wait 1", menu + "Button_Twitter_share", "wait 2");
         Assert.Equal(diamonds + 5, player.diamonds);
     }
 }
