@@ -100,7 +100,7 @@ public static class GameHost
     }
 
     /// <summary>Prints every active window under UIRoot with the path and text of each active Text, Button and Toggle,
-    /// and each active effect.</summary>
+    /// and each active effect, then each playing sound: its channel, clip and volume.</summary>
     public static void Screen(TextWriter output)
     {
         GameObject uiRoot = EngineHost.Roots.FirstOrDefault(r => r.activeInHierarchy && r.name == "UIRoot");
@@ -111,6 +111,10 @@ public static class GameHost
             output.WriteLine("[" + Name(window.gameObject) + "]");
             List(window, "UIRoot/" + Name(window.gameObject), output);
         }
+        GameObject audio = EngineHost.Roots.FirstOrDefault(r => r.name == "[AudioManager]");
+        if (audio != null)
+            foreach (AudioSource source in audio.GetComponentsInChildren<AudioSource>())
+                if (source.isPlaying) output.WriteLine("[audio] " + source.gameObject.name + " \"" + source.clip.name + "\" volume " + source.volume);
         output.Flush();
     }
 
