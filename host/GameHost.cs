@@ -21,7 +21,7 @@ public static class GameHost
         EngineHost.Step();
     }
 
-    /// <summary>Runs frames for the given seconds, each lasting at least 4 ms of real time (a quarter of a
+    /// <summary>Runs frames for the given seconds, each lasting at least 6 ms of real time (over a third of a
     /// device's frame), which gives socket threads time to deliver.</summary>
     public static void Wait(float seconds)
     {
@@ -30,7 +30,7 @@ public static class GameHost
         for (int i = 0; i < frames; i++)
         {
             EngineHost.Step();
-            int ahead = (i + 1) * 4 - (int)clock.ElapsedMilliseconds;
+            int ahead = (i + 1) * 6 - (int)clock.ElapsedMilliseconds;
             if (ahead > 0) Thread.Sleep(ahead);
         }
     }
