@@ -45,7 +45,7 @@ public class ReplayTests
             .Concat(Enumerable.Repeat(new[] { "wait 1", "screen" }, 12).SelectMany(c => c))
             .Concat(new[] { "click UIRoot/TouchControllUIWindow/root/pause/end/Button_exit", "wait 2", "screen" }).ToArray());
         string replay = screen.Substring(0, screen.LastIndexOf("[TouchControllUIWindow]")), back = screen.Substring(replay.Length);
-        Assert.Equal(score, Text(replay, "TouchControllUIWindow/root/normal/endlessScore/now"));
+        Assert.Equal(score, Text(replay, "TouchControllUIWindow/root/normal/score/now"));
         Assert.Contains("TouchControllUIWindow/root/pause/end/Button_exit", replay);
         Assert.Contains("UIRoot/MainMenuWindow/root/Button_endlessGame", back);
         Assert.DoesNotContain("TouchControllUIWindow/root/", back);
