@@ -14,7 +14,7 @@ public class LevelTests
     /// <summary>Registers a player, then gives the server's record the first three levels passed with the given stars.</summary>
     GameServer::PlayerRecord NewPlayer(GameSession session, int stars)
     {
-        session.Play("wait 5", "click UIRoot/ControlModelChooseWindow/root/Button_NormalMode");
+        session.Play("wait 8", "click UIRoot/ControlModelChooseWindow/root/Button_NormalMode");
         string prefs = System.IO.File.ReadAllText(System.IO.Path.Combine(session.data, "PlayerPrefs.json"));
         string id = System.Text.Json.JsonDocument.Parse(prefs).RootElement.GetProperty("ID").GetString();
         GameServer::PlayerRecord player = server.rules.Players.Single(p => p.ID == id);
