@@ -65,16 +65,7 @@ namespace UnityEngine
             if (type == typeof(string)) return n is JsonValue sv && sv.GetValue<JsonElement>().ValueKind == JsonValueKind.String ? sv.GetValue<string>() : n.ToJsonString();
             if (type.IsPrimitive) return n.GetValue<JsonElement>().Deserialize(type);
             if (typeof(Object).IsAssignableFrom(type)) return null;
-            if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
-            {
-                Type el = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(el));
-                foreach (JsonNode x in n.AsArray()) list.Add(FromNode(x, el, null));
-                if (!type.IsArray) return list;
-                Array arr = Array.CreateInstance(el, list.Count);
-                list.CopyTo(arr, 0);
-                return arr;
-            }
+            if (ViewLoader.ListElement(type) != null) return ViewLoader.MakeList(type, n.AsArray(), (x, el) => FromNode((JsonNode)x, el, null));
             if (!(n is JsonObject obj)) return n.GetValue<JsonElement>().Deserialize(type);
             object result = target ?? (type.IsValueType || type.GetConstructor(Members, Type.EmptyTypes) != null ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type));
             foreach (FieldInfo f in Fields(type))

@@ -25,6 +25,25 @@ namespace UnityEngine
             return types[name] = t;
         }
 
+        /// <summary>The element type of a List&lt;T&gt; or array type, or null for any other type.</summary>
+        internal static Type ListElement(Type type)
+        {
+            if (type.IsArray) return type.GetElementType();
+            return type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+        }
+
+        /// <summary>Builds a List&lt;T&gt; or an array of the given type from its elements, each made by convert.</summary>
+        internal static object MakeList(Type type, IEnumerable items, Func<object, Type, object> convert)
+        {
+            Type el = ListElement(type);
+            var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(el));
+            foreach (object x in items) list.Add(convert(x, el));
+            if (!type.IsArray) return list;
+            Array arr = Array.CreateInstance(el, list.Count);
+            list.CopyTo(arr, 0);
+            return arr;
+        }
+
         public static GameObject Load(string json)
         {
             using (JsonDocument doc = JsonDocument.Parse(json))
@@ -108,16 +127,7 @@ namespace UnityEngine
                 return ev;
             }
             if (typeof(Object).IsAssignableFrom(type)) return Resources.Load(v.GetString(), type);
-            if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
-            {
-                Type el = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(el));
-                foreach (JsonElement x in v.EnumerateArray()) list.Add(Convert(x, el, root));
-                if (!type.IsArray) return list;
-                Array arr = Array.CreateInstance(el, list.Count);
-                list.CopyTo(arr, 0);
-                return arr;
-            }
+            if (ListElement(type) != null) return MakeList(type, v.EnumerateArray(), (x, el) => Convert((JsonElement)x, el, root));
             if (v.ValueKind == JsonValueKind.Array)
             {
                 float[] n = v.EnumerateArray().Select(x => x.GetSingle()).ToArray();
@@ -190,8 +200,7 @@ namespace UnityEngine
         static bool Serializable(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || IsEngine(t)) return true;
-            if (t.IsArray) return Serializable(t.GetElementType());
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
+            if (ViewLoader.ListElement(t) != null) return Serializable(ViewLoader.ListElement(t));
             return t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t);
         }
 
@@ -201,16 +210,7 @@ namespace UnityEngine
             if (v is Object o) return map.TryGetValue(o, out object mapped) ? mapped : o;
             if (v is UnityEventBase ev) return ev.CloneFor(x => map.TryGetValue(x, out object m) ? (GameObject)m : x);
             if (v is Delegate) return null;
-            if (v is IList list && (v is Array || v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>)))
-            {
-                Type el = v is Array ? v.GetType().GetElementType() : v.GetType().GetGenericArguments()[0];
-                var copy = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(el));
-                foreach (object x in list) copy.Add(Copy(x, el, map));
-                if (!(v is Array)) return copy;
-                Array arr = Array.CreateInstance(el, copy.Count);
-                copy.CopyTo(arr, 0);
-                return arr;
-            }
+            if (ViewLoader.ListElement(v.GetType()) != null) return ViewLoader.MakeList(v.GetType(), (IList)v, (x, el) => Copy(x, el, map));
             Type vt = v.GetType();
             if (vt.IsValueType && IsEngine(vt)) return v;
             if (vt.IsDefined(typeof(SerializableAttribute), false) && vt.GetConstructor(Type.EmptyTypes) != null && !vt.IsValueType)
