@@ -14,9 +14,7 @@ public class CustomisationTests
 
     GameServer::PlayerRecord Player(GameSession session)
     {
-        string prefs = System.IO.File.ReadAllText(System.IO.Path.Combine(session.data, "PlayerPrefs.json"));
-        string id = System.Text.Json.JsonDocument.Parse(prefs).RootElement.GetProperty("ID").GetString();
-        return server.rules.Players.Single(p => p.ID == id);
+        return server.rules.Players.Single(p => p.ID == session.PlayerId());
     }
 
     [Fact]

@@ -17,9 +17,7 @@ public class EndlessTests
     GameServer::PlayerRecord Unlocked(GameSession session)
     {
         session.Play("wait 6", "click UIRoot/ControlModelChooseWindow/root/Button_NormalMode", "wait 1");
-        string prefs = System.IO.File.ReadAllText(System.IO.Path.Combine(session.data, "PlayerPrefs.json"));
-        string id = System.Text.Json.JsonDocument.Parse(prefs).RootElement.GetProperty("ID").GetString();
-        GameServer::PlayerRecord player = server.rules.Players.Single(p => p.ID == id);
+        GameServer::PlayerRecord player = server.rules.Players.Single(p => p.ID == session.PlayerId());
         for (int i = 0; i <= 10; i++) player.levels["0:" + i] = new GameServer::PlayerRecord.LevelRecord { missionID = i, star = 3, timeCost = 3000 };
         return player;
     }

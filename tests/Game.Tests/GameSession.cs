@@ -35,6 +35,13 @@ public sealed class GameSession
     /// <summary>The folder holding Resources/ and StreamingAssets/ (--root); null for the repo's.</summary>
     public string root;
 
+    /// <summary>The id the game saved for its logged-in player.</summary>
+    public string PlayerId()
+    {
+        string prefs = File.ReadAllText(Path.Combine(data, "PlayerPrefs.json"));
+        return System.Text.Json.JsonDocument.Parse(prefs).RootElement.GetProperty("ID").GetString();
+    }
+
     /// <summary>Starts the game, types the commands, then quit; returns what it printed on standard output.</summary>
     public string Play(params string[] commands)
     {

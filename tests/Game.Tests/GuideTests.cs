@@ -25,7 +25,6 @@ public class GuideTests
         Assert.Contains("LevelPassWindow/root/buttons/Button_NextLevel button", screens[3]);
         string prefs = File.ReadAllText(Path.Combine(session.data, "PlayerPrefs.json"));
         Assert.Contains("\"isMovie\":1", prefs);
-        string id = System.Text.Json.JsonDocument.Parse(prefs).RootElement.GetProperty("ID").GetString();
-        Assert.True(server.rules.Players.Single(p => p.ID == id).levels["0:0"].star > 0);
+        Assert.True(server.rules.Players.Single(p => p.ID == session.PlayerId()).levels["0:0"].star > 0);
     }
 }

@@ -16,8 +16,7 @@ public class HallowmasTests
 
     GameServer::PlayerRecord Player(GameSession session)
     {
-        string id = System.Text.Json.JsonDocument.Parse(File.ReadAllText(Path.Combine(session.data, "PlayerPrefs.json"))).RootElement.GetProperty("ID").GetString();
-        return server.rules.Players.Single(p => p.ID == id);
+        return server.rules.Players.Single(p => p.ID == session.PlayerId());
     }
 
     static int Count(string text, string part) { return Regex.Matches(text, Regex.Escape(part)).Count; }

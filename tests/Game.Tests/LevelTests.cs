@@ -15,9 +15,7 @@ public class LevelTests
     GameServer::PlayerRecord NewPlayer(GameSession session, int stars)
     {
         session.Play("wait 8", "click UIRoot/ControlModelChooseWindow/root/Button_NormalMode");
-        string prefs = System.IO.File.ReadAllText(System.IO.Path.Combine(session.data, "PlayerPrefs.json"));
-        string id = System.Text.Json.JsonDocument.Parse(prefs).RootElement.GetProperty("ID").GetString();
-        GameServer::PlayerRecord player = server.rules.Players.Single(p => p.ID == id);
+        GameServer::PlayerRecord player = server.rules.Players.Single(p => p.ID == session.PlayerId());
         for (int i = 0; i < 3; i++) player.levels["0:" + i] = new GameServer::PlayerRecord.LevelRecord { missionID = i, star = stars, timeCost = 3000 };
         return player;
     }

@@ -13,7 +13,7 @@ public class RankingPvpShareTests
 
     GameServer::PlayerRecord Player(GameSession session)
     {
-        return server.rules.Players.Single(p => p.ID == StartTests.PlayerId(session));
+        return server.rules.Players.Single(p => p.ID == session.PlayerId());
     }
 
     [Fact]

@@ -15,7 +15,7 @@ public class ReplayTests
     GameServer::PlayerRecord Player(GameSession session, params int[] passed)
     {
         session.Play("wait 6", "click UIRoot/ControlModelChooseWindow/root/Button_NormalMode", "wait 1");
-        GameServer::PlayerRecord player = server.rules.Players.Single(p => p.ID == StartTests.PlayerId(session));
+        GameServer::PlayerRecord player = server.rules.Players.Single(p => p.ID == session.PlayerId());
         foreach (int i in passed) player.levels["0:" + i] = new GameServer::PlayerRecord.LevelRecord { missionID = i, star = 3, timeCost = 3000 };
         return player;
     }

@@ -14,7 +14,7 @@ public class StartTests
     {
         var session = new GameSession();
         string screen = session.Play("wait 8", "screen", "click UIRoot/ControlModelChooseWindow/root/Button_NormalMode", "wait 1");
-        GameServer::PlayerRecord player = server.rules.Players.Single(p => p.ID == PlayerId(session));
+        GameServer::PlayerRecord player = server.rules.Players.Single(p => p.ID == session.PlayerId());
         Assert.Contains("[ShowPlayModelWindow]", screen);
         Assert.Contains("[ControlModelChooseWindow]", screen);
         Assert.Contains("Button_DiamondShop/diamond text \"" + player.diamonds + "\"", screen);
@@ -22,14 +22,9 @@ public class StartTests
 
         player.diamonds += 7;
         screen = session.Play("wait 8", "screen");
-        Assert.Equal(1, server.rules.Players.Count(p => p.ID == PlayerId(session)));
+        Assert.Equal(1, server.rules.Players.Count(p => p.ID == session.PlayerId()));
         Assert.Contains("Button_DiamondShop/diamond text \"" + player.diamonds + "\"", screen);
         Assert.DoesNotContain("[ControlModelChooseWindow]", screen);
     }
 
-    internal static string PlayerId(GameSession session)
-    {
-        string prefs = System.IO.File.ReadAllText(System.IO.Path.Combine(session.data, "PlayerPrefs.json"));
-        return System.Text.Json.JsonDocument.Parse(prefs).RootElement.GetProperty("ID").GetString();
-    }
 }
