@@ -147,11 +147,11 @@ class NetWorkTool
     private static void endReceive(IAsyncResult iar) {
 
         Socket client = (Socket)iar.AsyncState;
-        // A return of 0 means the peer closed; nothing is decoded then, but the loop below still
-        // re-arms the read.
+        // A return of 0 means the peer closed; the reading ends there, and the next send finds the break.
         int recv;
         // Unity only logs what a socket callback throws (a socket closed by Close); .NET would end the process.
         try { recv = client.EndReceive(iar); } catch (Exception e) { Debug.LogError(e); return; }
+        if (recv == 0) return;
         if (recv > 0) {
             stringData = Encoding.UTF8.GetString(readData, 0, recv);
             if (ReceiveCallBack != null) {

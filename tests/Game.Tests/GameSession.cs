@@ -21,6 +21,13 @@ public sealed class ServerFixture : IDisposable
         }
     }
 
+    /// <summary>A new server on the same ports, as when a stopped server is started again.</summary>
+    public void Restart()
+    {
+        server = new GameServer::GameServerHost(23333, 23334, 23380);
+        server.Start();
+    }
+
     public void Dispose() { server.Stop(); }
 }
 
@@ -34,6 +41,8 @@ public sealed class GameSession
     public readonly System.Text.StringBuilder log = new System.Text.StringBuilder();
     /// <summary>The folder holding Resources/ and StreamingAssets/ (--root); null for the repo's.</summary>
     public string root;
+    /// <summary>Called with each line the game prints while it runs, so that a test can act at that point.</summary>
+    public Action<string> onLine = line => { };
 
     /// <summary>The id the game saved for its logged-in player.</summary>
     public string PlayerId()
@@ -56,10 +65,11 @@ public sealed class GameSession
             game.BeginErrorReadLine();
             foreach (string c in commands) game.StandardInput.WriteLine(c);
             game.StandardInput.WriteLine("quit");
-            string output = game.StandardOutput.ReadToEnd();
+            var output = new System.Text.StringBuilder();
+            for (string line; (line = game.StandardOutput.ReadLine()) != null; onLine(line)) output.AppendLine(line);
             Assert.True(game.WaitForExit(120000), "the game did not quit");
             game.WaitForExit();
-            return output;
+            return output.ToString();
         }
     }
 }
