@@ -14,8 +14,8 @@ public static class Program
             if (args[i] == "--no-server") server = false;
             if (args[i] == "--root" && i + 1 < args.Length) UnityEngine.EngineHost.SetProjectRoot(args[++i]);
         }
-        // The server stand-in runs beside the game, on loopback, on the ports the ServerURLConfig rows name.
-        GameServerHost host = server ? new GameServerHost(23333, 23334, 23380) : null;
+        // The server stand-in runs beside the game, on loopback, on the ports the ServerURLConfig rows name; it keeps its players in the data folder.
+        GameServerHost host = server ? new GameServerHost(23333, 23334, 23380, null, Path.Combine(data, "server-players.json")) : null;
         host?.Start();
         GameHost.Boot(data);
         GameHost.RunCommands(Console.In, Console.Out);

@@ -1,17 +1,19 @@
 /*
  * The game server stand-in's answers: one method a request MC, computed from the request and the
- * in-memory player records, with the fields the client's *Net classes read. Spends beyond the
- * balance are refused (Code 1). Pushes: 28 daily crown rewards at login, 38 the PVP result to both
- * players, 48 a new endless or level first place to everyone online. A lone PVP player gets the
- * server's own opponent (a new player's look) after botWait. The amounts below are the stand-in's own.
+ * player records, with the fields the client's *Net classes read. Spends beyond the balance are
+ * refused (Code 1). Pushes: 28 daily crown rewards at the first login of a day that has some, 38 the
+ * PVP result to both players, 48 a new endless or level first place to everyone online. A PVP player
+ * waits until another bets the same. What it keeps (records, level holders, replay files) is a plain
+ * JSON file, read at start and written when it changes; with no file, memory only. The amounts below
+ * are the stand-in's own.
  */
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using System.Text.Json.Nodes;
-using System.Threading;
-using System.Threading.Tasks;
 using Session = GameServerHost.Session;
 
 public class GameRules
@@ -19,17 +21,51 @@ public class GameRules
     const int NewPlayerDiamonds = 20, NewPlayerStamina = 30, SignAward = 5, ShareAward = 5, AdAward = 5;
     const int LevelTopAward = 5, DailyLevelCrownAward = 2, DailyRankTopAward = 10;
 
-    public TimeSpan botWait = TimeSpan.FromSeconds(10);
+    static readonly JsonSerializerOptions fileOptions = new JsonSerializerOptions { IncludeFields = true };
+
     public IEnumerable<PlayerRecord> Players { get { lock (this) return players.Values.ToList(); } }
-    readonly Dictionary<string, PlayerRecord> players = new Dictionary<string, PlayerRecord>();
-    readonly Dictionary<string, (PlayerRecord player, int timeCost)> holders = new Dictionary<string, (PlayerRecord, int)>();
+    readonly Dictionary<string, PlayerRecord> players;
+    /// <summary>Each level's first place (key as PlayerRecord.levels'): player ID and time.</summary>
+    readonly Dictionary<string, Holder> holders;
+    /// <summary>Replay files uploaded over HTTP, by file name.</summary>
+    readonly Dictionary<string, byte[]> replayFiles;
     readonly List<Session> online = new List<Session>();
     readonly List<PvpEntry> waiting = new List<PvpEntry>();
     readonly Dictionary<Session, List<PvpEntry>> matches = new Dictionary<Session, List<PvpEntry>>();
-    readonly CancellationTokenSource stop = new CancellationTokenSource();
-    readonly Random random = new Random();
+    readonly string file;
+    string saved;
 
     static string Today { get { return DateTime.Now.ToString("yyyy-MM-dd"); } }
+
+    public GameRules(string file)
+    {
+        this.file = file;
+        saved = file != null && File.Exists(file) ? File.ReadAllText(file) : null;
+        Kept kept = saved == null ? new Kept() : JsonSerializer.Deserialize<Kept>(saved, fileOptions);
+        (players, holders, replayFiles) = (kept.players, kept.holders, kept.replayFiles);
+    }
+
+    public void Upload(string name, byte[] data)
+    {
+        lock (this) replayFiles[name] = data;
+        Save();
+    }
+
+    public byte[] Download(string name)
+    {
+        lock (this) return replayFiles.GetValueOrDefault(name);
+    }
+
+    /// <summary>Writes what it keeps to its file when that has changed.</summary>
+    public void Save()
+    {
+        lock (this)
+        {
+            if (file == null) return;
+            string text = JsonSerializer.Serialize(new Kept { players = players, holders = holders, replayFiles = replayFiles }, fileOptions);
+            if (text != saved) File.WriteAllText(file, saved = text);
+        }
+    }
 
     public JsonObject Handle(Session s, int mc, JsonObject m)
     {
@@ -82,11 +118,6 @@ public class GameRules
         }
     }
 
-    public void Stop()
-    {
-        stop.Cancel();
-    }
-
     JsonObject Login(Session s, JsonObject m)
     {
         PlayerRecord p;
@@ -101,13 +132,13 @@ public class GameRules
         p.loggedIn = true;
         if (!online.Contains(s)) online.Add(s);
         s.Reply(1, Info(p, register));
-        if (p.rewardDate != Today)
+        int levelAward = holders.Values.Count(h => h.ID == p.ID) * DailyLevelCrownAward;
+        int rankAward = Top() == p ? DailyRankTopAward : 0;
+        if (p.rewardDate != Today && levelAward + rankAward > 0)
         {
             p.rewardDate = Today;
-            int levelAward = holders.Values.Count(h => h.player == p) * DailyLevelCrownAward;
-            int rankAward = Top() == p ? DailyRankTopAward : 0;
             p.diamonds += levelAward + rankAward;
-            if (levelAward + rankAward > 0) s.Send(28, new JsonObject { ["levelAward"] = levelAward, ["rankAward"] = rankAward });
+            s.Send(28, new JsonObject { ["levelAward"] = levelAward, ["rankAward"] = rankAward });
         }
         return null;
     }
@@ -162,7 +193,7 @@ public class GameRules
         return new JsonObject
         {
             ["Code"] = 0, ["GlobalRank"] = new JsonArray(sorted.Take(50).Select(row).ToArray()),
-            ["FriendRank"] = new JsonArray(), ["selfRank"] = row(self)
+            ["FriendRank"] = new JsonArray(row(self)), ["selfRank"] = row(self)
         };
     }
 
@@ -184,17 +215,17 @@ public class GameRules
         if (!p.levels.TryGetValue(key, out level)) p.levels[key] = level = new PlayerRecord.LevelRecord { missionID = id, timeCost = time };
         level.star = Math.Max(level.star, Int(m, "star"));
         level.timeCost = Math.Min(level.timeCost, time);
-        (PlayerRecord player, int timeCost) holder;
+        Holder holder;
         bool held = holders.TryGetValue(key, out holder);
         int award = 0;
         if (!held || time < holder.timeCost)
         {
-            holders[key] = (p, time);
-            if (!held || holder.player != p)
+            holders[key] = new Holder { ID = p.ID, timeCost = time };
+            if (!held || holder.ID != p.ID)
             {
                 award = LevelTopAward;
                 p.diamonds += award;
-                Notice(p, holder.player, new JsonObject { ["noticeType"] = 2, ["missionType"] = map, ["missionID"] = id, ["time"] = time });
+                Notice(p, held ? players[holder.ID] : null, new JsonObject { ["noticeType"] = 2, ["missionType"] = map, ["missionID"] = id, ["time"] = time });
             }
         }
         return new JsonObject { ["Code"] = 0, ["awardDiamond"] = award };
@@ -211,12 +242,10 @@ public class GameRules
 
     JsonObject LevelHolder(int missionID)
     {
-        (PlayerRecord player, int timeCost) holder;
+        Holder holder;
         if (!holders.TryGetValue("0:" + missionID, out holder)) return Code(0);
-        JsonObject player = new JsonObject
-        {
-            ["ID"] = holder.player.ID, ["nickName"] = holder.player.nickName, ["headIcon"] = holder.player.headIcon, ["timeCost"] = holder.timeCost
-        };
+        PlayerRecord p = players[holder.ID];
+        JsonObject player = new JsonObject { ["ID"] = p.ID, ["nickName"] = p.nickName, ["headIcon"] = p.headIcon, ["timeCost"] = holder.timeCost };
         return new JsonObject { ["Code"] = 0, ["highScorePlayer"] = player };
     }
 
@@ -246,21 +275,12 @@ public class GameRules
             return null;
         }
         waiting.Add(me);
-        Task.Delay(botWait, stop.Token).ContinueWith(t =>
-        {
-            lock (this)
-            {
-                if (!waiting.Remove(me)) return;
-                PlayerRecord bot = new PlayerRecord { ID = "bot_" + random.Next(100000), nickName = "tourist " + random.Next(10000, 20000) };
-                BeginMatch(new List<PvpEntry> { me, new PvpEntry { player = bot, bet = me.bet } });
-            }
-        }, TaskContinuationOptions.OnlyOnRanToCompletion);
         return null;
     }
 
     void BeginMatch(List<PvpEntry> match)
     {
-        foreach (PvpEntry e in match.Where(e => e.session != null))
+        foreach (PvpEntry e in match)
         {
             matches[e.session] = match;
             PvpEntry other = match.Find(o => o != e);
@@ -273,7 +293,6 @@ public class GameRules
         List<PvpEntry> match;
         if (!matches.TryGetValue(s, out match)) return Code(1);
         match.Find(e => e.session == s).score = Int(m, "highScore");
-        foreach (PvpEntry bot in match.Where(e => e.session == null && e.score == null)) bot.score = random.Next(1000, 50000);
         if (match.Any(e => e.score == null)) return PvpResult(match, false);
         int best = match.Max(e => e.score.Value);
         bool draw = match.All(e => e.score == best);
@@ -281,9 +300,9 @@ public class GameRules
         {
             e.award = draw ? 0 : e.score == best ? (int)(2 * e.bet * 0.9f * (e.ad ? 1.5f : 1f)) : -e.bet;
             e.player.diamonds = Math.Max(0, e.player.diamonds + e.award);
-            if (e.session != null) matches.Remove(e.session);
+            matches.Remove(e.session);
         }
-        foreach (PvpEntry e in match.Where(e => e.session != null && e.session != s)) e.session.Reply(38, PvpResult(match, true));
+        foreach (PvpEntry e in match.Where(e => e.session != s)) e.session.Reply(38, PvpResult(match, true));
         return PvpResult(match, true);
     }
 
@@ -310,6 +329,19 @@ public class GameRules
     static int Int(JsonObject m, string key)
     {
         return m[key] == null ? 0 : (int)double.Parse(m[key].ToString(), CultureInfo.InvariantCulture);
+    }
+
+    class Kept
+    {
+        public Dictionary<string, PlayerRecord> players = new Dictionary<string, PlayerRecord>();
+        public Dictionary<string, Holder> holders = new Dictionary<string, Holder>();
+        public Dictionary<string, byte[]> replayFiles = new Dictionary<string, byte[]>();
+    }
+
+    class Holder
+    {
+        public string ID;
+        public int timeCost;
     }
 
     class PvpEntry

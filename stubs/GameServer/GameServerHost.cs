@@ -3,10 +3,10 @@
  * EncryptionService-encrypted; a request is JSON with '&' written as <SCP:AND>, a reply is the same
  * and URL-escaped before encryption, as GALMETOR.NetworkManager reads it. Each reply carries the
  * receive head that protocolConfig.json pairs with the request's MC. HTTP (127.0.0.1): the server list, replay
- * upload and download, and the hot-update files served from a folder.
+ * upload and download, and the hot-update files served from a folder. What GameRules keeps goes to
+ * the file named at start (none: memory only).
  */
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
@@ -27,16 +27,15 @@ public class GameServerHost
     readonly TcpListener[] listeners;
     readonly HttpListener http = new HttpListener();
     readonly Dictionary<string, int> replyHeads = new Dictionary<string, int>();
-    readonly ConcurrentDictionary<string, byte[]> replayFiles = new ConcurrentDictionary<string, byte[]>();
     readonly List<Session> sessions = new List<Session>();
     public readonly GameRules rules;
 
-    public GameServerHost(int ipv4Port, int ipv6Port, int httpPort, string fileRoot = null)
+    public GameServerHost(int ipv4Port, int ipv6Port, int httpPort, string fileRoot = null, string keptFile = null)
     {
         this.httpPort = httpPort;
         this.fileRoot = fileRoot ?? Path.Combine(AppContext.BaseDirectory, "files");
         listeners = new[] { new TcpListener(IPAddress.Loopback, ipv4Port), new TcpListener(IPAddress.IPv6Loopback, ipv6Port) };
-        rules = new GameRules();
+        rules = new GameRules(keptFile);
         using (StreamReader reader = new StreamReader(typeof(GameServerHost).Assembly.GetManifestResourceStream("protocolConfig.json")))
         {
             foreach (JsonNode row in JsonNode.Parse(reader.ReadToEnd()).AsArray())
@@ -73,7 +72,6 @@ public class GameServerHost
                 session.client.Close();
             }
         }
-        rules.Stop();
     }
 
     async Task Accept(TcpListener listener)
@@ -110,6 +108,7 @@ public class GameServerHost
                     if (request == null) continue;
                     string mc = request["MC"].ToString();
                     JsonObject reply = rules.Handle(session, int.Parse(mc), request);
+                    rules.Save();
                     if (reply != null) session.Send(replyHeads[mc], reply);
                 }
             }
@@ -177,7 +176,7 @@ public class GameServerHost
             }
             else if (path.StartsWith("/replay/"))
             {
-                replayFiles.TryGetValue(Uri.UnescapeDataString(path.Substring("/replay/".Length)), out body);
+                body = rules.Download(Uri.UnescapeDataString(path.Substring("/replay/".Length)));
             }
             else if (path.StartsWith("/update/"))
             {
@@ -202,6 +201,6 @@ public class GameServerHost
         int start = text.IndexOf("\r\n\r\n", name) + 4;
         int end = text.IndexOf(boundary, start);
         string fileName = Encoding.UTF8.GetString(data, name, text.IndexOf('"', name) - name);
-        replayFiles[fileName] = data.AsSpan(start, end - start).ToArray();
+        rules.Upload(fileName, data.AsSpan(start, end - start).ToArray());
     }
 }

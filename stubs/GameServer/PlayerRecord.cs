@@ -1,5 +1,5 @@
 /*
- * The game server stand-in's record of one player, kept in memory while the server runs.
+ * The game server stand-in's record of one player, kept by GameRules (in its file when it has one).
  */
 using System.Collections.Generic;
 using System.Text.Json.Nodes;

@@ -1,6 +1,5 @@
 // Rankings, PVP and sharing from the start through the host's typed commands.
 extern alias GameServer;
-using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
@@ -17,7 +16,7 @@ public class RankingPvpShareTests
     }
 
     [Fact]
-    public void AScoreOnTheServerAppearsInTheGlobalList()
+    public void AScoreOnTheServerAppearsInTheGlobalAndFriendLists()
     {
         var session = new GameSession();
         session.Play("wait 8");
@@ -25,26 +24,24 @@ public class RankingPvpShareTests
         player.highScore = 4321;
         player.levels["0:10"] = new GameServer::PlayerRecord.LevelRecord { missionID = 10, star = 3, timeCost = 100 };
         string screen = session.Play("wait 8", "click UIRoot/ShowPlayModelWindow/root/Button_endlessGameModel", "wait 2",
-            "click UIRoot/MainMenuWindow/root/Button_playerInfo", "wait 1", "click UIRoot/MainMenuWindow/root/rankings/Toggle_globalRanking", "wait 2", "screen");
-        Assert.Contains("UIRoot/RankingListWindow/root/content/item/score text \"4321\"", screen);
+            "click UIRoot/MainMenuWindow/root/Button_playerInfo", "wait 1", "click UIRoot/MainMenuWindow/root/rankings/Toggle_globalRanking", "wait 2", "screen",
+            "click UIRoot/MainMenuWindow/root/rankings/Toggle_friends", "wait 2", "screen");
+        string[] lists = screen.Split("[ShowPlayModelWindow]");
+        Assert.Contains("UIRoot/RankingListWindow/root/content/item/score text \"4321\"", lists[1]);
+        Assert.Contains("UIRoot/RankingListWindow/root/content/item/score text \"4321\"", lists[2]);
     }
 
     [Fact]
     public void TwoPlayersAreMatchedAndTheWinnerTakesThePot()
     {
-        server.rules.botWait = TimeSpan.FromMinutes(5);
-        try
-        {
-            var sessions = new[] { new GameSession(), new GameSession() };
-            string[] keys = { "RightArrow", "LeftArrow" };
-            string[] screens = Task.WhenAll(Enumerable.Range(0, 2).Select(i => Task.Run(() => sessions[i].Play("wait 12",
-                "click UIRoot/ShowPlayModelWindow/root/Button_PVP", "wait 1", "click UIRoot/PVPMatchWindow/root/PutDiamond/Button_match_5", "wait 10",
-                "key " + keys[i] + " 1", "wait 25", "screen")))).Result;
-            int winner = screens[0].Contains("content text \"YOU WIN\"") ? 0 : 1;
-            Assert.Contains("content text \"YOU LOSE\"", screens[1 - winner]);
-            Assert.Equal(Player(sessions[winner]).diamonds - 9, Player(sessions[1 - winner]).diamonds + 5);
-        }
-        finally { server.rules.botWait = TimeSpan.FromSeconds(10); }
+        var sessions = new[] { new GameSession(), new GameSession() };
+        string[] keys = { "RightArrow", "LeftArrow" };
+        string[] screens = Task.WhenAll(Enumerable.Range(0, 2).Select(i => Task.Run(() => sessions[i].Play("wait 12",
+            "click UIRoot/ShowPlayModelWindow/root/Button_PVP", "wait 1", "click UIRoot/PVPMatchWindow/root/PutDiamond/Button_match_5", "wait 10",
+            "key " + keys[i] + " 1", "wait 25", "screen")))).Result;
+        int winner = screens[0].Contains("content text \"YOU WIN\"") ? 0 : 1;
+        Assert.Contains("content text \"YOU LOSE\"", screens[1 - winner]);
+        Assert.Equal(Player(sessions[winner]).diamonds - 9, Player(sessions[1 - winner]).diamonds + 5);
     }
 
     [Fact]

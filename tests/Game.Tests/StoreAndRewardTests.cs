@@ -76,7 +76,6 @@ public class StoreAndRewardTests
         session.Play("wait 8");
         GameServer::PlayerRecord player = Player(session);
         player.highScore = 2000000000;
-        player.rewardDate = string.Empty;
         string screen = session.Play("wait 8", "screen", "click UIRoot/DiamondRewardsWindow/root/Button_close", "wait 4", "screen");
         string after = screen.Substring(screen.LastIndexOf("[ShowPlayModelWindow]"));
         Assert.Contains("DiamondRewardsWindow/root/all text \"X10\"", screen);
