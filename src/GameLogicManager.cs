@@ -386,6 +386,7 @@ public class GameLogicManager : MonoBehaviour
     {
         GlobalEvent.DispatchEvent(GoReplayKit.ReplayKitEvent.StopAndPlay, GoReplayKit.ReplayKitEvent.StopAndPlay);
         UIManager.Instance.HideWindow("TouchControllUIWindow");
+        GameRuntimeData.isTimeOut = true;
         UIManager.Instance.OpenWindow<DeathAndResurgenceWindow>(delegate(UIWindowBase win)
         {
             DeathAndResurgenceWindow w = (DeathAndResurgenceWindow)win;
@@ -393,7 +394,6 @@ public class GameLogicManager : MonoBehaviour
         });
         player.setDie();
         GameRuntimeData.isCheckHeightResult = true;
-        GameRuntimeData.isTimeOut = true;
         isStart = false;
         UIManager.Instance.HideWindow("TouchControllUIWindow");
     }

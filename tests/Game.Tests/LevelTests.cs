@@ -48,15 +48,25 @@ public class LevelTests
     }
 
     [Fact]
-    public void TimesOutWhenTheTimerRunsOut()
+    public void TimesOutWhenTheTimerRunsOutWithNoReviveAlsoOnAReplay()
     {
         var session = new GameSession();
         GameServer::PlayerRecord player = NewPlayer(session, 3);
-        string screen = session.Play(Start.Concat(Play).Concat(new[] { "wait 28", "screen", "wait 2", "screen" }).ToArray());
+        string death = "UIRoot/DeathAndResurgenceWindow/root/";
+        string screen = session.Play(Start.Concat(Play).Concat(new[] { "wait 28", "screen", "wait 2", "screen", "click " + death + "Button_replay", "wait 2",
+            "wait 28", "screen", "wait 2", "screen", "click " + death + "Button_exit", "wait 3", "screen" }).ToArray());
+        string[] screens = screen.Split("[audio] Music");
         int end = screen.IndexOf("[DeathAndResurgenceWindow]");
         Assert.True(end > 0);
         Assert.Contains("levelTimer/time text \"00:0", screen.Substring(0, end));
-        Assert.DoesNotContain("levelTimer/time", screen.Substring(end));
+        Assert.DoesNotContain("levelTimer/time", screens[1]);
+        foreach (int i in new[] { 1, 3 })
+        {
+            Assert.Contains(death + "content text \"Time is up\"", screens[i]);
+            Assert.Contains(death + "Button_replay button", screens[i]);
+            Assert.DoesNotContain(death + "Button_resurgence button", screens[i]);
+        }
+        Assert.Contains(Choose + "Button_playGame", screens[4]);
         Assert.False(player.levels.ContainsKey("0:3"));
     }
 
