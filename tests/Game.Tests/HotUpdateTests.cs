@@ -20,6 +20,7 @@ public class HotUpdateTests
         var session = Boot(1, out string screen);
         Assert.Contains("[ShowPlayModelWindow]", screen);
         Assert.Contains("Button_playAD/time text \"Gratis\"", screen);
+        Assert.Contains("UIRoot/ControlModelChooseWindow/root/Button_NormalMode button", screen);
         Assert.Equal(new[] { Path.Combine(session.data, "Configs", "LangLocalConfig.assetbundle") },
             Directory.GetFiles(session.data, "*.assetbundle", SearchOption.AllDirectories));
     }
