@@ -1,8 +1,11 @@
 // Stand-in for the ShareSDK Unity plugin (cn.sharesdk.unity3d): authorization, sharing and friend lists on
 // social platforms. No platform app is on the device: authorizing and sharing succeed, the authorized user's
-// info is empty and the friend list has no users. Results come back a frame later, as the native calls do.
+// info is empty. The platform account's friends are read from friends.json in the device's data folder, a JSON
+// list of users ({"id", "name", "profile_image_url"}); none when it is missing. Results come back a frame later,
+// as the native calls do.
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace cn.sharesdk.unity3d
@@ -41,7 +44,12 @@ namespace cn.sharesdk.unity3d
 
         public int GetFriendList(PlatformType platform, int count, int page)
         {
-            return Reply(() => getFriendsHandler, platform, new Hashtable { { "users", new List<object>() } });
+            string file = System.IO.Path.Combine(Application.persistentDataPath, "friends.json");
+            List<object> users = new List<object>();
+            if (System.IO.File.Exists(file))
+                foreach (Dictionary<string, string> user in System.Text.Json.JsonSerializer.Deserialize<List<Dictionary<string, string>>>(System.IO.File.ReadAllText(file)))
+                    users.Add(new Hashtable(user));
+            return Reply(() => getFriendsHandler, platform, new Hashtable { { "users", users.Skip(page * count).Take(count).ToList() } });
         }
 
         int Reply(System.Func<EventHandler> handler, PlatformType platform, Hashtable data)

@@ -32,6 +32,19 @@ public class RankingPvpShareTests
     }
 
     [Fact]
+    public void TheAddFriendListShowsThePlatformAccountsFriends()
+    {
+        var session = new GameSession();
+        session.Play("wait 8");
+        Player(session).levels["0:10"] = new GameServer::PlayerRecord.LevelRecord { missionID = 10, star = 3, timeCost = 100 };
+        System.IO.File.WriteAllText(System.IO.Path.Combine(session.data, "friends.json"),
+            "[{\"id\":\"f1\",\"name\":\"Ann\",\"profile_image_url\":\"\"},{\"id\":\"f2\",\"name\":\"Bob\",\"profile_image_url\":\"\"}]");
+        string screen = session.Play("wait 8", "click UIRoot/ShowPlayModelWindow/root/Button_endlessGameModel", "wait 2",
+            "click UIRoot/MainMenuWindow/root/Button_playerInfo", "wait 1", "click UIRoot/MainMenuWindow/root/rankings/Toggle_addFriend", "wait 2", "screen");
+        Assert.Contains("UIRoot/AddFriendWindow/root/content/item/name text \"Ann\"\n  UIRoot/AddFriendWindow/root/content/item/name text \"Bob\"", screen.Replace("\r", ""));
+    }
+
+    [Fact]
     public void TwoPlayersAreMatchedAndTheWinnerTakesThePot()
     {
         var sessions = new[] { new GameSession(), new GameSession() };
