@@ -1,7 +1,9 @@
 /*
- * A gem piece laid in a level: the player picks it up by touching it. Instance stands for the pieces
- * on the map (null when there are none); CheckAndSendNum sends ItemCollectInfo with the number picked
- * up and the number laid, for the in-game counter.
+ * A gem piece laid in a level: the player picks it up by touching it, which hides its art (the children). Instance
+ * stands for the pieces on the map (null when there are none): a piece counts while it is active, so a
+ * piece that the map puts back into the object pool leaves the count and one taken out of it starts
+ * again. CheckAndSendNum sends ItemCollectInfo with the number picked up and the number laid, for the
+ * in-game counter.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,12 +18,14 @@ public class ItemCollector : MonoBehaviour
         get { return items.Count > 0 ? items[0] : null; }
     }
 
-    void Awake()
+    void OnEnable()
     {
+        isCollected = false;
+        ShowArt(true);
         items.Add(this);
     }
 
-    void OnDestroy()
+    void OnDisable()
     {
         items.Remove(this);
     }
@@ -33,8 +37,16 @@ public class ItemCollector : MonoBehaviour
             return;
         }
         isCollected = true;
-        gameObject.SetActive(false);
+        ShowArt(false);
         CheckAndSendNum();
+    }
+
+    void ShowArt(bool show)
+    {
+        foreach (Transform child in transform)
+        {
+            child.gameObject.SetActive(show);
+        }
     }
 
     public bool IsAllCollected()
