@@ -22,7 +22,6 @@ namespace UnityEngine
                 return all.FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));
             }
         }
-        public void Render() { }
     }
 
     public static partial class Screen

@@ -15,7 +15,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<Behaviour> behaviours = new List<Behaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<(MonoBehaviour mb, string name, float at, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
+        static readonly List<(MonoBehaviour mb, string name, float at)> invokes = new List<(MonoBehaviour, string, float)>();
         static readonly List<(Object obj, float at)> destroys = new List<(Object, float)>();
         static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
         static readonly Dictionary<Coroutine, float> resumeAt = new Dictionary<Coroutine, float>();
@@ -116,24 +116,24 @@ namespace UnityEngine
         internal static void Unregister(Behaviour b)
         {
             behaviours.Remove(b);
-            if (b is MonoBehaviour mb) { StopCoroutines(mb, c => true); CancelInvoke(mb, null); }
+            if (b is MonoBehaviour mb) { StopCoroutines(mb); CancelInvoke(mb, null); }
         }
 
         internal static void QueueDestroy(Object obj, float delay) { destroys.Add((obj, Time.time + delay)); }
 
         // Coroutines: a coroutine runs at once up to its first yield, then resumes when what it waits on is ready.
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { owner = owner, root = routine, methodName = methodName };
+            var c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             coroutines.Add(c);
             Advance(c);
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (Coroutine c in coroutines.Where(c => c.owner == (object)owner && which(c)).ToList()) Finish(c);
+            foreach (Coroutine c in coroutines.Where(c => c.owner == (object)owner).ToList()) Finish(c);
         }
 
         static void Finish(Coroutine c)
@@ -191,9 +191,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour mb, string name, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour mb, string name, float delay)
         {
-            invokes.Add((mb, name, Time.time + delay, repeat));
+            invokes.Add((mb, name, Time.time + delay));
         }
         internal static void CancelInvoke(MonoBehaviour mb, string name)
         {
@@ -211,7 +211,6 @@ namespace UnityEngine
                 if (inv.at > Time.time || !invokes.Contains(inv)) continue;
                 invokes.Remove(inv);
                 if (inv.mb.destroyed) continue;
-                if (inv.repeat >= 0) invokes.Add((inv.mb, inv.name, inv.at + Math.Max(inv.repeat, FrameTime), inv.repeat));
                 if (inv.mb.gameObject.activeInHierarchy) Messages.Call(inv.mb, inv.name);
             }
         }

@@ -28,8 +28,6 @@ namespace UnityEngine.Events
             return copy;
         }
 
-        public int GetPersistentEventCount() { return persistent.Count; }
-
         // A persistent call with an "arg" passes it; one without passes the event's own argument, if any.
         protected void InvokePersistent(object[] dynamicArgs)
         {
@@ -56,8 +54,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke()
         {
             InvokePersistent(new object[0]);
@@ -69,8 +65,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke(T0 arg0)
         {
             InvokePersistent(new object[] { arg0 });

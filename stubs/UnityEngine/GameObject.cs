@@ -49,7 +49,6 @@ namespace UnityEngine
                 return p == null ? inScene : p.gameObject.activeInHierarchy;
             }
         }
-        public bool isStatic { get; set; }
 
         internal IEnumerable<GameObject> SelfAndDescendants()
         {
@@ -162,21 +161,6 @@ namespace UnityEngine
             list.AddRange(g.GetComponents(type));
             foreach (Transform c in g.transform.children) Collect(c.gameObject, type, includeInactive, list);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                Component c = t.gameObject.GetComponent(typeof(T));
-                if (c != null) return (T)(object)c;
-            }
-            return default(T);
-        }
-        public T[] GetComponentsInParent<T>()
-        {
-            var list = new List<T>();
-            for (Transform t = transform; t != null; t = t.parent) list.AddRange(t.gameObject.GetComponents<T>());
-            return list.ToArray();
-        }
 
         public bool CompareTag(string t) { return tag == t; }
 
@@ -195,10 +179,6 @@ namespace UnityEngine
         {
             foreach (GameObject g in SelfAndDescendants().ToList())
                 if (g.activeInHierarchy) g.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (Transform t = transform; t != null; t = t.parent) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
         }
 
         internal override void DestroyNow()
@@ -241,14 +221,9 @@ namespace UnityEngine
         }
 
         public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return EngineHost.Roots.ToList().SelectMany(r => r.SelfAndDescendants()).Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
         }
-
-        public static GameObject CreatePrimitive(PrimitiveType type) { return new GameObject(type.ToString()); }
     }
-
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 }

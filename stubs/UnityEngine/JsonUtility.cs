@@ -51,25 +51,21 @@ namespace UnityEngine
         public static object FromJson(string json, Type type)
         {
             if (string.IsNullOrEmpty(json)) return null;
-            return FromNode(JsonNode.Parse(json), type, null);
-        }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            FromNode(JsonNode.Parse(json), objectToOverwrite.GetType(), objectToOverwrite);
+            return FromNode(JsonNode.Parse(json), type);
         }
 
-        static object FromNode(JsonNode n, Type type, object target)
+        static object FromNode(JsonNode n, Type type)
         {
             if (n == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
             if (type.IsEnum) return Enum.ToObject(type, n.GetValue<JsonElement>().GetInt64());
             if (type == typeof(string)) return n is JsonValue sv && sv.GetValue<JsonElement>().ValueKind == JsonValueKind.String ? sv.GetValue<string>() : n.ToJsonString();
             if (type.IsPrimitive) return n.GetValue<JsonElement>().Deserialize(type);
             if (typeof(Object).IsAssignableFrom(type)) return null;
-            if (ViewLoader.ListElement(type) != null) return ViewLoader.MakeList(type, n.AsArray(), (x, el) => FromNode((JsonNode)x, el, null));
+            if (ViewLoader.ListElement(type) != null) return ViewLoader.MakeList(type, n.AsArray(), (x, el) => FromNode((JsonNode)x, el));
             if (!(n is JsonObject obj)) return n.GetValue<JsonElement>().Deserialize(type);
-            object result = target ?? (type.IsValueType || type.GetConstructor(Members, Type.EmptyTypes) != null ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type));
+            object result = type.IsValueType || type.GetConstructor(Members, Type.EmptyTypes) != null ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             foreach (FieldInfo f in Fields(type))
-                if (obj.TryGetPropertyValue(f.Name, out JsonNode fn)) f.SetValue(result, FromNode(fn, f.FieldType, null));
+                if (obj.TryGetPropertyValue(f.Name, out JsonNode fn)) f.SetValue(result, FromNode(fn, f.FieldType));
             return result;
         }
     }

@@ -1,11 +1,9 @@
-// Stand-in for UnityEngine.Random: Unity's static random numbers on top of System.Random, seedable with InitState.
+// Stand-in for UnityEngine.Random: Unity's static random numbers on top of System.Random.
 namespace UnityEngine
 {
     public static class Random
     {
-        static System.Random rng = new System.Random();
-
-        public static void InitState(int seed) { rng = new System.Random(seed); }
+        static readonly System.Random rng = new System.Random();
 
         public static float value => (float)(rng.Next() / (double)(int.MaxValue - 1));
 

@@ -26,18 +26,12 @@ namespace UnityEngine
         public virtual int height { get; set; } = 2;
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-
     public partial class Texture2D : Texture
     {
         public Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
         public bool LoadImage(byte[] data) { return data != null; }
         public void Apply() { }
-        public void ReadPixels(Rect source, int destX, int destY) { }
-        public byte[] EncodeToPNG() { return new byte[0]; }
-        public byte[] EncodeToJPG() { return new byte[0]; }
     }
 
     public partial class Sprite : Object
@@ -60,7 +54,6 @@ namespace UnityEngine
         public Material() { }
         public Material(Material source) { name = source.name; color = source.color; }
         public Color color = Color.white;
-        public Texture mainTexture { get; set; }
     }
 
     public struct LayerMask
@@ -79,7 +72,6 @@ namespace UnityEngine
             names.Add(name);
             return names.Count - 1;
         }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < names.Count ? names[layer] : ""; }
         public static int GetMask(params string[] layerNames) { return layerNames.Aggregate(0, (m, n) => m | 1 << NameToLayer(n)); }
     }
 
@@ -152,17 +144,9 @@ namespace UnityEngine
             return request;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            string dir = Path.Combine(EngineHost.ProjectRoot, "Resources", path);
-            if (!Directory.Exists(dir)) return new T[0];
-            return Directory.GetFiles(dir).Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)))).Where(a => a != null).Distinct().ToArray();
-        }
-
         public static void UnloadAsset(Object asset)
         {
             foreach (var kv in cache.Where(kv => kv.Value == (object)asset).ToList()) cache.Remove(kv.Key);
         }
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
     }
 }

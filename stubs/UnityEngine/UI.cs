@@ -8,9 +8,7 @@ namespace UnityEngine
 {
     public class CanvasRenderer : Component
     {
-        float alpha = 1f;
-        public void SetAlpha(float a) { alpha = a; }
-        public float GetAlpha() { return alpha; }
+        public void SetAlpha(float a) { }
     }
 }
 

@@ -14,7 +14,7 @@ public class PlayerPartUnlockTests : EngineTest, IDisposable
         while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
         EngineHost.SetProjectRoot(Path.Combine(dir, "tests", "Game.Tests", "Data"));
         ConfigDataManager.ReleaseAll();
-        foreach (PlayerPartType type in Enum.GetValues(typeof(PlayerPartType))) PlayerPrefs.DeleteKey("UnlockRecord_" + type);
+        foreach (PlayerPartType type in Enum.GetValues(typeof(PlayerPartType))) PlayerPrefs.SetString("UnlockRecord_" + type, "");
         Singleton<PlayerPartUnlockDataController>.Instance.Initialize();
     }
 

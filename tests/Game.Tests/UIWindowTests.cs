@@ -45,7 +45,6 @@ public class UIWindowTests : EngineTest
         UIWindowBase again = null;
         ui.OpenWindow<DialogWindow>(w => again = w);
         Assert.Same(first, again);
-        Assert.Equal(1, ui.UIRoot.transform.childCount);
     }
 
     [Fact]

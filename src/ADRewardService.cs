@@ -1,7 +1,7 @@
-// Stand-in for ADRewardService, the ad SDK wrapper: interstitial ads and rewarded videos. No ad network is
-// present: interstitials only go to the log and a rewarded video completes at once. The main-menu video
-// then waits out its cooldown (ts, coolingTimePlayOnce of the ADRewardConfig row "MainMenu") and claims
-// its reward from the server through ADWatchNet.
+// ADRewardService: interstitial ads and rewarded videos. No ad network is present: interstitials only go
+// to the log and a rewarded video completes at once. The main-menu video then waits out its cooldown (ts,
+// coolingTimePlayOnce of the ADRewardConfig row "MainMenu") and claims its reward from the server through
+// ADWatchNet.
 using GALMETOR;
 using UnityEngine;
 
