@@ -12,8 +12,8 @@ public static class Scenes
     public static void Register()
     {
         // The project's layer numbers (Player tests some layers by number).
-        string[] layers = { "map", "trap", "coin", "endPoint", "dead", "cutLine", "player", "dizziness", "prop" };
-        int[] numbers = { 8, 9, 10, 11, 12, 13, 14, 15, 16 };
+        string[] layers = { "map", "trap", "coin", "endPoint", "dead", "cutLine", "dizziness", "prop" };
+        int[] numbers = { 8, 9, 10, 11, 12, 13, 15, 16 };
         for (int i = 0; i < layers.Length; i++) EngineHost.DefineLayer(numbers[i], layers[i]);
         SceneManager.Register("logo", Logo);
         SceneManager.Register("game", Game);

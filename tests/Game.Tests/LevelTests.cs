@@ -11,12 +11,12 @@ public class LevelTests
     readonly GameServer::GameServerHost server;
     public LevelTests(ServerFixture fixture) { server = fixture.server; }
 
-    /// <summary>Registers a player, then gives the server's record the first three levels passed with the given stars.</summary>
-    GameServer::PlayerRecord NewPlayer(GameSession session, int stars)
+    /// <summary>Registers a player, then gives the server's record the first levels (three by default) passed with the given stars.</summary>
+    GameServer::PlayerRecord NewPlayer(GameSession session, int stars, int passed = 3)
     {
         session.Play("wait 8", "click UIRoot/ControlModelChooseWindow/root/Button_NormalMode");
         GameServer::PlayerRecord player = server.rules.Players.Single(p => p.ID == session.PlayerId());
-        for (int i = 0; i < 3; i++) player.levels["0:" + i] = new GameServer::PlayerRecord.LevelRecord { missionID = i, star = stars, timeCost = 3000 };
+        for (int i = 0; i < passed; i++) player.levels["0:" + i] = new GameServer::PlayerRecord.LevelRecord { missionID = i, star = stars, timeCost = 3000 };
         return player;
     }
 
@@ -45,6 +45,20 @@ public class LevelTests
         Assert.Contains("[EvaluateDialogWindow]", screen);
         Assert.Contains(Choose + "stars text \"12/33\"", screen);
         Assert.Equal(3, player.levels["0:3"].star);
+    }
+
+    [Fact]
+    public void TheLaserOnMap6KillsAPlayerWhoShootsLate()
+    {
+        var session = new GameSession();
+        NewPlayer(session, 3, 6);
+        // Half a second late, the beam meets the player on the first rope: the player dies before the beam's box cuts the rope.
+        string screen = session.Play(Start.Take(3).Concat(new[] { "click " + Choose + "levels/group/p1/level", "wait 0.5" }).Concat(Play)
+            .Concat(new[] { "wait 0.5" }).Concat(Swings().Take(6)).Concat(new[] { "wait 0.4", "screen", "wait 3", "screen" }).ToArray());
+        string[] screens = screen.Split("[ShowPlayModelWindow]");
+        Assert.Contains("SFX \"dead\"", screens[1]);
+        Assert.DoesNotContain("SFX \"lineBreak\"", screens[1]);
+        Assert.Contains("[DeathAndResurgenceWindow]", screens[2]);
     }
 
     [Fact]
