@@ -167,7 +167,7 @@ public class laster : MonoBehaviour
 		go_line = lineRender.gameObject;
 		tran_fxLaser = transform.Find ("fx_laster");
 		go_fxLaster = tran_fxLaser.gameObject;
-		FX_laster = tran_fxLaser.GetComponentInChildren<ParticleSystemRenderer> ();
+		FX_laster = tran_fxLaser.GetComponentInChildren<ParticleSystemRenderer> (true);
 		tran_head = transform.Find ("laser_head");
 		go_head = tran_head.gameObject;
 		n_scaleX = transform.localScale.x;

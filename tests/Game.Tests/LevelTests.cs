@@ -52,13 +52,16 @@ public class LevelTests
     {
         var session = new GameSession();
         NewPlayer(session, 3, 6);
-        // Half a second late, the beam meets the player on the first rope: the player dies before the beam's box cuts the rope.
-        string screen = session.Play(Start.Take(3).Concat(new[] { "click " + Choose + "levels/group/p1/level", "wait 0.5" }).Concat(Play)
-            .Concat(new[] { "wait 0.5" }).Concat(Swings().Take(6)).Concat(new[] { "wait 0.4", "screen", "wait 3", "screen" }).ToArray());
+        string[] level = { "click " + Choose + "levels/group/p1/level", "wait 0.5" };
+        // Passed once, then half a second late with the laser reused from the pool: the beam meets the player on the
+        // first rope, and the player dies before the beam's box cuts the rope.
+        string screen = session.Play(Start.Take(3).Concat(level).Concat(Play).Concat(Swings()).Concat(new[] { "screen", "click UIRoot/LevelPassWindow/root/buttons/Button_exit", "wait 3" })
+            .Concat(level).Concat(Play).Concat(new[] { "wait 0.5" }).Concat(Swings().Take(6)).Concat(new[] { "wait 0.4", "screen", "wait 3", "screen" }).ToArray());
         string[] screens = screen.Split("[ShowPlayModelWindow]");
-        Assert.Contains("SFX \"dead\"", screens[1]);
-        Assert.DoesNotContain("SFX \"lineBreak\"", screens[1]);
-        Assert.Contains("[DeathAndResurgenceWindow]", screens[2]);
+        Assert.Contains("LevelPassWindow/root/buttons/Button_exit button", screens[1]);
+        Assert.Contains("SFX \"dead\"", screens[2]);
+        Assert.DoesNotContain("SFX \"lineBreak\"", screens[2]);
+        Assert.Contains("[DeathAndResurgenceWindow]", screens[3]);
     }
 
     [Fact]
