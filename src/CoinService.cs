@@ -91,11 +91,19 @@ public class CoinService : MonoBehaviour
     private void OnEnable()
     {
         transform.localScale = scale;
+        coll.enabled = true;
         if (lazy)
         {
             lazy = false;
             SetSetRadius();
-            hideByMoreCoin();
+            if (PropMoreCoin.isMoreCoin)
+            {
+                MoreCoinBegin();
+            }
+            else
+            {
+                MoreCoinEnd();
+            }
         }
     }
     #endregion

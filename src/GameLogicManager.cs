@@ -182,7 +182,7 @@ public class GameLogicManager : MonoBehaviour
             }
         }
 
-        BAManager.BeginLevel(data.levelID);
+        BAManager.BeginLevel(GameRuntimeData.levelMapModelInfo.mapID);
 
         SDKManager.LevelStateEvt("level_started", GameRuntimeData.levelMapModelInfo.mapID.ToString(), 0, 0);
         SDKManager.Instance.LogEvent("开始关卡模式", GameRuntimeData.levelMapModelInfo.mapID.ToString());
@@ -467,8 +467,8 @@ public class GameLogicManager : MonoBehaviour
             return;
         }
         calcTime();
-        calcScore();
         calcDistance();
+        calcScore();
         dieLogic();
         if (currentGameModel == GameModel.playRecord_endless || currentGameModel == GameModel.playRecord_mission)
         {
@@ -539,7 +539,7 @@ public class GameLogicManager : MonoBehaviour
     /// </summary>
     public void calcDistance()
     {
-        if (Player.transform.localPosition.x > currentPlayerPos)
+        if (Player.transform.position.x > currentPlayerPos)
         {
             currentPlayerPos = Player.transform.position.x;
             GameRuntimeData.MaxDistance = (int)(currentPlayerPos / 10);

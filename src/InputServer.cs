@@ -102,14 +102,13 @@ public class InputServer : MonoBehaviour
 			rightButtonEventUp();
 		}
 
-		// Runs after the keys every frame and always sends one swing: tilt past ±0.2 on x picks a
-		// side, and anything in between sends stop. So with A held and the device level, one frame
-		// sends left and then stop.
+		// Runs after the keys every frame: tilt past ±0.2 on x picks a side, and anything in
+		// between sends stop unless A or D holds a keyboard swing.
 		if (Input.acceleration.x > 0.2f) {
 			swingEvent (lineForceDir.right);
 		} else if (Input.acceleration.x < -0.2f) {
 			swingEvent (lineForceDir.left);
-		} else {
+		} else if (!Input.GetKey (KeyCode.A) && !Input.GetKey (KeyCode.D)) {
 			swingEvent (lineForceDir.stop);
 		}
 	}

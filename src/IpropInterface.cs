@@ -40,7 +40,7 @@ public class IpropInterface
             LostEffect();
             return true;
         }
-        if (m_continueTime < m_data.blinkTime)
+        if (m_continueTime < m_data.blinkTime && m_data.continueTime != -1)
         {
             if (go_FXContinue != null && !b_isBlinking)
             {

@@ -185,23 +185,23 @@ public class laster : MonoBehaviour
 		n_endPointNum = 0;
 		if (Pos1 != Vector3.zero) {
 			n_endPointNum++;
-			endPoints [0] = Pos1;
+			endPoints [n_endPointNum - 1] = Pos1;
 		}
 		if (Pos2 != Vector3.zero) {
 			n_endPointNum++;
-			endPoints [1] = Pos2;
+			endPoints [n_endPointNum - 1] = Pos2;
 		}
 		if (Pos3 != Vector3.zero) {
 			n_endPointNum++;
-			endPoints [2] = Pos3;
+			endPoints [n_endPointNum - 1] = Pos3;
 		}
 		if (Pos4 != Vector3.zero) {
 			n_endPointNum++;
-			endPoints [3] = Pos4;
+			endPoints [n_endPointNum - 1] = Pos4;
 		}
 		if (Pos5 != Vector3.zero) {
 			n_endPointNum++;
-			endPoints [4] = Pos5;
+			endPoints [n_endPointNum - 1] = Pos5;
 		}
 
 	}
@@ -330,6 +330,8 @@ public class laster : MonoBehaviour
 	void OnDrawGizmos ()
 	{
 		UpdateEndPoints ();
+		if (tran_head == null)
+			tran_head = transform.Find ("laser_head");
 		v3_From = tran_head.position;
 		Gizmos.color = Color.red;
 

@@ -149,7 +149,10 @@ public class LineRenderService : MonoBehaviour
         triangleList.Clear();
 
         //创建头部
-        drawHead();
+        if (linePoint.Count > 0)
+        {
+            drawHead();
+        }
 
         for (int i = 1; i < linePoint.Count; i++)
         {
@@ -528,12 +531,12 @@ public class LineRenderService : MonoBehaviour
             if (!isClose)
             {
                 inflectionPoint.pos = getImage(imageLine, leftEndPos);
-                inflectionPoint.UV = new Vector2(1, t-0.3f);
+                inflectionPoint.UV = new Vector2(1, (1 - t) * VValue);
             }
             else
             {
                 inflectionPoint.pos = rightEndPos;
-                inflectionPoint.UV = new Vector2(1, t-0.3f);
+                inflectionPoint.UV = new Vector2(1, (1 - t) * VValue);
             }
 
         }

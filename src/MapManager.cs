@@ -286,6 +286,7 @@ public class MapManager : UnityEngine.MonoBehaviour
             midDataTmp.midStartOffset = 0f;
             midDataTmp.midCreatParent.localPosition = new UnityEngine.Vector3(currentPlayerDistance, 640f, 0f);
         }
+        CurrentMapStyle = mapStyle.None;
         ChangeBGAnim(CurrentMapInfo.m_mapStyle);
     }
 
@@ -381,6 +382,7 @@ public class MapManager : UnityEngine.MonoBehaviour
             midDataTmp.midStartOffset = 0f;
             midDataTmp.midCreatParent.localPosition = new UnityEngine.Vector3(currentPlayerDistance, 640f, 0f);
         }
+        CurrentMapStyle = mapStyle.None;
         ChangeBGAnim(CurrentMapInfo.m_mapStyle);
     }
 

@@ -98,7 +98,10 @@ public class MapTipsService : MonoBehaviour
             tempDis = player.position.x - monsterScript.transform.position.x + monsterScript.machineSize * 2;
         }
 
-        updateMonster();
+        if (monsterScript)
+        {
+            updateMonster();
+        }
     }
 
     void creatTick()

@@ -332,8 +332,8 @@ public class Monster : MonoBehaviour
         {
             transform.position = new Vector3(transform.position.x - beforeMadRunSpeed * Time.deltaTime, transform.position.y, 0);
             isMadRun = true;
-            currentStateTime = beforeMadRunStopCountDownTime;
             changState(MonsterState.countDown);
+            currentStateTime = beforeMadRunStopCountDownTime;
             AudioManager.Instance.PlaySFX("monsterSFX");
         }
     }

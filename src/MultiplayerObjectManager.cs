@@ -19,6 +19,7 @@ public class MultiplayerObjectManager
         }
         List<PlayerSkinInfoConfig> _configData = ConfigDataManager.GetConfig<PlayerSkinInfoConfig>();
         PlayerSkinInfoConfig _config = GALMETOR.Utils.GetItemFromFieldValue<PlayerSkinInfoConfig>(_configData, "id", playerID.ToString());
+        int _saveID = playerID;
         if (_config == null)
         {
             _config = GALMETOR.Utils.GetItemFromFieldValue<PlayerSkinInfoConfig>(_configData, "id", "0");
@@ -28,7 +29,7 @@ public class MultiplayerObjectManager
         GameObject _playerObj = GetInstanceObject.GetInstance(null, "Player" + playerID, _config.prefabPath);
         if (isSave)
         {
-            playerDic.Add(playerID, _playerObj);
+            playerDic.Add(_saveID, _playerObj);
         }
         return _playerObj;
     }

@@ -147,12 +147,12 @@ public class PlayBackTest : MonoBehaviour
 
         if (GUILayout.Button("clear player pos"))
         {
-            playerPos.Clear();
+            playerPos?.Clear();
         }
 
         if (GUILayout.Button("clear playerBack pos"))
         {
-            playBackPos.Clear();
+            playBackPos?.Clear();
         }
     }
 

@@ -201,7 +201,7 @@ public class Player:MonoBehaviour
         isDizziness = false;
         m_propService.Reset();
         lineLength = 0;
-        linePoint.Clear();
+        clearGulePoint();
         distanceJoint.enabled = false;
         gluePoint.position = transform.position;
         rigidBody2D.velocity = Vector3.zero;

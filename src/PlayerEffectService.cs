@@ -38,7 +38,10 @@ public class PlayerEffectService : MonoBehaviour
     {
         dieEffect.gameObject.SetActive(false);
         resurgenceEffect.gameObject.SetActive(false);
-        trailEffect_advanced.SetActive(false);
+        if (trailEffect_advanced != null)
+        {
+            trailEffect_advanced.SetActive(false);
+        }
         trailEffect.SetActive(false);
         m_player.isMagnet = false;
     }

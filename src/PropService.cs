@@ -28,42 +28,42 @@ public class PropService : MonoBehaviour
             {
                 case PropType.BigPower:
                     l_prop = new PropBigPower();
-                    l_prop.Init(m_player);
+                    l_prop.Init(m_player, continueTime);
                     m_props.Add(l_prop);
                     break;
                 case PropType.Invincible:
                     l_prop = new PropInvincible();
-                    l_prop.Init(m_player);
+                    l_prop.Init(m_player, continueTime);
                     m_props.Add(l_prop);
                     break;
                 case PropType.Magnet:
                     l_prop = new PropMagnet();
-                    l_prop.Init(m_player);
+                    l_prop.Init(m_player, continueTime);
                     m_props.Add(l_prop);
                     break;
                 case PropType.MoreCoin:
                     l_prop = new PropMoreCoin();
-                    l_prop.Init(m_player);
+                    l_prop.Init(m_player, continueTime);
                     m_props.Add(l_prop);
                     break;
                 case PropType.Quickness:
                     l_prop = new PropQuickNess();
-                    l_prop.Init(m_player);
+                    l_prop.Init(m_player, continueTime);
                     m_props.Add(l_prop);
                     break;
                 case PropType.Shield:
                     l_prop = new PropShield();
-                    l_prop.Init(m_player);
+                    l_prop.Init(m_player, continueTime);
                     m_props.Add(l_prop);
                     break;
                 case PropType.Shrink:
                     l_prop = new PropShrink();
-                    l_prop.Init(m_player);
+                    l_prop.Init(m_player, continueTime);
                     m_props.Add(l_prop);
                     break;
                 case PropType.BigView:
                     l_prop = new PropBigView();
-                    l_prop.Init(m_player);
+                    l_prop.Init(m_player, continueTime);
                     m_props.Add(l_prop);
                     break;
             }

@@ -35,8 +35,12 @@ public class EndlessTests
     {
         var session = new GameSession();
         GameServer::PlayerRecord player = Unlocked(session);
-        string screen = session.Play(Commands(StartRun, Die, new[] { "click " + Death + "Button_exit", "wait 3", "screen",
+        // The same death, with the score looked at twice on the way: it grows with the distance flown.
+        string screen = session.Play(Commands(StartRun, new[] { "key RightArrow 1", "wait 0.2", "screen", "wait 1", "screen", "wait 2.8",
+            "click " + Death + "Button_exit", "wait 3", "screen",
             "click UIRoot/SettleAccountsWindow/root/Button_exit", "wait 2", "click UIRoot/MainMenuWindow/root/Button_endlessGame", "wait 2", "screen" }));
+        string[] screens = screen.Split("[ShowPlayModelWindow]");
+        Assert.True(int.Parse(Text(screens[2], Touch + "normal/score/now")) > int.Parse(Text(screens[1], Touch + "normal/score/now")));
         string score = Text(screen, "SettleAccountsWindow/root/score/now");
         Assert.True(int.Parse(score) > 0);
         Assert.Equal(int.Parse(score), player.highScore);
@@ -56,6 +60,19 @@ public class EndlessTests
         Assert.Equal(diamonds - 5, player.diamonds);
         Assert.Contains(Touch + "normal/Button_pause", screens[2]);
         Assert.DoesNotContain(Death, screens[2]);
+    }
+
+    [Fact]
+    public void ARunStartsAndDiesWithASavedSkinIdThatHasNoConfig()
+    {
+        var session = new GameSession();
+        Unlocked(session);
+        string prefs = System.IO.Path.Combine(session.data, "PlayerPrefs.json");
+        System.IO.File.WriteAllText(prefs, System.IO.File.ReadAllText(prefs).TrimEnd().TrimEnd('}') + ",\"playerID\":99}");
+        string screen = session.Play(Commands(StartRun, new[] { "screen" }, Die, new[] { "screen" }));
+        string[] screens = screen.Split("[ShowPlayModelWindow]");
+        Assert.Contains(Touch + "normal/score/now", screens[1]);
+        Assert.Contains(Death + "Button_exit", screens[2]);
     }
 
     [Fact]
