@@ -260,10 +260,12 @@ namespace GALMETOR
                 if (controller.CompareMessage(tempData))
                 {
                     controller.ReceviceMessageFromServer(tempData);
-                    // A Single controller is unregistered after the first message it accepts.
+                    // A Single controller is unregistered after the first message it accepts; the
+                    // index steps back so the controller that moves into its place still sees the message.
                     if (controller.messageControlType == NetworkMessageControlType.Send_Receive)
                     {
                         RemoveMessageController(controller);
+                        i--;
                     }
                 }
             }
