@@ -30,6 +30,11 @@ namespace GALMETOR
         /// </summary>
         private Queue<string> sendMessageQueue = new Queue<string>(); //发送消息队列
         /// <summary>
+        /// The send callback changes sendMessageQueue on a pool thread, so every change to it is under
+        /// this lock.
+        /// </summary>
+        private object sendMessageQueueLock = new object();
+        /// <summary>
         /// Filled on the socket thread and drained on the main thread, so every access is under a
         /// lock on the queue itself.
         /// </summary>
@@ -167,6 +172,7 @@ namespace GALMETOR
         public void CloseConnect()
         {
             // What is still queued (the logout on quit) is sent first; the reconnect timer is left as it was.
+            lock (sendMessageQueueLock)
             while (networkState == NetworkState.Connected && sendMessageQueue.Count > 0 && NetWorkTool.sendMessage(sendMessageQueue.Dequeue())) { }
             NetWorkTool.Close();
             networkState = NetworkState.NoConnected;
@@ -187,6 +193,7 @@ namespace GALMETOR
 
             // Puts the message in front by rebuilding the queue; with an empty queue this is the
             // same as a plain enqueue.
+            lock (sendMessageQueueLock)
             if (isInMessageQueueFirst && sendMessageQueue.Count > 0)
             {
                 List<string> strList = new List<string>(sendMessageQueue.ToArray());
@@ -204,7 +211,7 @@ namespace GALMETOR
         {
             if (networkState == NetworkState.Connected && sendMessageQueue.Count > 0)
             {
-                // Peek instead of Dequeue keeps the message at the head until the send callback
+                // Peek instead of Dequeue keeps the message queued until the send callback
                 // confirms it.
                 string mes = sendMessageQueue.Peek();
                 // While an earlier send is still running, this returns false and nothing happens;
@@ -213,7 +220,14 @@ namespace GALMETOR
                 {
                     if (end)
                     {
-                        sendMessageQueue.Dequeue();
+                        lock (sendMessageQueueLock)
+                        {
+                            // The sent message is taken out, not the head: a message put first while
+                            // it was on its way is still to be sent.
+                            List<string> strList = new List<string>(sendMessageQueue.ToArray());
+                            strList.Remove(mes);
+                            sendMessageQueue = new Queue<string>(strList.ToArray());
+                        }
                     }
                     else
                     {
@@ -225,7 +239,12 @@ namespace GALMETOR
                         }
                         else
                         {
-                            sendMessageQueue.Dequeue();
+                            lock (sendMessageQueueLock)
+                            {
+                                List<string> strList = new List<string>(sendMessageQueue.ToArray());
+                                strList.Remove(mes);
+                                sendMessageQueue = new Queue<string>(strList.ToArray());
+                            }
                         }
                         networkState = NetworkState.NoConnected;
                         reconnectTimer.StartTimer();
@@ -304,10 +323,10 @@ namespace GALMETOR
             else if (mes == "BreakConnect")
             {
                 // "BreakConnect" comes from NetWorkTool.sendMessage when a blocking send throws,
-                // and it starts the reconnect timer.
-                networkState = NetworkState.NoConnected;
+                // and it starts the reconnect timer unless a connect is already under way.
                 if (networkState != NetworkState.Connecting)
                 {
+                    networkState = NetworkState.NoConnected;
                     reconnectTimer.StartTimer();
                 }
             }
