@@ -244,8 +244,9 @@ class NetWorkTool
         isCanAnyncSend = true;
         SocketError sr;
         // The overload with an out SocketError reports socket failures through sr instead of
-        // throwing.
-        mSocket.EndSend(ar, out sr); 
+        // throwing. The send's own socket is ended (Close may have nulled mSocket meanwhile), and a
+        // socket closed by Close throws, which Unity only logs; .NET would end the process.
+        try { ((Socket)ar.AsyncState).EndSend(ar, out sr); } catch (Exception e) { Debug.LogError(e); return; }
         if (sr == SocketError.Success)
         {
             if (callbackStaticTmp != null)
