@@ -166,7 +166,11 @@ public class ShareSDKController : MonoBehaviour
 		if (this.platformType != temp)
 		{
 			this.Authorize (temp,false);
-			ssdk.authHandler += (reqID, state, type1, result) => {
+			// The handler takes itself off at the answer, so a later share's answer finds no old
+			// handler holding an old image path and game mode.
+			cn.sharesdk.unity3d.EventHandler shareAfterAuthorize = null;
+			shareAfterAuthorize = (reqID, state, type1, result) => {
+				ssdk.authHandler -= shareAfterAuthorize;
 				if (state == ResponseState.Success) 
 				{
 					if (isTryShareMessage)
@@ -180,6 +184,7 @@ public class ShareSDKController : MonoBehaviour
 					GlobalEvent.DispatchEvent(EventEnum.ShowSmallHintDialog,"shareFail");
 				}
 			};
+			ssdk.authHandler += shareAfterAuthorize;
 		}
 		else
 		{
