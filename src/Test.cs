@@ -55,11 +55,12 @@ public class Test : MonoBehaviour {
             // Serializing and re-parsing the data node gives a separate JsonData tree to read the
             // ticket from.
             LitJson.JsonData json_data = LitJson.JsonMapper.ToObject(LitJson.JsonMapper.ToJson(json["data"]));
-            string osdk_ticket = json_data["osdk_ticket"].ToString();
+            // A data section with no ticket gives null here instead of throwing out of the callback.
+            string osdk_ticket = json_data.ContainsKey("osdk_ticket") && json_data["osdk_ticket"] != null ? json_data["osdk_ticket"].ToString() : null;
 
   
 
-            if (json_data["osdk_ticket"] != null)
+            if (osdk_ticket != null)
             {
                 // The ticket is Base64 text whose decoded JSON carries osdk_user_id. That id is
                 // kept globally and reused below as the ID and the fallback nickname.
