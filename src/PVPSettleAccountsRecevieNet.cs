@@ -13,7 +13,7 @@ public class PVPSettleAccountsRecevieNet : NetWorkReceiveBase
     {
         PVPSettleAccountsWindow win = UIManager.Instance.GetUIWindowInCache<PVPSettleAccountsWindow>();
         UnityEngine.Debug.Log("PVPSettleAccountsRecevieNet");
-        if (win && !win.isHide)
+        if (win && !win.isHide && mes["Code"].ToString() == "0")
         {
             UnityEngine.Debug.Log("PVPSettleAccountsRecevieNet --->win.isHide :" + win.isHide);
             win.Message(mes);
