@@ -81,7 +81,6 @@ public class HTTPService : MonoBehaviour
         if (www.error != null)
         {
             Debug.LogError("copy : " + www.error);
-            Util.CreateFile(fileNamePath,Encoding.UTF8.GetBytes(string.Empty));
         }
 
         else

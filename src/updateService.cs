@@ -121,7 +121,7 @@ public class updateService : MonoBehaviour
             }
             List<VersionData> persVD = GetContentFromTextFile<VersionData>(persisten_versionFilePath);
             List<VersionData> streamVD = AssetDataUtils.ChangeTextToListClassData<VersionData>(www.text);
-            if (persVD.Count == 0 || persVD[0].Version_large < streamVD[0].Version_large || persVD[0].Version_tiny < streamVD[0].Version_tiny)
+            if (persVD.Count == 0 || persVD[0].Version_large < streamVD[0].Version_large || (persVD[0].Version_large == streamVD[0].Version_large && persVD[0].Version_tiny < streamVD[0].Version_tiny))
             {
 				DeleteUpdateFile();
                 yield return StartCoroutine(CopyFileFromStreamingToPersistent(stream_versionFilePath, persisten_versionFilePath));
@@ -169,11 +169,11 @@ public class updateService : MonoBehaviour
         List<VersionData> serverVD = AssetDataUtils.ChangeTextToListClassData<VersionData>(www.text);
         serverVerD = serverVD[0];
         List<VersionData> persVD = GetContentFromTextFile<VersionData>(persisten_versionFilePath);
-        streamVerD = persVD[0];
+        streamVerD = persVD.Count != 0 ? persVD[0] : new VersionData();
         if (persVD.Count != 0)
         {
             if (streamVerD.Version_large > serverVerD.Version_large
-                || streamVerD.Version_tiny > serverVerD.Version_tiny)
+                || (streamVerD.Version_large == serverVerD.Version_large && streamVerD.Version_tiny > serverVerD.Version_tiny))
             {
                 Debug.Log("本地版本较大，进入测试服务器 ");
                 PlayerPrefs.SetInt("UserTestServer", 1);
@@ -203,7 +203,7 @@ public class updateService : MonoBehaviour
         }
 		if (streamVerD.Version_large < serverVerD.Version_large) {
 			//need network update;
-			
+			IntoMainScence ();
 		}
 		else if (streamVerD.Version_large == serverVerD.Version_large && streamVerD.Version_tiny < serverVerD.Version_tiny) {
 			//update
@@ -231,8 +231,6 @@ public class updateService : MonoBehaviour
         //服务器的MD5文件
         List<FileMD5Data> serverMD5 = AssetDataUtils.ChangeTextToListClassData<FileMD5Data>(www.text);
         List<FileMD5Data> perMD5 = GetContentFromTextFile<FileMD5Data>(persistent_MD5FilePath);
-        //更新 本地MD5库
-        AssetDataUtils.SaveAssetDataToJsonFile<FileMD5Data>(serverMD5, Config.MD5InfoDataFileName, AssetsLoadSaveType.PersistentAssets);
         //对比MD5表
         bool isFinded = false;   //服务器文件列表 在本地列表中没有找到
         for (int i = 0; i < serverMD5.Count; i++)
@@ -261,14 +259,15 @@ public class updateService : MonoBehaviour
         }
         //待资源下载的列表个数
         Debug.Log("downLoadList.count :" + downLoadList.Count);
-        StartCoroutine(startDownLoad());
+        StartCoroutine(startDownLoad(serverMD5));
     }
     /// <summary>
     /// 下载需要更新的资源
     /// </summary>
     /// <returns></returns>
-    IEnumerator startDownLoad()
+    IEnumerator startDownLoad(List<FileMD5Data> serverMD5)
     {
+        bool isAllDownLoaded = true;
         ui.updateProgressbar(1, downLoadList.Count);
         ui.ShowProgressStateText("Updating...");
         Debug.Log("下载服务器文件到本地");
@@ -279,6 +278,7 @@ public class updateService : MonoBehaviour
             if (www.error != null && www.error != string.Empty)
             {
                 Debug.LogError("下载出错！ " + urlConfig + platform + downLoadList[i].filePath + " " + www.error);
+                isAllDownLoaded = false;
             }
             else if (!IsInsidePersistentPath(downLoadList[i].filePath))
             {
@@ -291,8 +291,12 @@ public class updateService : MonoBehaviour
             }
             ui.updateProgressbar(i + 1, downLoadList.Count);
         }
-        //保存服务器上的最新版本号
-        AssetDataUtils.SaveAssetDataToJsonFile<VersionData>(serverVerD, Config.versionFileName, AssetsLoadSaveType.PersistentAssets);
+        //全部下载成功后 更新本地MD5库 并保存服务器上的最新版本号
+        if (isAllDownLoaded)
+        {
+            AssetDataUtils.SaveAssetDataToJsonFile<FileMD5Data>(serverMD5, Config.MD5InfoDataFileName, AssetsLoadSaveType.PersistentAssets);
+            AssetDataUtils.SaveAssetDataToJsonFile<VersionData>(serverVerD, Config.versionFileName, AssetsLoadSaveType.PersistentAssets);
+        }
 
         IntoMainScence();
 

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -33,6 +35,23 @@ public class HTTPServiceTests : EngineTest
             Assert.Equal("{\"serverList\":[]}", Download("http://127.0.0.1:" + port + "/list"));
             Assert.Equal(string.Empty, Download("http://127.0.0.1:" + port + "/missing"));
         }
+    }
+
+    [Fact]
+    public void AFailedReplayDownloadKeepsTheSavedFile()
+    {
+        string path = Path.Combine(Application.persistentDataPath, "PlayerPlayBackDatas", "missionModel_3.record");
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
+        File.WriteAllText(path, "saved");
+        bool done = false;
+        HTTPService.Instance.DownLoad_Rqueset(path, "missing-" + Guid.NewGuid().ToString("N") + ".record", () => done = true);
+        for (int i = 0; i < 500 && !done; i++)
+        {
+            EngineHost.Step();
+            Thread.Sleep(5);
+        }
+        Assert.True(done);
+        Assert.Equal("saved", File.ReadAllText(path));
     }
 
     static string Download(string url)

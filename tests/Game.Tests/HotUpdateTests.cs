@@ -33,8 +33,34 @@ public class HotUpdateTests
         Assert.Empty(Directory.GetFiles(session.data, "*.assetbundle", SearchOption.AllDirectories));
     }
 
-    /// <summary>Boots once against a file service at version 1.tiny whose MD5 list changes the language table.</summary>
-    GameSession Boot(int tiny, out string screen)
+    [Fact]
+    public void UpdatesWhenTheShippedVersionFileIsMissing()
+    {
+        Boot(1, out string screen, change: temp => File.Delete(Path.Combine(temp, "root", "StreamingAssets", "versionInfo.txt")));
+        Assert.Contains("Button_playAD/time text \"Gratis\"", screen);
+    }
+
+    [Fact]
+    public void AFileThatFailedToDownloadIsDownloadedOnTheNextBoot()
+    {
+        var session = Boot(1, out string screen, change: temp => File.Delete(Path.Combine(temp, "files", "Android", "1.0.0", "Configs", "LangLocalConfig.assetbundle")));
+        Assert.Contains("Button_playAD/time text \"Free\"", screen);
+        Boot(1, out screen, session: session);
+        Assert.Contains("Button_playAD/time text \"Gratis\"", screen);
+    }
+
+    [Fact]
+    public void ANewerMajorVersionOnTheServerStartsTheGameOnTheLiveServer()
+    {
+        var session = Boot(0, out string screen, 2, temp => File.WriteAllText(Path.Combine(temp, "root", "StreamingAssets", "versionInfo.txt"),
+            "[\"{\\\"Version_large\\\":1,\\\"Version_tiny\\\":1}\"]"));
+        Assert.Contains("Button_playAD/time text \"Free\"", screen);
+        Assert.Contains("\"UserTestServer\":0", File.ReadAllText(Path.Combine(session.data, "PlayerPrefs.json")));
+    }
+
+    /// <summary>Boots once against a file service at version large.tiny whose MD5 list changes the language table;
+    /// change edits the game's root and the served files (under the folder it is given) before the boot.</summary>
+    GameSession Boot(int tiny, out string screen, int large = 1, Action<string> change = null, GameSession session = null)
     {
         string repo = AppContext.BaseDirectory, temp = Path.Combine(Path.GetTempPath(), "hot-update-" + Guid.NewGuid().ToString("N"));
         while (!File.Exists(Path.Combine(repo, "Game.sln"))) repo = Path.GetDirectoryName(repo);
@@ -55,11 +81,13 @@ public class HotUpdateTests
         File.WriteAllBytes(Path.Combine(files, "Configs", "LangLocalConfig.assetbundle"), lang);
         File.WriteAllText(Path.Combine(files, "MD5Data.txt"), Regex.Replace(File.ReadAllText(Path.Combine(streaming, "MD5Data.txt")),
             @"(LangLocalConfig\.assetbundle\W+fileMD5\W+)\w+", "${1}" + Convert.ToHexStringLower(MD5.HashData(lang))));
-        File.WriteAllText(Path.Combine(files, "versionInfo.txt"), "[\"{\\\"Version_large\\\":1,\\\"Version_tiny\\\":" + tiny + "}\"]");
+        File.WriteAllText(Path.Combine(files, "versionInfo.txt"), "[\"{\\\"Version_large\\\":" + large + ",\\\"Version_tiny\\\":" + tiny + "}\"]");
+        change?.Invoke(temp);
 
         string shipped = server.fileRoot;
         server.fileRoot = Path.Combine(temp, "files");
-        var session = new GameSession { root = Path.Combine(temp, "root") };
+        session = session ?? new GameSession();
+        session.root = Path.Combine(temp, "root");
         try { screen = session.Play("wait 8", "screen"); }
         finally { server.fileRoot = shipped; }
         return session;
