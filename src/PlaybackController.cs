@@ -61,7 +61,8 @@ public class PlaybackController
     private void receviceLoadFinish(params object[] pars)
     {
         string datas = string.Empty;
-        // Reads back the file the download just wrote to savePath.
+        // Reads back the file the download just wrote to savePath; after a failed download, the one saved
+        // there before, if any.
         datas = Utils.LoadSaveFile(savePath);
         Debug.Log("savePath ： " + savePath);
         Debug.Log("datas ： " + datas);

@@ -121,7 +121,7 @@ public class updateService : MonoBehaviour
             }
             List<VersionData> persVD = GetContentFromTextFile<VersionData>(persisten_versionFilePath);
             List<VersionData> streamVD = AssetDataUtils.ChangeTextToListClassData<VersionData>(www.text);
-            if (persVD.Count == 0 || persVD[0].Version_large < streamVD[0].Version_large || (persVD[0].Version_large == streamVD[0].Version_large && persVD[0].Version_tiny < streamVD[0].Version_tiny))
+            if (persVD.Count == 0 || (streamVD.Count != 0 && (persVD[0].Version_large < streamVD[0].Version_large || (persVD[0].Version_large == streamVD[0].Version_large && persVD[0].Version_tiny < streamVD[0].Version_tiny))))
             {
 				DeleteUpdateFile();
                 yield return StartCoroutine(CopyFileFromStreamingToPersistent(stream_versionFilePath, persisten_versionFilePath));

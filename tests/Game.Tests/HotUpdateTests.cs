@@ -36,7 +36,10 @@ public class HotUpdateTests
     [Fact]
     public void UpdatesWhenTheShippedVersionFileIsMissing()
     {
-        Boot(1, out string screen, change: temp => File.Delete(Path.Combine(temp, "root", "StreamingAssets", "versionInfo.txt")));
+        Action<string> change = temp => File.Delete(Path.Combine(temp, "root", "StreamingAssets", "versionInfo.txt"));
+        var session = Boot(1, out string screen, change: change);
+        Assert.Contains("Button_playAD/time text \"Gratis\"", screen);
+        Boot(1, out screen, change: change, session: session);
         Assert.Contains("Button_playAD/time text \"Gratis\"", screen);
     }
 
