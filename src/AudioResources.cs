@@ -172,12 +172,13 @@ public class AudioResources
             clip = (AudioClip)data.MemoryData;
             var audioSource = GetAudioSource();
             // If a fade is already running, no new coroutine starts. The running one picks up
-            // whatever clip and settings are stored when it reaches its swap.
+            // whatever clip and settings are stored when it reaches its swap, and fades again at
+            // its end for a request that came after the swap.
             if (fadeVol)
             {
                 this.isLoop = isLoop;
                 this.pitch = pitch;
-                this.volume = volume;
+                this.tempVolume = volume;
                 if (!isFadeVol)
                 {
                     AudioManager.Instance.StartCoroutine(EaseToChangeMusic(audioSource));
@@ -220,13 +221,13 @@ public class AudioResources
             }
         }
         // The clip and settings are read here, after the fade-out, so a newer request made during
-        // the fade wins.
+        // the fade-out wins.
         aus.clip = clip;
         aus.loop = isLoop;
         aus.pitch = pitch;
-        if (GetVolume() != 0 && volume != -1)
+        if (GetVolume() != 0 && tempVolume != -1)
         {
-            aus.volume = Mathf.Clamp01(volume);
+            aus.volume = Mathf.Clamp01(tempVolume);
         }
         aus.Play();
         // The source fades back up to the remembered volume, whatever explicit volume was set. For
@@ -239,6 +240,11 @@ public class AudioResources
         }
         // The flag is cleared so the next fade request can start a new coroutine.
         isFadeVol = false;
+        // A request made during the fade-in came after the swap, so its track is faded in now.
+        if (aus.clip != clip)
+        {
+            AudioManager.Instance.StartCoroutine(EaseToChangeMusic(aus));
+        }
     }
 }
 

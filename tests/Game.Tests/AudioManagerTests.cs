@@ -28,4 +28,22 @@ public class AudioManagerTests : EngineTest
         Assert.Equal(0, PlayerPrefs.GetInt("MusicisOn"));
         audio.SetSwitchSound(SoundType.Music, true);
     }
+
+    [Fact]
+    public void FadedMusicPlaysTheLastRequestAndKeepsTheChannelVolume()
+    {
+        AudioManager audio = AudioManager.Instance;
+        audio.PlayMusic("mainMusic", true);
+        EngineHost.Run(0.1f);
+        audio.PlayMusic("mainMenu2", true, true);
+        EngineHost.Run(1.5f);
+        audio.PlayMusic("madRun1", true, true);
+        EngineHost.Run(4f);
+        Assert.Equal("madRun1", Channel("Music").clip.name);
+        audio.SetSwitchSound(SoundType.Music, false);
+        audio.PlayMusic("mainMenu1", true, 0.5f, 1, true);
+        EngineHost.Run(0.1f);
+        Assert.Equal(0f, Channel("Music").volume);
+        audio.SetSwitchSound(SoundType.Music, true);
+    }
 }
