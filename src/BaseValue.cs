@@ -28,6 +28,15 @@ public class BaseValue
         this.valueName = valueName;
         // The value is kept as ToString text. A null m_value throws NullReferenceException here.
         value = m_value.ToString();
+        // Vectors print one decimal by default, so they are stored with every digit.
+        if (m_value is Vector3)
+        {
+            value = ((Vector3)m_value).ToString("R");
+        }
+        else if (m_value is Vector2)
+        {
+            value = ((Vector2)m_value).ToString("R");
+        }
 
         Type type = m_value.GetType();
         if (type.IsEnum)

@@ -15,10 +15,17 @@ public class MapSettingData
 public class ScriptData {
     public string ScriptName;
     public List<ScriptValue> scriptValues = new List<ScriptValue>();
+    // The objects being read, outermost first: one met again (a root transform's root) is not read
+    // again, or Initialize would recurse without end.
+    private static List<object> readingObjs = new List<object>();
     public void Initialize(object classObj) {
         Type t = classObj.GetType();
         System.Reflection.FieldInfo[] finfos = t.GetFields();
         ScriptName = t.FullName;
+        if (readingObjs.Contains(classObj)) {
+            return;
+        }
+        readingObjs.Add(classObj);
         ScriptValue scriptValue = null;
         for (int i = 0; i < finfos.Length; i++) {
             scriptValue = new ScriptValue(finfos[i].Name, VariableType.Field, finfos[i].FieldType, finfos[i].GetValue(classObj));
@@ -36,6 +43,7 @@ public class ScriptData {
             }
          
         }
+        readingObjs.Remove(classObj);
     }
     public void SetValue(object classObj) {
         Type t = Type.GetType(ScriptName);
@@ -43,7 +51,13 @@ public class ScriptData {
         for (int i = 0; i < finfos.Length; i++) {
             for (int j = 0; j < scriptValues.Count; j++) {
                 if (scriptValues[j].variableType == VariableType.Field && finfos[i].Name == scriptValues[j].variableName) {
-                    finfos[i].SetValue(classObj, scriptValues[j].GetValue());
+                    try
+                    {
+                        finfos[i].SetValue(classObj, scriptValues[j].GetValue());
+                    }
+                    catch (System.Exception ex) {
+                        Debug.LogError(ex);
+                    }
                 }
             }
         }
@@ -189,7 +203,7 @@ public class ScriptValue {
             else
             {
 
-                Type t = Type.GetType(variableValueType);
+                Type t = Type.GetType(variableValueType) ?? System.Reflection.Assembly.Load("UnityEngine").GetType(variableValueType);
                 methodInfo = t.GetMethod("Parse", new System.Type[] { typeof(string) });
 
                 try
@@ -268,6 +282,13 @@ public class ScriptValue {
         }
         else {
             this.value = variableValue.ToString();
+            // Vectors print one decimal by default, so they are stored with every digit.
+            if (variableValue is Vector3) {
+                this.value = ((Vector3)variableValue).ToString("R");
+            }
+            else if (variableValue is Vector2) {
+                this.value = ((Vector2)variableValue).ToString("R");
+            }
         }
       
     }

@@ -27,4 +27,26 @@ public class MapUtilsTests : EngineTest
         Assert.Equal(new Vector3(2, 3, 1), copy.transform.localScale);
         Assert.Equal(40, copy.GetComponent<SelfTalkService>().maxRandomTime);
     }
+
+    [Fact]
+    public void StoredValuesAndFieldsComeBackWithEveryDigit()
+    {
+        Vector3 v = new Vector3(1.25f, -2.5f, 0.125f);
+        Assert.Equal(v, new BaseValue("v", v).GetValue());
+        ScriptData data = new ScriptData();
+        data.Initialize(new TestConfig { id = 7, IntArray = new[] { 1, 2 }, TestV3 = v });
+        TestConfig config = new TestConfig();
+        data.SetValue(config);
+        Assert.Equal(7, config.id);
+        Assert.Equal(v, config.TestV3);
+    }
+
+    [Fact]
+    public void EngineStructsAndSelfReferencesCanBeStored()
+    {
+        Assert.IsType<Color>(new ScriptValue("color", VariableType.Field, typeof(Color), Color.red).GetValue());
+        ScriptData data = new ScriptData();
+        data.Initialize(new midSceneData { midCreatParent = new GameObject("mid").transform });
+        Assert.Contains(data.scriptValues, v => v.variableName == "midCreatParent");
+    }
 }
