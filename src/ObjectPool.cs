@@ -71,7 +71,7 @@ public class ObjectPool : MonoBehaviour
         if (follow)
         {
             FX.transform.SetParent(parent);
-            FX.transform.localPosition = Vector3.one;
+            FX.transform.localPosition = Vector3.zero;
         }
         else
         {
