@@ -215,13 +215,13 @@ public static class AssetDataUtils
     public static List<ResourceAssetData> SearchAssetAndCreateDefultData(string assetFolderPath, Type resType = null)
     {
         List<ResourceAssetData> list = new List<ResourceAssetData>();
-        // Scans top-level files only. Splitting on backslash takes the file name from the paths
-        // Directory.GetFiles returns on Windows, and .meta files are skipped.
+        // Scans top-level files only. Splitting on either slash takes the file name from the paths
+        // Directory.GetFiles returns on any system, and .meta files are skipped.
         string[] assetsFiles = Directory.GetFiles(assetFolderPath);
 
         for (int i1 = 0; i1 < assetsFiles.Length; i1++)
         {
-            string[] names = assetsFiles[i1].Split('\\');
+            string[] names = assetsFiles[i1].Split('\\', '/');
             string name123 = names[names.Length - 1];
             if (Path.GetExtension(name123) != null && Path.GetExtension(name123) == ".meta")
             {

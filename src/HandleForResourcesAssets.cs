@@ -16,12 +16,13 @@ public class HandleForResourcesAssets : IResourcesHandle
     {
 
         // Coroutines need a MonoBehaviour, so a host GameObject is created on the first async load
-        // and reused afterwards.
+        // and reused afterwards; it is kept across scene loads, so a load in progress finishes.
         if (mono == null)
         {
             GameObject go = new GameObject("[ResourcesManager]");
 
             mono = go.AddComponent<ResLoadScript>();
+            GameObject.DontDestroyOnLoad(go);
         }
 
         mono.StartCoroutine(StartLoad(resData));

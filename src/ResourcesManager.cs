@@ -454,13 +454,15 @@ public class ResourcesManager
         { 
             resDataDic.Remove(resData.Key);
             // A bundle still referenced is unloaded without destroying loaded objects; the main
-            // object is then released through Resources.UnloadAsset.
+            // object is then released through Resources.UnloadAsset, unless it is a prefab, which
+            // UnloadAsset rejects; Unity frees that once nothing uses it.
             if (resData.ResourcesBundle)
             {
                 resData.ResourcesBundle.Unload(false);
                 resData.ResourcesBundle = null;
             }
-            Resources.UnloadAsset(resData.MemoryData);
+            if (!(resData.MemoryData is GameObject))
+                Resources.UnloadAsset(resData.MemoryData);
         }
     }
     #endregion

@@ -146,6 +146,8 @@ namespace UnityEngine
 
         public static void UnloadAsset(Object asset)
         {
+            if (asset is GameObject || asset is Component)
+                throw new ArgumentException("UnloadAsset may only be used on individual assets and can not be used on GameObject's / Components or AssetBundles");
             foreach (var kv in cache.Where(kv => kv.Value == (object)asset).ToList()) cache.Remove(kv.Key);
         }
     }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class ResourcesManagerTests : EngineTest
@@ -14,7 +15,7 @@ public class ResourcesManagerTests : EngineTest
     }
 
     [Fact]
-    public void AsyncQueueIsServedInOrderAcrossFrames()
+    public void AsyncQueueIsServedInOrderAcrossFramesAndSceneLoads()
     {
         ResourcesManager rm = ResourcesManager.Instance;
         rm.ReleaseAssets("GlobalSettingConfig");
@@ -25,9 +26,27 @@ public class ResourcesManagerTests : EngineTest
         Assert.Empty(served);
         EngineHost.Step();
         Assert.Equal(new[] { "GlobalSettingConfig" }, served);
+        SceneManager.Register("next", () => { });
+        SceneManager.LoadScene("next");
         EngineHost.Step();
         Assert.Equal(new[] { "GlobalSettingConfig", "Configs/PathDataConfig" }, served);
         Assert.False(rm.IsLoadingRes);
+    }
+
+    [Fact]
+    public void ReleasedPrefabLeavesTheCache()
+    {
+        ResourcesManager rm = ResourcesManager.Instance;
+        Assert.IsType<GameObject>(rm.LoadResourcesData("Prefabs/Effects/fx_Prop01.prefab").MemoryData);
+        rm.ReleaseAssets("Prefabs/Effects/fx_Prop01.prefab");
+        Assert.Null(rm.GetResourceAssetDataFromCache("Prefabs/Effects/fx_Prop01"));
+    }
+
+    [Fact]
+    public void FolderScanNamesEachAssetByItsPathUnderResources()
+    {
+        List<ResourceAssetData> music = AssetDataUtils.SearchAssetAndCreateDefultData(Path.Combine(root, "Resources", "Audios", "Music"));
+        Assert.Contains(music, d => d.assetPath == "Audios/Music/mainMusic.wav" && d.useName == "mainMusic");
     }
 
     [Fact]
