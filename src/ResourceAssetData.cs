@@ -16,7 +16,7 @@ public class ResourceAssetData
     //what's the way to load this asset
     public AssetsLoadSaveType resLoadType;
     //the type of this Data 
-    private string assetType;
+    private string assetType = string.Empty;
     //the real path of this resources or file
     public string assetPath;
     //the unique key of this asset 
