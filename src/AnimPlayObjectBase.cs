@@ -2,8 +2,9 @@
  * Plays one animation setting on its own transform. Subclasses assign animDataBase in OnAwake, and
  * Play calls OnAwake itself while it is still null, starts the tweens and sets isRunning. Start
  * registers the object with the controller, can jump to the end state first, and auto-plays when
- * method is Time. OnEnable replays a Time object that is not running, while OnDisable and
- * OnDestroy kill its tweens.
+ * method is Time and OnEnable has not already started it. OnEnable replays a Time object that is
+ * not running, while OnDisable and OnDestroy kill its tweens. SetTweenEndState, like Play, calls
+ * OnAwake while animDataBase is still null.
  */
 using UnityEngine;
 using DG.Tweening;
@@ -26,7 +27,7 @@ public class AnimPlayObjectBase : MonoBehaviour
         {
             SetTweenEndState();
         }
-        if (method == TriggerMethod.Time)
+        if (method == TriggerMethod.Time && isRunning == false)
         {
             OnAwake();
             Play();
@@ -101,6 +102,11 @@ public class AnimPlayObjectBase : MonoBehaviour
 
     public void SetTweenEndState()
     {
+        if (animDataBase == null)
+        {
+            OnAwake();
+        }
+
         if (animDataBase != null)
         {
             animDataBase.SetTweenEndState(transform);

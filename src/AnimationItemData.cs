@@ -53,8 +53,8 @@ public class AnimationItemData
 		switch(movementType)
 		{
 		case AnimationMovementType.Move:
-			// Adding a kind a second time replaces its setting with a new default one and lists
-			// the kind again.
+			// Adding a kind a second time replaces its setting with a new default one; the kind
+			// stays listed once.
 			this.move = new MoveAnimData();
 			break;
 			
@@ -79,7 +79,10 @@ public class AnimationItemData
 			break;
 		}
 
-		this.moveTypeList.Add(movementType);
+		if(!this.moveTypeList.Contains(movementType))
+		{
+			this.moveTypeList.Add(movementType);
+		}
 	}
 
 	public bool isContains(AnimationMovementType movementType)

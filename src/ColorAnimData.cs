@@ -107,8 +107,8 @@ public class ColorAnimData : AnimDataBase
     }
 
     /// <summary>
-    /// Appends the single component when isContainChild is false; replaces the whole list with the
-    /// helper's result when it is true.
+    /// Appends the single component, unless already listed, when isContainChild is false; replaces
+    /// the whole list with the helper's result when it is true.
     /// </summary>
     void GetItem(Transform trans)
     {
@@ -117,7 +117,7 @@ public class ColorAnimData : AnimDataBase
             if (!isContainChild)
             {
                 UnityEngine.UI.Graphic grap = trans.GetComponent<UnityEngine.UI.Graphic>();
-                if (grap)
+                if (grap && !uiGraphicList.Contains(grap))
                 {
                     uiGraphicList.Add(grap);
                 }
@@ -132,7 +132,7 @@ public class ColorAnimData : AnimDataBase
             if (!isContainChild)
             {
                 SpriteRenderer spriteRenderer = trans.GetComponent<SpriteRenderer>();
-                if (spriteRenderer)
+                if (spriteRenderer && !spriteRendererLists.Contains(spriteRenderer))
                 {
                     spriteRendererLists.Add(spriteRenderer);
                 }

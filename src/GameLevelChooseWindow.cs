@@ -154,7 +154,10 @@ public class GameLevelChooseWindow : UIWindowBase
 
 		ShowStarNumber.text = UserData.playerLevelData.GetPlayerHaveStarNumber(LevelMapType.TraditionalForest) + "/" + UserData.playerLevelData.GetAllStarNumber(LevelMapType.TraditionalForest);
 
-		ShowPlayButton(unlockItem.levelData.levelID);
+		if (unlockItem)
+		{
+			ShowPlayButton(unlockItem.levelData.levelID);
+		}
 	}
 
 	public void ShowPlayButton(int levelID)

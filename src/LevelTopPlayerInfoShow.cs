@@ -102,12 +102,13 @@ public class LevelTopPlayerInfoShow : MonoBehaviour
 
         for (int i = 0; i < awardDiamond; i++)
         {
+            int n = i;
             GameObject effect = GetInstanceObject.GetInstance(DiamonParent, "fx_diamond");
             effect.SetActive(true);
             AnimSystem.Move(effect, effect.transform.position, ainPos.position, 0.4f, InteType.InBack, false, (object[] objs) =>
               {
                   AudioManager.Instance.PlaySFX("getDiamond");
-                  diamondText.text = (i + UserData.DiamondNumber) + "";
+                  diamondText.text = (n + UserData.DiamondNumber) + "";
                   GameObject xj = GetInstanceObject.GetInstance((GameObject)objs[0],"fx_sjs18");
                   xj.transform.SetParent(null);
                   Destroy((GameObject)objs[0]);

@@ -76,7 +76,14 @@ public class MoveAnimData : AnimDataBase
         {
             // A Form tween ends where the object started, so there is no end position to write for
             // it.
-            trans.transform.localPosition = to;
+            if (trans is RectTransform)
+            {
+                (trans as RectTransform).anchoredPosition = to;
+            }
+            else
+            {
+                trans.transform.localPosition = to;
+            }
         }
     }
 
@@ -108,7 +115,9 @@ public class MoveAnimData : AnimDataBase
             }
             else
             {
-                Vector3 RelativeV3 = transform.position + toPos2;
+                transform.localPosition = oldp + data.to;
+                Vector3 RelativeV3 = transform.position;
+                transform.localPosition = oldp;
 
                 Gizmos.DrawSphere(RelativeV3, 15f);
                 Gizmos.DrawLine(transform.position, RelativeV3);
@@ -117,7 +126,7 @@ public class MoveAnimData : AnimDataBase
         }
         else
         {
-            Gizmos.DrawSphere(data.to, 15f);
+            Gizmos.DrawSphere(toPos2, 15f);
             Gizmos.DrawLine(transform.position, toPos2);
         }
     }

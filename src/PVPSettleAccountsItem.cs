@@ -58,7 +58,7 @@ public class PVPSettleAccountsItem : MonoBehaviour
         {
             lose_image_obj.SetActive(true);
         }
-        else
+        else if (state == PVPResultState.running)
         {
             running_image_obj.SetActive(true);
             diamond_obj.SetActive(false);

@@ -193,9 +193,9 @@ public class TouchControllUIWindow : UIWindowBase
             if (GameRuntimeData.levelMapModelInfo != null)
             {
                 timeImage.fillAmount = GameLogicManager.instance.levelTimer.LeftCountTime / GameRuntimeData.levelMapModelInfo.levelTimeLimit;
-            }
 
-            UpdateLeftLeafs();
+                UpdateLeftLeafs();
+            }
         }
     }
 

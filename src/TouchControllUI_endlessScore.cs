@@ -67,6 +67,7 @@ public class TouchControllUI_endlessScore : MonoBehaviour
         else
         {
             m_topScore.gameObject.SetActive(true);
+            runOnceNewScoreFX = false;
         }
 
         if (GameLogicManager.instance.currentGameModel == GameModel.playRecord_endless || GameLogicManager.instance.currentGameModel == GameModel.playRecord_mission || GameLogicManager.instance.currentGameModel == GameModel.PVPModel)

@@ -132,10 +132,15 @@ public class UIManager : MonoBehaviour
         {
             // Cache miss: the callback runs only after the asynchronous load completes, and only
             // on success. A failed load or failed instantiation logs an error and never invokes
-            // winCallBack.
+            // winCallBack. A window that an earlier open of the same name registered while this load
+            // waited is opened from the cache instead of being created twice.
             ResourcesManager.Instance.LoadResourcesDataAsync(UIFrameUtility.GetUIWindowPrefabPath(windowType), (data) =>
             {
-                if (data != null && data.MemoryData != null)
+                if (winLists.ContainsKey(winName))
+                {
+                    OpenWindow(windowType, isCache, winCallBack);
+                }
+                else if (data != null && data.MemoryData != null)
                 {
                     GameObject temp = UIFrameUtility.AddPrefabToChild(UIRoot, data.MemoryData as GameObject);
                     if (temp != null)

@@ -44,17 +44,33 @@ public class RankingPvpShareTests
         Assert.Contains("UIRoot/AddFriendWindow/root/content/item/name text \"Ann\"\n  UIRoot/AddFriendWindow/root/content/item/name text \"Bob\"", screen.Replace("\r", ""));
     }
 
+    /// <summary>Two new players are matched for 5 diamonds, each swings once with its key and dies; returns their last screens.</summary>
+    static string[] PlayPvp(GameSession[] sessions, params string[] keys)
+    {
+        return Task.WhenAll(Enumerable.Range(0, 2).Select(i => Task.Run(() => sessions[i].Play("wait 12",
+            "click UIRoot/ShowPlayModelWindow/root/Button_PVP", "wait 1", "click UIRoot/PVPMatchWindow/root/PutDiamond/Button_match_5", "wait 10",
+            "key " + keys[i] + " 1", "wait 25", "screen")))).Result;
+    }
+
     [Fact]
     public void TwoPlayersAreMatchedAndTheWinnerTakesThePot()
     {
         var sessions = new[] { new GameSession(), new GameSession() };
-        string[] keys = { "RightArrow", "LeftArrow" };
-        string[] screens = Task.WhenAll(Enumerable.Range(0, 2).Select(i => Task.Run(() => sessions[i].Play("wait 12",
-            "click UIRoot/ShowPlayModelWindow/root/Button_PVP", "wait 1", "click UIRoot/PVPMatchWindow/root/PutDiamond/Button_match_5", "wait 10",
-            "key " + keys[i] + " 1", "wait 25", "screen")))).Result;
+        string[] screens = PlayPvp(sessions, "RightArrow", "LeftArrow");
         int winner = screens[0].Contains("content text \"YOU WIN\"") ? 0 : 1;
         Assert.Contains("content text \"YOU LOSE\"", screens[1 - winner]);
         Assert.Equal(Player(sessions[winner]).diamonds - 9, Player(sessions[1 - winner]).diamonds + 5);
+    }
+
+    [Fact]
+    public void ADrawShowsBothPlayersDiamonds()
+    {
+        foreach (string screen in PlayPvp(new[] { new GameSession(), new GameSession() }, "RightArrow", "RightArrow"))
+        {
+            Assert.Contains("content text \"PLAY EVEN\"", screen);
+            Assert.Contains("item0/diamond/num text \"0\"", screen);
+            Assert.Contains("item1/diamond/num text \"0\"", screen);
+        }
     }
 
     [Fact]

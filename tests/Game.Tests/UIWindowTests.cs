@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -45,6 +46,51 @@ public class UIWindowTests : EngineTest
         UIWindowBase again = null;
         ui.OpenWindow<DialogWindow>(w => again = w);
         Assert.Same(first, again);
+    }
+
+    [Fact]
+    public void ASecondOpenBeforeTheViewLoadsGetsTheSameWindow()
+    {
+        UIWindowBase first = null, second = null;
+        ui.OpenWindow<ShowWaringDialogWindow>(w => first = w);
+        ui.OpenWindow<ShowWaringDialogWindow>(w => second = w);
+        EngineHost.Run(0.5f);
+        Assert.Same(first, second);
+        Assert.Single(ui.UIRoot.transform.Cast<Transform>());
+    }
+
+    [Fact]
+    public void ATimeAnimationPlaysOnceAndStopsWhenDisabled()
+    {
+        GameObject go = new GameObject("anim");
+        go.SetActive(false);
+        SpriteRenderer sprite = go.AddComponent<SpriteRenderer>();
+        go.AddComponent<ColorAnimPlayObject>().animData = new ColorAnimData { toColor = Color.black, duration = 1f };
+        go.SetActive(true);
+        EngineHost.Run(0.2f);
+        go.SetActive(false);
+        Color stopped = sprite.color;
+        EngineHost.Run(1f);
+        Assert.Equal(stopped, sprite.color);
+    }
+
+    [Fact]
+    public void ASettingRepeatedOnTheSameTargetActsOnce()
+    {
+        var item = new AnimationItemData("item");
+        item.AddAnimData(AnimationMovementType.Color);
+        item.AddAnimData(AnimationMovementType.Color);
+        item.RemoveAnimMovementData(AnimationMovementType.Color);
+        item.Kill();
+        Assert.False(item.isContains(AnimationMovementType.Color));
+
+        SpriteRenderer sprite = new GameObject("sprite").AddComponent<SpriteRenderer>();
+        var color = new ColorAnimData { toColor = Color.black, duration = 0.2f };
+        color.SetTweenEndState(sprite.transform);
+        color.SetTweenEndState(sprite.transform);
+        color.Do(sprite.transform);
+        EngineHost.Run(0.5f);
+        Assert.Equal(Color.black, sprite.color);
     }
 
     [Fact]
