@@ -36,8 +36,6 @@ public class HeartbeatMessageController : MonoBehaviour
     /// </summary>
     public float repeatTime = 10f;
 
-    static TimerCallBack arh;
-
     public void StartRun()
     {
         timer = TimerCallBackUtility.SetTimerNoLimitRepeat(repeatTime, new TimerCallBack(() => {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 public class PVPSettleAccountsRecevieNet : NetWorkReceiveBase
 {
-    private static CallBack aff;
 	public PVPSettleAccountsRecevieNet ()
 	{
         Register("38");

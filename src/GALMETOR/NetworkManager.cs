@@ -148,8 +148,6 @@ namespace GALMETOR
         /// </summary>
         public T GetMessageController<T>() where T : NetWorkMessageControllBase, new()
         {
-            Type t = typeof(T);
-
             T instance = new T();
             RegisterMessageController(instance);
             return instance;
