@@ -206,9 +206,9 @@ public class ShareSDKController : MonoBehaviour
 		string GetShareText = UILangLocalManager.GetText("shareText",GameRuntimeData.HighScore);
 		if (gameModel == GameModel.missionModel)
 		{
-			int seconds = GameRuntimeData.levalResultData.useTime / 6000;
-			int minits = GameRuntimeData.levalResultData.useTime % 6000 / 100;
-			GetShareText = UILangLocalManager.GetText("shareTextLevel",seconds,minits,GameRuntimeData.levalResultData.levelID+1);
+			int minutes = GameRuntimeData.levalResultData.useTime / 6000;
+			int seconds = GameRuntimeData.levalResultData.useTime % 6000 / 100;
+			GetShareText = UILangLocalManager.GetText("shareTextLevel",minutes,seconds,GameRuntimeData.levalResultData.levelID+1);
 		}
 		
 		content.SetText(GetShareText);
