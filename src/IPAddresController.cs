@@ -25,7 +25,7 @@ public class IPAddresController
     /// <summary>
     /// Round-robin cursor: the index of the endpoint GetIP returns next.
     /// </summary>
-    static int i = 0;
+    static int ipIndex = 0;
 
     /// <summary>
     /// Stay null until creatIpWeight has parsed a downloaded server list; entries at the same index
@@ -150,13 +150,13 @@ public class IPAddresController
             }
         }
         // Wraps the cursor. With [v4, v6], successive calls return v4, v6, v4, v6 and so on.
-        if (i >= ipList.Count)
+        if (ipIndex >= ipList.Count)
         {
-            i = 0;
+            ipIndex = 0;
         }
-        IPEndPoint ip = ipList[i];
+        IPEndPoint ip = ipList[ipIndex];
 
-        i++;
+        ipIndex++;
         return ip;
     }
     private static void GetLocalIP()
