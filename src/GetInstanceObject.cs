@@ -19,9 +19,7 @@ public class GetInstanceObject
     {
         string path = PathManager.GetOriginalPathData(prefabName);
 
-        GameObject result = GetInstance(parent, prefabName, path);
-
-        return result;
+        return GetInstance(parent, prefabName, path);
     }
 
     public static GameObject GetInstance(GameObject parent, string prefabName, string path)

@@ -33,11 +33,11 @@ public class HandleForResourcesAssets : IResourcesHandle
         // Resources paths must omit the file extension, hence true.
         string path = resData.GetAssetLoadPath(true);
 
-        ResourceRequest ass = Resources.LoadAsync(path);
+        ResourceRequest request = Resources.LoadAsync(path);
 
-        yield return ass;
+        yield return request;
 
-        UnityEngine.Object obj = ass.asset;
+        UnityEngine.Object obj = request.asset;
 
         if (obj != null)
         {

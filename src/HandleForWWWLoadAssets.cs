@@ -40,14 +40,14 @@ public class HandleForWWWLoadAssets : IResourcesHandle
         {
             resData.resLoadType = AssetsLoadSaveType.PersistentAssets;
 
-            string temp = resData.GetAssetLoadPath(true);
+            string bundlePath = resData.GetAssetLoadPath(true);
 
-            if (Path.HasExtension(temp))
-                Path.ChangeExtension(temp, ".assetbundle");
+            if (Path.HasExtension(bundlePath))
+                Path.ChangeExtension(bundlePath, ".assetbundle");
             else
-                temp += ".assetbundle";
+                bundlePath += ".assetbundle";
 
-            if (File.Exists(temp) == false)
+            if (File.Exists(bundlePath) == false)
             {
                 resData.resLoadType = AssetsLoadSaveType.StreamingAssets;
             }
@@ -57,11 +57,11 @@ public class HandleForWWWLoadAssets : IResourcesHandle
     IEnumerator StartLoadBundle(ResourceAssetData resData)
     {
         // WWW receives the path as given, so it must already be a URL form the platform accepts.
-        string temp = resData.GetAssetLoadPath(true);
+        string bundlePath = resData.GetAssetLoadPath(true);
 
-        temp += ".assetbundle";
+        bundlePath += ".assetbundle";
 
-        WWW www = new WWW(temp);
+        WWW www = new WWW(bundlePath);
 
         yield return www;
 
@@ -76,7 +76,7 @@ public class HandleForWWWLoadAssets : IResourcesHandle
         }
         else
         {
-            Debug.LogError("Load Sources failed! path: " + temp + "\n  __Error: " + www.error);
+            Debug.LogError("Load Sources failed! path: " + bundlePath + "\n  __Error: " + www.error);
         }
 
         if (resData.callBack != null)

@@ -28,7 +28,7 @@ public class ObjectPool : MonoBehaviour
         {
             if (prefab == null)
                 return null;
-            return UnityEngine.Object.Instantiate(prefab) as GameObject;
+            return UnityEngine.Object.Instantiate(prefab);
         }
         if (objectPool.ContainsKey(name) && objectPool[name].Count > 0)
         {
@@ -40,7 +40,7 @@ public class ObjectPool : MonoBehaviour
         }
         if (prefab == null)
             return null;
-        return UnityEngine.Object.Instantiate(prefab) as GameObject;
+        return UnityEngine.Object.Instantiate(prefab);
     }
 
     //销毁物体

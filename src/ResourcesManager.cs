@@ -446,9 +446,9 @@ public class ResourcesManager
     public void ReleaseAssets(string path)
     {
         // Strips the extension to match the cache key, e.g. "ui/Login.prefab" looks up "ui/Login".
-        string temp = Path.HasExtension(path) ? Path.ChangeExtension(path, null) : path;
+        string key = Path.HasExtension(path) ? Path.ChangeExtension(path, null) : path;
 
-        ResourceAssetData resData = GetResourceAssetDataFromCache(temp);
+        ResourceAssetData resData = GetResourceAssetDataFromCache(key);
 
         if (resData != null)
         { 
