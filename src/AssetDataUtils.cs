@@ -56,9 +56,9 @@ public static class AssetDataUtils
         foreach (var item in jsonData)
         {
             bool isHaveInLocal = false;
-            foreach (var jitem in localData)
+            foreach (var localItem in localData)
             {
-                if (item.assetPath == jitem.assetPath)
+                if (item.assetPath == localItem.assetPath)
                 {
                     isHaveInLocal = true;
                     break;
@@ -219,15 +219,15 @@ public static class AssetDataUtils
         // Directory.GetFiles returns on any system, and .meta files are skipped.
         string[] assetsFiles = Directory.GetFiles(assetFolderPath);
 
-        for (int i1 = 0; i1 < assetsFiles.Length; i1++)
+        for (int i = 0; i < assetsFiles.Length; i++)
         {
-            string[] names = assetsFiles[i1].Split('\\', '/');
-            string name123 = names[names.Length - 1];
-            if (Path.GetExtension(name123) != null && Path.GetExtension(name123) == ".meta")
+            string[] names = assetsFiles[i].Split('\\', '/');
+            string fileName = names[names.Length - 1];
+            if (Path.GetExtension(fileName) != null && Path.GetExtension(fileName) == ".meta")
             {
                 continue;
             }
-            string assetPath = assetFolderPath + "/" + name123;
+            string assetPath = assetFolderPath + "/" + fileName;
             // Trims the path to what follows the Resources segment, keeping the extension.
             // Example: Assets/Resources/UI/Panel.prefab becomes UI/Panel.prefab. A path without a
             // Resources segment is returned unchanged.
@@ -247,9 +247,9 @@ public static class AssetDataUtils
 
             // id is the index among all directory entries, including skipped ones, so ids can have
             // gaps.
-            resInLocal.id = i1;
+            resInLocal.id = i;
             resInLocal.useName = Path.GetFileNameWithoutExtension(assetPath);
-            resInLocal.ResName = name123;
+            resInLocal.ResName = fileName;
             resInLocal.assetPath = assetPath;
             list.Add(resInLocal);
         }

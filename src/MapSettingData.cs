@@ -133,9 +133,9 @@ public class ScriptValue {
                 {
                     data = JsonUtility.FromJson<ScriptData>(list[i].ToString());
                     //根据类名获取类设置数据
-                    object cla = Activator.CreateInstance(Type.GetType(data.ScriptName));
-                    data.SetValue(cla);
-                    adddMethod.Invoke(obj, new object[] { cla });
+                    object item = Activator.CreateInstance(Type.GetType(data.ScriptName));
+                    data.SetValue(item);
+                    adddMethod.Invoke(obj, new object[] { item });
                 }
 
             }
@@ -144,16 +144,16 @@ public class ScriptValue {
         else if (isValueList) {
             List<object> list = GALMETOR.MiniJSON.Json.Deserialize(value) as List<object>;
             if (list.Count > 0) {
-                ScriptValue varieabl = JsonUtility.FromJson<ScriptValue>(list[0].ToString());
+                ScriptValue itemValue = JsonUtility.FromJson<ScriptValue>(list[0].ToString());
                 Type listType = typeof(List<>);
-                Type vType = listType.MakeGenericType(Type.GetType(varieabl.variableValueType));
+                Type vType = listType.MakeGenericType(Type.GetType(itemValue.variableValueType));
                 obj = Activator.CreateInstance(vType);
                 System.Reflection.MethodInfo adddMethod = obj.GetType().GetMethod("Add", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);
 
                 for (int i = 0; i < list.Count; i++)
                 {
-                    varieabl = JsonUtility.FromJson<ScriptValue>(list[i].ToString());
-                    adddMethod.Invoke(obj, new object[] { varieabl.GetValue() });
+                    itemValue = JsonUtility.FromJson<ScriptValue>(list[i].ToString());
+                    adddMethod.Invoke(obj, new object[] { itemValue.GetValue() });
 
                 }
 
@@ -162,11 +162,11 @@ public class ScriptValue {
         else if (isClass)
         {
             //class value 属性类json字符串
-           ScriptData cDa = JsonUtility.FromJson<ScriptData>(value);
+           ScriptData classData = JsonUtility.FromJson<ScriptData>(value);
             //根据类名获取类设置数据
-            cDa = JsonUtility.FromJson<ScriptData>(value);
-            obj = Activator.CreateInstance(Type.GetType(cDa.ScriptName));
-            cDa.SetValue(obj);
+            classData = JsonUtility.FromJson<ScriptData>(value);
+            obj = Activator.CreateInstance(Type.GetType(classData.ScriptName));
+            classData.SetValue(obj);
         }
         else {
             System.Reflection.MethodInfo methodInfo = null;
@@ -175,10 +175,10 @@ public class ScriptValue {
             if (variableValueType == typeof(Vector2).FullName || variableValueType == typeof(Vector3).FullName)
             {
                 System.Reflection.Assembly assembly = System.Reflection.Assembly.Load("UnityEngine");
-                Type tn = assembly.GetType(variableValueType);
+                Type vectorType = assembly.GetType(variableValueType);
                 if (string.IsNullOrEmpty(value))
                 {
-                    obj = Activator.CreateInstance(tn);
+                    obj = Activator.CreateInstance(vectorType);
                 }
                 else {
                     string str = value.Replace("(", "");
@@ -233,14 +233,14 @@ public class ScriptValue {
         {
             this.variableValueType = variableValueType.Name;
             Type genericType = variableValueType.GetGenericArguments()[0];
-            System.Reflection.PropertyInfo ppinfo = variableValueType.GetProperty("Count");
-            int count = (int)ppinfo.GetValue(variableValue, null);
+            System.Reflection.PropertyInfo countProperty = variableValueType.GetProperty("Count");
+            int count = (int)countProperty.GetValue(variableValue, null);
             //通过get_后缀继续Get方法 Get（0）获取第一个值索引的值
-            System.Reflection.MethodInfo ueldMethode = variableValueType.GetMethod("get_Item", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
+            System.Reflection.MethodInfo getItemMethod = variableValueType.GetMethod("get_Item", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
             List<object> arraySerializations = new List<object>();
             for (int i = 0; i < count; i++)
             {
-                object item = ueldMethode.Invoke(variableValue, new object[] { i });
+                object item = getItemMethod.Invoke(variableValue, new object[] { i });
                 if (genericType.IsClass && genericType != typeof(string))
                 {
                     ScriptData classData = new ScriptData();

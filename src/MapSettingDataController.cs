@@ -43,8 +43,7 @@ public class MapSettingDataController
     public MapSettingData LoadFile(string jsonFileName)
     {
         string path = PathConfigManager.GetMapSetingJsonFileResourcePath(jsonFileName);
-        MapSettingData nm = AssetDataUtils.LoadJsonFileToAssetData<MapSettingData>(path)[0];
-        return nm;
+        return AssetDataUtils.LoadJsonFileToAssetData<MapSettingData>(path)[0];
 
     }
     /// <summary>

@@ -30,14 +30,14 @@ public class SettingConfigController : Singleton<SettingConfigController>
     public List<BaseValue> LoadData()
     {
         UnityEngine.Object data = Resources.Load("GlobalSettingConfig");
-        TextAsset datas = (TextAsset)data;
+        TextAsset textAsset = (TextAsset)data;
         // A missing or empty asset gives an empty list instead of null, so Datas is never null
         // after construction.
-        if (datas == null)
+        if (textAsset == null)
         {
             return new List<BaseValue>();
         }
-        var jsonStr = datas.text;
+        var jsonStr = textAsset.text;
         if (jsonStr == string.Empty)
         {
             return new List<BaseValue>();
