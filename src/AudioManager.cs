@@ -65,9 +65,9 @@ public class AudioManager : MonoBehaviour
     {
         foreach (AudioResources audioRes in audioResDic.Values)
         {
-            foreach (AudioSource aufx in audioRes.audioSources)
+            foreach (AudioSource source in audioRes.audioSources)
             {
-                aufx.enabled = isOn;
+                source.enabled = isOn;
             }
         }
     }

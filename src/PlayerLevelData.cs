@@ -76,9 +76,9 @@ public class PlayerLevelData
     {
         LevelData topLevelData = GetUnlockTopLevelData(mtype);
         int levelID = topLevelData.levelID + 1;
-        LevelData tem = GetLevelDataFromLists(playerlevelMes[mtype], levelID);
+        LevelData nextLevelData = GetLevelDataFromLists(playerlevelMes[mtype], levelID);
         LevelMapModelInfo minfo = LevelMapController.Instance.GetMapLevelData(mtype, levelID);
-        if (tem != null && minfo != null) {
+        if (nextLevelData != null && minfo != null) {
             if (levelID < playerlevelMes[mtype].Count && topLevelData.isPass && GetPlayerHaveStarNumber(mtype) >= minfo.unLockStarNumber) {
                 playerlevelMes[mtype][levelID].isLock = false;
                 playerlevelMes[mtype][levelID].isPass = false;
@@ -92,8 +92,8 @@ public class PlayerLevelData
     {
         LevelData topLevelData = GetUnlockTopLevelData(mtype);
         int levelID = topLevelData.levelID + 1;
-        LevelData tem = GetLevelDataFromLists(playerlevelMes[mtype], levelID);
-        if (tem != null) { 
+        LevelData nextLevelData = GetLevelDataFromLists(playerlevelMes[mtype], levelID);
+        if (nextLevelData != null) { 
             if (topLevelData.isPass && UserData.DiamondNumber >= diamondNumber) {
                 playerlevelMes[mtype][levelID].isLock = false;
                 playerlevelMes[mtype][levelID].isPass = false;
@@ -165,15 +165,15 @@ public class PlayerLevelData
         while (enumerator.MoveNext()) {
             KeyValuePair<LevelMapType, List<LevelData>> keyValuePair = enumerator.Current;
             string path = PathConfigManager.GetPlayerMapLevelDataJsonFilePath("player") + "_" + keyValuePair.Key;
-            List<LevelData> tem = new List<LevelData>();
+            List<LevelData> unlockedList = new List<LevelData>();
             //保存关卡解锁状态
             for (int i = 0; i < keyValuePair.Value.Count; i++) {
                 if (keyValuePair.Value[i] != null && !keyValuePair.Value[i].isLock) {
-                    tem.Add(keyValuePair.Value[i]);
+                    unlockedList.Add(keyValuePair.Value[i]);
                 }
             }
-            tem.Sort();
-            AssetDataUtils.SaveAssetDataToJsonFile(tem, path, AssetsLoadSaveType.PersistentAssets);
+            unlockedList.Sort();
+            AssetDataUtils.SaveAssetDataToJsonFile(unlockedList, path, AssetsLoadSaveType.PersistentAssets);
         }
     }
     //从本地加载用户等级数据

@@ -22,7 +22,7 @@ public class TimerCallBackUtility
     /// Host for every timer component. It is created on first use, and again if it has been
     /// destroyed.
     /// </summary>
-    static GameObject obj = null;
+    static GameObject timerHost = null;
 
 
     public static TimerRunStript SetTimerNoLimitRepeat(float repeatTime, TimerCallBack callback)
@@ -55,9 +55,9 @@ public class TimerCallBackUtility
     }
     static TimerRunStript SetTimerCallBack(float repeatTime, TimerCallBack callback, TimerRepeatMode repeatMode, int repeatCount = 1)
     {
-        if (obj == null)
+        if (timerHost == null)
         {
-            obj = new GameObject("[TimerRunStript]");
+            timerHost = new GameObject("[TimerRunStript]");
         }
 
         TimerRunStript trs = null;
@@ -65,7 +65,7 @@ public class TimerCallBackUtility
         {
 
             // Every call adds its own component, so timers are never reused or shared.
-            trs = obj.AddComponent<TimerRunStript>();
+            trs = timerHost.AddComponent<TimerRunStript>();
         }
 
         trs.Initialize(repeatTime, callback, repeatMode, repeatCount);

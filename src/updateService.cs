@@ -105,8 +105,7 @@ public class updateService : MonoBehaviour
 
 	private List<T> GetContentFromTextFile<T> (string path) {
                 string cont = Util.readTextFile(path);
-                List<T> perVD = AssetDataUtils.ChangeTextToListClassData<T>(cont);
-                return perVD;
+                return AssetDataUtils.ChangeTextToListClassData<T>(cont);
     }
 
     IEnumerator AwakeCoroutine()
