@@ -124,12 +124,12 @@ public class PlayerLevelData
         List<LevelData> dataList = new List<LevelData>();
         int leng = LevelMapController.Instance.simpleDataList[mtype].Count;
         for (int j = 0; j < leng; j++) {
-            LevelData data1 = new LevelData();
-            data1.levelID = j;
-            data1.isLock = true;
-            data1.isPass = false;
-            data1.getStarNum = 0;
-            dataList.Add(data1);
+            LevelData levelData = new LevelData();
+            levelData.levelID = j;
+            levelData.isLock = true;
+            levelData.isPass = false;
+            levelData.getStarNum = 0;
+            dataList.Add(levelData);
         }
         dataList.RemoveRange(0, playerlevelMes[mtype].Count);
         dataList.InsertRange(0, playerlevelMes[mtype]);
