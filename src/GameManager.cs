@@ -1,8 +1,6 @@
 using UnityEngine;
-using GoIntoUIEffectInternal;
 using GALMETOR;
 using System.Collections.Generic;
-using GameDatabase.DAO;
 
 public class GameManager : MonoBehaviour
 {

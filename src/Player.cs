@@ -2,8 +2,6 @@ using UnityEngine;
 using Spine;
 using Spine.Unity;
 using System.Collections.Generic;
-using athena;
-using fastJSON;
 
 public class Player:MonoBehaviour
 {
