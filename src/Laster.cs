@@ -234,7 +234,7 @@ public class laster : MonoBehaviour
 		LineRenderSetPosition (1, v3_To);
 		v3_lineRotate = v3_To - v3_From;
 		n_lineLength = Vector3.Distance (v3_From, v3_To);
-		n_lineEugle = (float)( System.Math.Atan2 ((double)v3_lineRotate.y, (double)v3_lineRotate.x) * 180.0d / System.Math.PI );
+		n_lineEugle = (float)( System.Math.Atan2 (v3_lineRotate.y, v3_lineRotate.x) * 180.0d / System.Math.PI );
 	}
 
 	//与玩家交互

@@ -173,7 +173,7 @@ public class cameraServer : MonoBehaviour
     {
         isStart = true;
         Camera.main.orthographicSize = 320f;
-        GameModel l_gameModel = (GameModel)(int)pars[0];
+        GameModel l_gameModel = (GameModel)pars[0];
         if (l_gameModel == GameModel.endlessModel ||l_gameModel == GameModel.playRecord_endless)
         {
             isSlow = true;
