@@ -68,8 +68,7 @@ public class GameLogicManager : MonoBehaviour
         Player.reset();
         if (monster == null)
         {
-            GameObject obj = GetInstanceObject.GetInstance("monster");
-            monster = obj.GetComponent<Monster>();
+            monster = GetInstanceObject.GetInstance("monster").GetComponent<Monster>();
             monster.Initialize();
         }
         monster.reset();
@@ -717,8 +716,8 @@ public class GameLogicManager : MonoBehaviour
             {
                 if (diamodNum != -1)
                 {
-                    LoginMessageNet net2 = NetworkManager.Instance.GetMessageController<LoginMessageNet>();
-                    net2.GetPlayerInfo(() =>
+                    LoginMessageNet loginNet = NetworkManager.Instance.GetMessageController<LoginMessageNet>();
+                    loginNet.GetPlayerInfo(() =>
                     {
                         GlobalEvent.DispatchEvent(EventEnum.UpdatePlayerInfo);
                     });
