@@ -71,22 +71,22 @@ public class Monster : MonoBehaviour
         {
             return false;
         }
-        bool flag = false;
+        bool canKill = false;
         if (transform.position.x > Player.transform.position.x - machineSize)
         {
 
-            flag = true;
+            canKill = true;
         }
         for (int i = 0; i < Jvs.Count; i++)
         {
             if (Vector3.Distance(Jvs[i].transform.position, Player.transform.position) < radio)
             {
-                flag = true;
+                canKill = true;
             }
         }
-        if(flag)
+        if(canKill)
             Debug.Log("Monster Die ", Player);
-        return flag;
+        return canKill;
     }
     /// <summary>
     /// 判断是否走出了视野 用于推出地上《快前进》

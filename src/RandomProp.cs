@@ -64,13 +64,13 @@ public class RandomProp : MonoBehaviour
         {
             p.Add(P[i] / total);
         }
-        float total2 = 0;
+        float probabilitySum = 0;
         float randomValue = UnityEngine.Random.Range(0, 10000 + 1);
         float randomValueP = randomValue / 10000;
         for (int i = 0; i < p.Count; i++)
         {
-            total2 += p[i];
-            if (randomValueP <= total2 + 0.001f)
+            probabilitySum += p[i];
+            if (randomValueP <= probabilitySum + 0.001f)
             {
                 return i;
             }

@@ -124,14 +124,14 @@ public class Throw : MonoBehaviour
 	//更新轨迹
 	void UpdatePathShow (Vector3 direction, float throwForce, bool isGizmos)
 	{
-		float vertical = (direction.normalized * throwForce * (1 / c_frameSpace)).x;
-		float horizontal = (direction.normalized * throwForce * (1 / c_frameSpace)).y;
+		float velocityX = (direction.normalized * throwForce * (1 / c_frameSpace)).x;
+		float velocityY = (direction.normalized * throwForce * (1 / c_frameSpace)).y;
 
 		//不考虑阻力
 		for (int i = 0; i < c_numPathPoint; i++) {
 			float time = i * 0.1f;
-			float x = vertical * time;
-			float y = horizontal * time + 0.5f * c_gravity * c_playerGravityScale * time * time;
+			float x = velocityX * time;
+			float y = velocityY * time + 0.5f * c_gravity * c_playerGravityScale * time * time;
 
 			Vector3 targetPos = new Vector3 (x, y, 0);
 
