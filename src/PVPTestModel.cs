@@ -15,14 +15,14 @@ public class PVPTestModel
         AI = getAI();
 
         Dictionary<string, object> l_dic = new Dictionary<string, object>();
-        Dictionary<string, object> l_dic1 = new Dictionary<string, object>();
-        l_dic1.Add("ID", AI.ID);
-        l_dic1.Add("nickName", AI.nickName);
-        l_dic1.Add("headIcon", AI.headIcon);
-        l_dic1.Add("SkinID", AI.skinID);
+        Dictionary<string, object> l_aiDic = new Dictionary<string, object>();
+        l_aiDic.Add("ID", AI.ID);
+        l_aiDic.Add("nickName", AI.nickName);
+        l_aiDic.Add("headIcon", AI.headIcon);
+        l_aiDic.Add("SkinID", AI.skinID);
       
         List<object> l_list = new List<object>();
-        l_list.Add(l_dic1);
+        l_list.Add(l_aiDic);
 
         l_dic.Add("MC", (int)MessageEvent.PVPMATCH);
         l_dic.Add("Code", 0);
@@ -54,46 +54,46 @@ public class PVPTestModel
     public static void FinishPvP(int highScore)
     {
         Dictionary<string, object> l_dic = new Dictionary<string, object>();
-        Dictionary<string, object> l_dic1 = new Dictionary<string, object>();
-        Dictionary<string, object> l_dic2 = new Dictionary<string, object>();
+        Dictionary<string, object> l_aiDic = new Dictionary<string, object>();
+        Dictionary<string, object> l_userDic = new Dictionary<string, object>();
 
-        l_dic1.Add("ID", AI.ID);
-        l_dic1.Add("nickName", AI.nickName);
-        l_dic1.Add("headIcon", AI.headIcon);
-        l_dic1.Add("SkinID", AI.skinID);
-        l_dic1.Add("highScore", AI.hightScore);
+        l_aiDic.Add("ID", AI.ID);
+        l_aiDic.Add("nickName", AI.nickName);
+        l_aiDic.Add("headIcon", AI.headIcon);
+        l_aiDic.Add("SkinID", AI.skinID);
+        l_aiDic.Add("highScore", AI.hightScore);
         if (highScore > AI.hightScore)
         {
-            l_dic1.Add("AwardDiamond", -1 * s_betNumber);
+            l_aiDic.Add("AwardDiamond", -1 * s_betNumber);
         }
         else
         {
-            l_dic1.Add("AwardDiamond",(int)(2 * s_betNumber * 0.9f));
+            l_aiDic.Add("AwardDiamond",(int)(2 * s_betNumber * 0.9f));
         }
 
-        l_dic2.Add("ID", UserData.ID);
-        l_dic2.Add("nickName", UserData.nickName);
-        l_dic2.Add("headIcon", UserData.headIcon);
-        l_dic2.Add("highScore", highScore);
-        l_dic2.Add("SkinID", UserData.characterID);
+        l_userDic.Add("ID", UserData.ID);
+        l_userDic.Add("nickName", UserData.nickName);
+        l_userDic.Add("headIcon", UserData.headIcon);
+        l_userDic.Add("highScore", highScore);
+        l_userDic.Add("SkinID", UserData.characterID);
         var l_diamond = 0;
         if (highScore < AI.hightScore)
         {
             l_diamond = -1 * s_betNumber;
-            l_dic2.Add("AwardDiamond", l_diamond);
+            l_userDic.Add("AwardDiamond", l_diamond);
         }
         else
         {
             l_diamond = (int)(2 * s_betNumber * 0.9f);
-            l_dic2.Add("AwardDiamond", l_diamond);
+            l_userDic.Add("AwardDiamond", l_diamond);
         }
         
         UserData.DiamondNumber += l_diamond;
         GlobalEvent.DispatchEvent(EventEnum.UpdatePlayerInfo);
 
         List<object> l_list = new List<object>();
-        l_list.Add(l_dic1);//player 2
-        l_list.Add(l_dic2);//player 1
+        l_list.Add(l_aiDic);//player 2
+        l_list.Add(l_userDic);//player 1
 
         l_dic.Add("MC", (int)MessageEvent.PVPFINISH);
         l_dic.Add("Code", 0);

@@ -59,7 +59,7 @@ public class PlayBackTest : MonoBehaviour
     /// Filled from PlayerbackService when a replay view is started or ended, and drawn as green
     /// gizmos.
     /// </summary>
-    List<OperationRecord> OperationRecord;
+    List<OperationRecord> operationRecords;
    
     public bool isShowPlayerPos = false;
     List<Vector3> playerPos;
@@ -116,7 +116,7 @@ public class PlayBackTest : MonoBehaviour
                 isShowOperationRecord = true;
                 // Fetches the recorded operations at the moment the replay view starts, so their
                 // positions can be drawn.
-                OperationRecord = PlayerbackService.getInstance().getOperationRecords();
+                operationRecords = PlayerbackService.getInstance().getOperationRecords();
             }
         }
         else
@@ -126,7 +126,7 @@ public class PlayBackTest : MonoBehaviour
                 isShowPlayBack = false;
                 isShowOperationRecord = false;
 
-                OperationRecord = PlayerbackService.getInstance().getOperationRecords();
+                operationRecords = PlayerbackService.getInstance().getOperationRecords();
             }
         }
 
@@ -159,16 +159,16 @@ public class PlayBackTest : MonoBehaviour
     void OnDrawGizmos()
     {
         Gizmos.color = Color.green;
-        if (isShowOperationRecord && OperationRecord != null)
+        if (isShowOperationRecord && operationRecords != null)
         {
-            for (int i = 0; i < OperationRecord.Count; i++)
+            for (int i = 0; i < operationRecords.Count; i++)
             {
                 // Each operation is drawn as a sphere of radius 20, and a line joins it to the
                 // previous one.
-                Gizmos.DrawSphere(convert2World(OperationRecord[i].pos), 20);
+                Gizmos.DrawSphere(convert2World(operationRecords[i].pos), 20);
                 if (i != 0)
                 {
-                    Gizmos.DrawLine(convert2World(OperationRecord[i - 1].pos), convert2World(OperationRecord[i].pos));
+                    Gizmos.DrawLine(convert2World(operationRecords[i - 1].pos), convert2World(operationRecords[i].pos));
                 }
             }
         }
