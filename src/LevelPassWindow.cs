@@ -1,6 +1,5 @@
 using GoReplayKit;
 using GALMETOR;
-using local;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

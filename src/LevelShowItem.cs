@@ -1,4 +1,3 @@
-using local;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

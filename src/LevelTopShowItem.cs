@@ -1,5 +1,4 @@
 using GALMETOR;
-using local;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using GALMETOR;
-using local;
 using UnityEngine;
 using UnityEngine.UI;
 
