@@ -343,7 +343,7 @@ public class GameLevelChooseWindow : UIWindowBase
 	{
 		int allCount = playerlevelMes.Count;
 
-		int itemCount = (int)(allCount / ItemHaveLevelCount);
+		int itemCount = allCount / ItemHaveLevelCount;
 		levelTopShowItem_BottomObj.SetActive(true);
 
 		LevelTopShowItem item = levelTopShowItem_BottomObj.GetComponent<LevelTopShowItem>();
@@ -375,7 +375,7 @@ public class GameLevelChooseWindow : UIWindowBase
 		GameObject levelTopShowItem = null;
 		if (index >= levelTopShowItemObjList.Count)
 		{
-			levelTopShowItem = Instantiate(levelTopShowItemObj) as GameObject;
+			levelTopShowItem = Instantiate(levelTopShowItemObj);
 			levelTopShowItemObjList.Add(levelTopShowItem);
 		}
 		else

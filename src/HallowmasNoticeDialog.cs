@@ -32,7 +32,7 @@ public class HallowmasNoticeDialog : MonoBehaviour
 
 		List<ShowHallowmasAwardConfig> confs = ConfigDataManager.GetConfig<ShowHallowmasAwardConfig> ();
 		for(int i=0; i < confs.Count ; i++){
-			GameObject item = (GameObject)GameObject.Instantiate (itemObj);
+			GameObject item = GameObject.Instantiate (itemObj);
 			item.transform.SetParent (itemParent);
             item.SetActive(true);
 			HallowmasNoticeItem cItem = item.GetComponent<HallowmasNoticeItem> ();

@@ -32,7 +32,7 @@ public class HallowmasNoticeItem : MonoBehaviour
             if (data.MemoryData != null)
             {
                 Texture2D iconTexture = (Texture2D)data.MemoryData;
-                headIcon.sprite = Sprite.Create(iconTexture, new Rect(0f, 0f, (float)iconTexture.width, (float)iconTexture.height), new Vector2(0.5f, 0.5f));
+                headIcon.sprite = Sprite.Create(iconTexture, new Rect(0f, 0f, iconTexture.width, iconTexture.height), new Vector2(0.5f, 0.5f));
             }
         });
     }

@@ -88,7 +88,7 @@ public class HallowmasWindow : UIWindowBase {
 		for (int i = 0; i < num; i++) {
 			CandleItems cItem;
 			if (i > candleItemList.Count - 1) {
-				GameObject obj = (GameObject)GameObject.Instantiate (itemPrefab);
+				GameObject obj = GameObject.Instantiate (itemPrefab);
 				obj.SetActive (true);
 				obj.transform.SetParent (parent_OBJ.transform);
 				obj.transform.localEulerAngles = new Vector3 (0, 0, -candleStep * i);

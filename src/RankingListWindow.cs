@@ -42,7 +42,7 @@ public class RankingListWindow : UIWindowBase {
 
     void UpdateRankListGlobal(params object[] lists) {
         rankList = lists[0] as List<CharacterDataItem>;
-        if ((object)rankList == null) return;
+        if (rankList == null) return;
 
 
         ClearItems();
@@ -58,7 +58,7 @@ public class RankingListWindow : UIWindowBase {
     }
     void UpdateRankListFriends(params object[] lists) {
         rankList = lists[0] as List<CharacterDataItem>;
-        if ((object)rankList == null) return;
+        if (rankList == null) return;
 
         ClearItems();
         loading.SetActive(false);

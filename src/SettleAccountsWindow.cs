@@ -165,7 +165,7 @@ public class SettleAccountsWindow : UIWindowBase
 
         for (int i = 0; i < count; i++)
         {
-            GameObject itemObj = GameObject.Instantiate(item) as GameObject;
+            GameObject itemObj = GameObject.Instantiate(item);
             itemObj.SetActive(true);
 
             var ri = itemObj.GetComponent<RankingListItem>();

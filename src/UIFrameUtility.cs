@@ -29,7 +29,7 @@ public class UIFrameUtility
         GameObject go = null;
         if (parent && child)
         {
-            go = GameObject.Instantiate(child) as GameObject;
+            go = GameObject.Instantiate(child);
 
             RectTransform goTrans = go.GetComponent<RectTransform>();
             // Passing false keeps the prefab's local layout instead of preserving its world
