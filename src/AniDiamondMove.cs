@@ -59,10 +59,10 @@ public class AniDiamondMove : MonoBehaviour
                     (o) =>
                     {
                         AudioManager.Instance.PlaySFX("getDiamond");
-                        GameObject a = GetInstanceObject.GetInstance((GameObject)o[0], "fx_sjs18");
-                        a.transform.SetParent(null);
+                        GameObject arriveFx = GetInstanceObject.GetInstance((GameObject)o[0], "fx_sjs18");
+                        arriveFx.transform.SetParent(null);
                         Destroy((GameObject)o[0]);
-                        Destroy(a, 0.5f);
+                        Destroy(arriveFx, 0.5f);
                     },
                     effect
                     );

@@ -9,8 +9,8 @@ public class EvaluateDialogWindow : UIWindowBase
 {
     public void Button_Evaluate()
     {
-        List<NormalURLConfig> ppp = ConfigDataManager.GetConfig<NormalURLConfig>();
-        NormalURLConfig cs_nor = Utils.GetItemFromFieldValue<NormalURLConfig>(ppp, "key", "evaluateURL_");
+        List<NormalURLConfig> urlConfigs = ConfigDataManager.GetConfig<NormalURLConfig>();
+        NormalURLConfig cs_nor = Utils.GetItemFromFieldValue<NormalURLConfig>(urlConfigs, "key", "evaluateURL_");
         Application.OpenURL(cs_nor.URL);
         Button_Close();
     }

@@ -115,26 +115,26 @@ public class GameLevelChooseWindow : UIWindowBase
 
 	void UpdateLevelHighScorePlayer(params object[] paras)
 	{
-		LevelHighScorePlayer tempobj = (LevelHighScorePlayer)paras[0];
-		if (tempobj == null)
+		LevelHighScorePlayer highScorePlayer = (LevelHighScorePlayer)paras[0];
+		if (highScorePlayer == null)
 		{
 			ShowTopPlayerInfoObj.gameObject.SetActive(false);
 			return;
 		}
 
-		if (chooseLevelShowItem != null && chooseLevelShowItem.levelData.levelID != tempobj.levelID)
+		if (chooseLevelShowItem != null && chooseLevelShowItem.levelData.levelID != highScorePlayer.levelID)
 		{
 			return;
 		}
 			
-		tempLevelHighScorePlayer = tempobj;
+		tempLevelHighScorePlayer = highScorePlayer;
 
 		bool showDiamondAdd = false;
 		if (GameRuntimeData.isCheckHeightResult)
 		{
 			GameRuntimeData.isCheckHeightResult = false;
 			// 说明是这一局的最高纪录 分数是排行榜第一名，而且关卡等也匹配
-			if (GameRuntimeData.levalResultData != null && tempobj.id == UserData.ID && tempobj.levelID == GameRuntimeData.levalResultData.levelID
+			if (GameRuntimeData.levalResultData != null && highScorePlayer.id == UserData.ID && highScorePlayer.levelID == GameRuntimeData.levalResultData.levelID
 				&& GameRuntimeData.getTopAwardDiamond > 0)
 			{
 				showDiamondAdd = true;
@@ -142,7 +142,7 @@ public class GameLevelChooseWindow : UIWindowBase
 		}
 
 		ShowTopPlayerInfoObj.gameObject.SetActive(true);
-		ShowTopPlayerInfoObj.Initialize(tempobj, showDiamondAdd, showDiamondNumberText);
+		ShowTopPlayerInfoObj.Initialize(highScorePlayer, showDiamondAdd, showDiamondNumberText);
 	}
 
 	public void showUI()

@@ -154,12 +154,12 @@ public class PVPMatchWindow : UIWindowBase
             GameRuntimeData.PlayADInPVP = true;
             Debug.Log("GameData.PlayADInPVP:"+ GameRuntimeData.PlayADInPVP);
         }
-        bool r = ADRewardService.PlayADVideoInPVP(()=>
+        bool hasLoadAD = ADRewardService.PlayADVideoInPVP(()=>
         {
             Debug.Log("回调 PVP");
             GameRuntimeData.PlayADInPVP = true;
         });
-        if (!r)//没有加载完成不让点击
+        if (!hasLoadAD)//没有加载完成不让点击
         {
             GlobalEvent.DispatchEvent(EventEnum.ShowSmallHintDialog, "adLoading");
         }

@@ -23,7 +23,7 @@ public class PVPMatch_PK_Ready : MonoBehaviour
     private GameObject myPlayer;
     private GameObject otherPlayer;
 
-    public void Initialize(Dictionary<string, object> mes1) {
+    public void Initialize(Dictionary<string, object> matchMes) {
         //传入PK玩家的信息, 显示头像等数据
         TimerCallBackUtility.SetCallOnceTimer(2.5f, () =>
         {
@@ -40,7 +40,7 @@ public class PVPMatch_PK_Ready : MonoBehaviour
             });
             
         });
-        List<object> list = mes1["matchData"] as List<object>;
+        List<object> list = matchMes["matchData"] as List<object>;
 
         Dictionary<string, object> mes = list[0] as Dictionary<string, object>;
 

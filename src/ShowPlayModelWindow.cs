@@ -323,11 +323,11 @@ public class ShowPlayModelWindow : UIWindowBase
     //防压栈
     public override void Button_Exit()
     {
-        string[] array = UIManager.Instance.GetAllShowWindowInCache();
+        string[] shownWindowNames = UIManager.Instance.GetAllShowWindowInCache();
 
         string nameStr = string.Empty;
 
-        foreach (var name in array)
+        foreach (var name in shownWindowNames)
         {
             nameStr += name;
         }

@@ -86,10 +86,10 @@ public class TouchControllUIWindow : UIWindowBase
             {
                 player = (MultiplayerObjectManager.GetPlayerObject(UserData.characterID, true)).transform.Find("player");
             }
-            GameObject m = GameObject.FindGameObjectWithTag("monster");
-            if (m)
+            GameObject monsterObj = GameObject.FindGameObjectWithTag("monster");
+            if (monsterObj)
             {
-                monstor = m.GetComponent<Monster>();
+                monstor = monsterObj.GetComponent<Monster>();
             }
 
             mapTips.gameObject.SetActive(true);

@@ -216,11 +216,11 @@ public class UIManager : MonoBehaviour
         HideWindow(uiW, callback, isHideImmediately);
     }
 
-    public void HideWindow(UIWindowBase win1, CallBack callback = null, bool isHideImmediately = false)
+    public void HideWindow(UIWindowBase window, CallBack callback = null, bool isHideImmediately = false)
     {
         // Unknown or unregistered windows still get their callback, so callers can always continue
         // from it.
-        if (win1 == null || winLists.ContainsKey(win1.WindowName) == false)
+        if (window == null || winLists.ContainsKey(window.WindowName) == false)
         {
             if (callback != null) callback();
             return;
@@ -228,8 +228,8 @@ public class UIManager : MonoBehaviour
         // A window that is already hidden skips the animation and goes through
         // HideWindowImmediately. That call still sets state to Closed, runs OnHideWindow and calls
         // the callback.
-        if (win1.isHide == false) win1.HideWindow(callback, isHideImmediately);
-        else win1.HideWindowImmediately(callback);
+        if (window.isHide == false) window.HideWindow(callback, isHideImmediately);
+        else window.HideWindowImmediately(callback);
     }
     #endregion
 
@@ -353,9 +353,9 @@ public class UIManager : MonoBehaviour
         }
     }
 
-    public void DestroyWindow(UIWindowBase win1, CallBack callback = null)
+    public void DestroyWindow(UIWindowBase window, CallBack callback = null)
     {
-        // win1 must not be null, because its WindowName is read directly.
-        DestroyWindow(win1.WindowName, callback);
+        // window must not be null, because its WindowName is read directly.
+        DestroyWindow(window.WindowName, callback);
     }
 }
