@@ -26,7 +26,7 @@ public class HallowmasTests
     [Fact]
     public void PassingTheFirstLevelSendsTheResultAndLightsTheNextCandle()
     {
-        // Hallowmas level 0 has the layout of forest level 3, played as the issue 8 tests play it.
+        // Hallowmas level 0 has the layout of forest level 3, played as the level tests play it.
         const string B = "UIRoot/TouchControllUIWindow/root/normal/buttons/";
         var play = new System.Collections.Generic.List<string> { "click UIRoot/HallowmasWindow/dialog/lightBG/Button_close", "wait 1",
             "click " + Window + "candles/candle", "wait 2", "down " + B + "Button_shoot", "wait 0.4", "up " + B + "Button_shoot", "wait 0.05", "down " + B + "Button_shorten" };
