@@ -77,12 +77,6 @@ namespace UnityEngine
             }
         }
 
-        internal void DeactivateTree()
-        {
-            foreach (GameObject g in SelfAndDescendants().ToList())
-                foreach (Component c in g.components.ToList()) (c as Behaviour)?.OnBecameInactive();
-        }
-
         public void SetActive(bool value)
         {
             if (value == selfActive || destroyed) return;
@@ -100,8 +94,6 @@ namespace UnityEngine
                 foreach (Component c in g.components.ToList()) (c as Behaviour)?.OnBecameInactive();
             }
         }
-
-        public bool active { get { return activeSelf; } set { SetActive(value); } }
 
         internal Component AddComponentInternal(Component c)
         {
@@ -140,10 +132,6 @@ namespace UnityEngine
         }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false).FirstOrDefault();
-        }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -164,9 +152,6 @@ namespace UnityEngine
 
         public bool CompareTag(string t) { return tag == t; }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;

@@ -36,7 +36,6 @@ namespace UnityEngine
             EngineHost.QueueDestroy(obj, t);
         }
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) obj.DestroyNow(); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 
         internal virtual void DestroyNow() { destroyed = true; }
 
@@ -52,16 +51,7 @@ namespace UnityEngine
         {
             return (T)Clone(original, parent, worldPositionStays, null, null);
         }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Clone(original, null, true, position, rotation);
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Clone(original, parent, true, position, rotation);
-        }
         public static Object Instantiate(Object original) { return Clone(original, null, true, null, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             return Clone(original, null, true, position, rotation);
@@ -84,8 +74,7 @@ namespace UnityEngine
 
         internal virtual Object ShallowCopy()
         {
-            Object o = (Object)MemberwiseClone();
-            return o;
+            return (Object)MemberwiseClone();
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
