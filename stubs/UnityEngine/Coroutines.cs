@@ -43,7 +43,6 @@ namespace UnityEngine
         internal Func<bool> doneWhen = () => true;
         internal Action onDone;
         bool finished;
-        public int priority;
         public bool isDone
         {
             get
@@ -52,7 +51,6 @@ namespace UnityEngine
                 return finished;
             }
         }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public event Action<AsyncOperation> completed;
     }
 
