@@ -49,24 +49,18 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
-            return (T)Clone(original, parent, worldPositionStays, null, null);
+            return (T)Clone(original, parent, worldPositionStays);
         }
-        public static Object Instantiate(Object original) { return Clone(original, null, true, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Clone(original, null, true, position, rotation);
-        }
+        public static Object Instantiate(Object original) { return Clone(original, null, true); }
 
-        static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        static Object Clone(Object original, Transform parent, bool worldStays)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             if (source == null) return original.ShallowCopy();
             GameObject copy = Cloner.CloneHierarchy(source);
             copy.name = source.name + "(Clone)";
-            Transform t = copy.transform;
-            if (parent != null) t.SetParent(parent, worldStays);
-            if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
+            if (parent != null) copy.transform.SetParent(parent, worldStays);
             copy.AttachToScene();
             if (original is Component c) return copy.GetComponents(c.GetType())[Array.IndexOf(source.GetComponents(c.GetType()), c)];
             return copy;
