@@ -23,8 +23,8 @@ namespace UnityEngine
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
-            Type tt = types.FirstOrDefault(t => typeof(Transform).IsAssignableFrom(t)) ?? typeof(Transform);
-            AddComponentInternal((Component)Activator.CreateInstance(tt));
+            Type transformType = types.FirstOrDefault(t => typeof(Transform).IsAssignableFrom(t)) ?? typeof(Transform);
+            AddComponentInternal((Component)Activator.CreateInstance(transformType));
             if (!EngineHost.buildingAsset) AttachToScene();
             else isAsset = true;
             foreach (Type t in types) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
