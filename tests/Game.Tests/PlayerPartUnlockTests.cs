@@ -10,9 +10,7 @@ public class PlayerPartUnlockTests : EngineTest, IDisposable
     public PlayerPartUnlockTests()
     {
         _ = ResourcesManager.Instance; // the settings load once a run, from the repo's Resources
-        string dir = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
-        EngineHost.SetProjectRoot(Path.Combine(dir, "tests", "Game.Tests", "Data"));
+        EngineHost.SetProjectRoot(Path.Combine(root, "tests", "Game.Tests", "Data"));
         ConfigDataManager.ReleaseAll();
         foreach (PlayerPartType type in Enum.GetValues(typeof(PlayerPartType))) PlayerPrefs.SetString("UnlockRecord_" + type, "");
         Singleton<PlayerPartUnlockDataController>.Instance.Initialize();
