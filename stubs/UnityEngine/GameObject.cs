@@ -23,8 +23,8 @@ namespace UnityEngine
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
-            Type tt = types.FirstOrDefault(t => typeof(Transform).IsAssignableFrom(t)) ?? typeof(Transform);
-            AddComponentInternal((Component)Activator.CreateInstance(tt));
+            Type transformType = types.FirstOrDefault(t => typeof(Transform).IsAssignableFrom(t)) ?? typeof(Transform);
+            AddComponentInternal((Component)Activator.CreateInstance(transformType));
             if (!EngineHost.buildingAsset) AttachToScene();
             else isAsset = true;
             foreach (Type t in types) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
@@ -77,12 +77,6 @@ namespace UnityEngine
             }
         }
 
-        internal void DeactivateTree()
-        {
-            foreach (GameObject g in SelfAndDescendants().ToList())
-                foreach (Component c in g.components.ToList()) (c as Behaviour)?.OnBecameInactive();
-        }
-
         public void SetActive(bool value)
         {
             if (value == selfActive || destroyed) return;
@@ -100,8 +94,6 @@ namespace UnityEngine
                 foreach (Component c in g.components.ToList()) (c as Behaviour)?.OnBecameInactive();
             }
         }
-
-        public bool active { get { return activeSelf; } set { SetActive(value); } }
 
         internal Component AddComponentInternal(Component c)
         {
@@ -129,10 +121,6 @@ namespace UnityEngine
             foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
-        }
         public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
         public Component[] GetComponents(Type type)
         {
@@ -140,10 +128,6 @@ namespace UnityEngine
         }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false).FirstOrDefault();
-        }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -164,9 +148,6 @@ namespace UnityEngine
 
         public bool CompareTag(string t) { return tag == t; }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
@@ -174,11 +155,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb) received |= Messages.Call(mb, methodName, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (GameObject g in SelfAndDescendants().ToList())
-                if (g.activeInHierarchy) g.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
         }
 
         internal override void DestroyNow()
