@@ -90,8 +90,6 @@ public class StaminaStoreWindow : UIWindowBase
         }
     }
 
-    static AniUIOpen01.AnimCallBack aqc;
-
     public void Button_Back()
     {
         ChooseItem(null);
