@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 public class LanguageTableTests : EngineTest
@@ -14,5 +15,12 @@ public class LanguageTableTests : EngineTest
         var rows = ConfigDataManager.GetConfig<LangLocalConfig>();
         Assert.Equal(rows.Count, rows.Select(r => r.key).Distinct().Count());
         Assert.Empty(keys.Where(k => string.IsNullOrEmpty(rows.Find(r => r.key == k)?.English)));
+    }
+
+    [Fact]
+    public void LevelShareTextGivesMinutesThenSeconds()
+    {
+        UILangLocalManager.Initialize(SystemLanguage.English);
+        Assert.Equal("I passed level 1 in 2 min 3 s! Can you beat me?", UILangLocalManager.GetText("shareTextLevel", 2, 3, 1));
     }
 }
